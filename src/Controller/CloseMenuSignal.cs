@@ -1,0 +1,10 @@
+using strange.extensions.signal.impl;
+
+namespace ELVABEX.MVCS.Controller
+{
+    public class CloseMenuSignal: Signal
+    {
+        public CloseMenuSignal(): base()
+        { }
+    }
+}

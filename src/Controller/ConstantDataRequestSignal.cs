@@ -1,0 +1,10 @@
+using strange.extensions.signal.impl;
+
+namespace ELVABEX.MVCS.Controller
+{
+    public class ConstantDataRequestSignal: Signal
+    {
+        public ConstantDataRequestSignal(): base()
+        { }
+    }
+}

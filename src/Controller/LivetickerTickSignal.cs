@@ -1,0 +1,11 @@
+using strange.extensions.signal.impl;
+
+namespace ELVABEX.MVCS.Controller
+{
+    public class LivetickerTickSignal : Signal
+    {
+        public LivetickerTickSignal()
+            : base()
+        { }
+    }
+}

@@ -1,0 +1,9 @@
+using ELVABEX.MVCS.Model;
+using strange.extensions.signal.impl;
+
+namespace ELVABEX.MVCS.Controller
+{
+    public class LogErrorSignal: Signal<LogVo>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using strange.extensions.signal.impl;
+
+namespace ELVABEX.MVCS.Controller
+{
+    /// <summary>
+    /// Reply carries only a success flag.
+    /// </summary>
+    public class OneOnOneMatchmakingResponseSignal : Signal<bool>
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using strange.extensions.signal.impl;
+
+namespace ELVABEX.MVCS.Controller
+{
+    public class OpenMenuSignal: Signal
+    {
+        public OpenMenuSignal(): base()
+        { }
+    }
+}

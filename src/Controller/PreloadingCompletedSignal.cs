@@ -1,0 +1,10 @@
+using strange.extensions.signal.impl;
+
+namespace ELVABEX.MVCS.Controller
+{
+    public class PreloadingCompletedSignal: Signal
+    {
+        public PreloadingCompletedSignal(): base()
+        { }
+    }
+}

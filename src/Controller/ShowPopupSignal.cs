@@ -1,0 +1,8 @@
+using strange.extensions.signal.impl;
+
+namespace ELVABEX.MVCS.Controller
+{
+    public class ShowPopupSignal: Signal<ShowPopupVo>
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using strange.extensions.signal.impl;
+
+namespace ELVABEX.MVCS.Controller
+{
+    public class TriggerMaintenanceSignal: Signal
+    {
+        public TriggerMaintenanceSignal(): base()
+        { }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ELVABEX.MVCS.Model {
+	//--------------------------------------------------------------------------
+	public interface IAggregateFactory {
+		//----------------------------------------------------------------------
+		IAggregate Build(string type, object data);
+	}
+}
