@@ -65,7 +65,7 @@ namespace ELVABEX.MVCS.Controller
 			
 			// The screen stays awake only on the live ticker; any other view restores the system
 			// setting.
-			Screen.sleepTimeout = Vo.ViewType == typeof (LivetickerView) ? SleepTimeout.NeverSleep : SleepTimeout.SystemSetting;
+			UnityEngine.Screen.sleepTimeout = Vo.ViewType == typeof (LivetickerView) ? SleepTimeout.NeverSleep : SleepTimeout.SystemSetting;
 		}
 	}
 }

@@ -102,12 +102,12 @@ namespace ELVABEX.MVCS.Controller
                 ELVABEX.MVCS.Model.Entity passEntity = null;
                 switch (entity.Type)
                 {
-                    case AccountEntity.TYPE:
+                    case AccountEntity.TypeName:
                         AccountEntity accountEntity = new AccountEntity(entity);
                         DataStorage.AddOrUpdate(accountEntity);
                         AccountEntityChangedSignal.Dispatch(new AccountEntityVo(accountEntity));
                         break;
-                    case CacheControlEntity.TYPE:
+                    case CacheControlEntity.TypeName:
                         CacheControlEntity cacheControlEntity = new CacheControlEntity(entity);
                         // "all" clears the entire service cache and sends no CacheControlSignal;
                         // any other call removes only the matching cached call.
@@ -119,7 +119,7 @@ namespace ELVABEX.MVCS.Controller
                             CacheControlSignal.Dispatch(cacheControlEntity);
                         }
                         break;
-                    case CardStackEntity.TYPE:
+                    case CardStackEntity.TypeName:
                         CardStacksAggregate cardStacksEntity = DataStorage.Get<CardStacksAggregate>();
                         // The card stack aggregate is created on first use, so later pushes update
                         // it in place.
@@ -131,23 +131,23 @@ namespace ELVABEX.MVCS.Controller
                         cardStacksEntity.AddOrUpdate(new CardStackEntity(entity));
                         CardStacksAggregateChangedSignal.Dispatch(cardStacksEntity);
                         break;
-                    case ClubEntity.TYPE:
+                    case ClubEntity.TypeName:
                         ClubEntity clubEntity = new ClubEntity(entity);
 
                         DataStorage.AddOrUpdate(clubEntity);
                         ClubEntityChangedSignal.Dispatch(new ClubEntityVo(clubEntity));
                         break;
-                    case ClubResourcesEntity.TYPE:
+                    case ClubResourcesEntity.TypeName:
                         ClubResourcesEntity clubResourcesEntity = new ClubResourcesEntity(entity);
                         DataStorage.AddOrUpdate(clubResourcesEntity);
                         ClubResourcesChangedSignal.Dispatch(clubResourcesEntity);
                         break;
-                    case UnitedOneOnOneEntity.TYPE:
+                    case UnitedOneOnOneEntity.TypeName:
                         UnitedOneOnOneEntity unitedEntity = new UnitedOneOnOneEntity(entity);
                         DataStorage.AddOrUpdate(unitedEntity);
                         UnitedOneOnOneSignal.Dispatch(unitedEntity);
                         break;
-                    case ClubUserEventListEntity.TYPE:
+                    case ClubUserEventAggregate.TypeName:
                         ClubUserEventAggregate eventAggregate = DataStorage.Get<ClubUserEventAggregate>();
                         if(eventAggregate == null)
                         {
@@ -162,14 +162,14 @@ namespace ELVABEX.MVCS.Controller
                             eventAggregate.Clear();
                         }
 
-                        object[] events = (object[])entity[ClubUserEventListEntity.KEY_ITEMS];
+                        object[] events = (object[])entity[ClubUserEventAggregate.KEY_ITEMS];
                         foreach (object evt in events)
                         {
                             eventAggregate.AddOrUpdateUserEvent(new ClubUserEventEntity("club_user_event", (ASObject)evt));
                         }
                         ClubUserEventListChangedSignal.Dispatch();
                         break;
-                    case GlobalOfferEntity.TYPE:
+                    case GlobalOfferEntity.TypeName:
                         ShopOfferChangedSignal.Dispatch(new GlobalOfferEntity(entity));
                         break;
                     case LeagueEntity.TYPE:
@@ -177,7 +177,7 @@ namespace ELVABEX.MVCS.Controller
                         DataStorage.AddOrUpdate(leagueEntity);
                         LeagueEntityChangedSignal.Dispatch(new LeagueEntityVo(leagueEntity.ClubId, leagueEntity));
                         break;
-                    case MatchEntity.TYPE:
+                    case MatchEntity.TypeName:
                         MatchEntity matchEntity = new MatchEntity(entity);
                         DataStorage.AddOrUpdate(matchEntity);
                         MatchEntityChangedSignal.Dispatch(new MatchEntityChangedVo(matchEntity));
@@ -208,17 +208,17 @@ namespace ELVABEX.MVCS.Controller
 						TeamAggregateChangedSignal.Dispatch(new TeamAggregateVo(teamEntity));
 
                         break;
-                    case StatsPlayerEntity.TYPE:
+                    case StatsPlayerEntity.TypeName:
                         passEntity = new StatsPlayerEntity(entity);
                         StatsPlayerEntityChangedSignal.Dispatch(new StatsPlayerEntityChangedVo((StatsPlayerEntity)passEntity));
                         break;
-                    case DataStoragePlayerEntity.TYPE:
+                    case TeamAggregate.TypeName:
                         // This push replaces the whole squad. It assumes a TeamAggregate already
                         // exists, because it is not created here.
                         TeamAggregate team = DataStorage.Get<TeamAggregate>();
                         team.Clear();
 
-                        object[] players = (object[])entity[DataStoragePlayerEntity.KEY_PLAYER];
+                        object[] players = (object[])entity[TeamAggregate.KEY_PLAYER];
                         foreach (object playerObj in players)
                         {
                             team.AddOrUpdatePlayer(new PlayerEntity((ASObject)playerObj));
@@ -227,40 +227,40 @@ namespace ELVABEX.MVCS.Controller
                         TeamAggregateChangedSignal.Dispatch(new TeamAggregateVo(team));
 
                         break;
-                    case ConfigClubEntity.TYPE:
+                    case ConfigClubEntity.TypeName:
                         passEntity = new ConfigClubEntity(entity);
                         ConfigClubChangedSignal.Dispatch((ConfigClubEntity)passEntity);
                         break;
-                    case ConfigGameEntity.TYPE:
+                    case ConfigGameEntity.TypeName:
                         passEntity = new ConfigGameEntity(entity);
                         ConfigGameChangedSignal.Dispatch((ConfigGameEntity)passEntity);
                         break;
-                    case ConfigGeneralEntity.TYPE:
+                    case ConfigGeneralEntity.TypeName:
                         passEntity = new ConfigGeneralEntity(entity);
                         ConfigGeneralChangedSignal.Dispatch(new ConfigGeneralChangedVo((ConfigGeneralEntity)passEntity));
                         break;
-                    case ConfigMatchEntity.TYPE:
+                    case ConfigMatchEntity.TypeName:
                         // Stored only, by the common AddOrUpdate below; no change signal is sent
                         // for match config.
                         passEntity = new ConfigMatchEntity(entity);
                         break;
-                    case ConfigPlayerEntity.TYPE:
+                    case ConfigPlayerEntity.TypeName:
                         passEntity = new ConfigPlayerEntity(entity);
                         ConfigPlayerChangedSignal.Dispatch(new ConfigPlayerChangedVo((ConfigPlayerEntity)passEntity));
                         break;
-                    case ConfigTransferEntity.TYPE:
+                    case ConfigTransferEntity.TypeName:
                         passEntity = new ConfigTransferEntity(entity);
                         ConfigTransferChangedSignal.Dispatch(new ConfigTransferEntityVo((ConfigTransferEntity)passEntity));
                         break;
-                    case TransferPlayerEntity.TYPE:
+                    case TransferPlayerEntity.TypeName:
                         passEntity = new TransferPlayerEntity(entity);
                         TransferPlayerEntityChangedSignal.Dispatch(new TransferPlayerEntityChangedVo((TransferPlayerEntity)passEntity, false));
                         break;
-                    case TransferHistoryEntity.TYPE:
+                    case TransferHistoryEntity.TypeName:
                         passEntity = new TransferHistoryEntity(entity);
                         TransferHistoryEntityChangedSignal.Dispatch(new TransferHistoryEntityChangedVo((TransferHistoryEntity)passEntity));
                         break;
-                    case TransferHistoryAggregate.TRANSFER_HISTORY_LIST:
+                    case TransferHistoryAggregate.TypeName:
                         // A full history list replaces all rows, and it assumes the aggregate
                         // already exists in the store.
                         TransferHistoryAggregate transferHistory = DataStorage.Get<TransferHistoryAggregate>();
@@ -273,14 +273,14 @@ namespace ELVABEX.MVCS.Controller
                         }
                         TransferHistoryAggregateChangedSignal.Dispatch(new TransferHistoryAggregateChangedVo(transferHistory));
                         break;
-                    case ShopOfferStatesEntity.TYPE:
+                    case ShopOfferStatesEntity.TypeName:
                         passEntity = new ShopOfferStatesEntity(entity);
                         // Already stored here, and stored again by the common AddOrUpdate below
                         // because passEntity is set.
                         DataStorage.AddOrUpdate(passEntity);
                         ShopOfferStatesChangedSignal.Dispatch((ShopOfferStatesEntity)passEntity);
                         break;
-                    case TickIntervalEntity.TYPE:
+                    case TickIntervalEntity.TypeName:
                         TickIntervalEntity tickIntervalEntity = new TickIntervalEntity(entity);
                         TickController.TickIntervalInSeconds = tickIntervalEntity.TickInterval;
                         break;

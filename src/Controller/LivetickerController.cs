@@ -573,7 +573,7 @@ namespace ELVABEX.MVCS.Controller {
             MatchSnipObjectEntity snipObject = matchEvent.SnipObjs[i];
 
             if (matchEvent.EventType == MatchEventType.Chance || matchEvent.EventType == MatchEventType.Exchange || matchEvent.EventType == MatchEventType.Goal ||
-                matchEvent.EventType == MatchEventType.Injury || matchEvent.EventType == MatchEventType.RedCard || matchEvent.EventType == MatchEventType.Substitution ||
+                matchEvent.EventType == MatchEventType.Injury || matchEvent.EventType == MatchEventType.RedCard || matchEvent.EventType == MatchEventType.Exchange ||
                 matchEvent.EventType == MatchEventType.YellowCard || matchEvent.EventType == MatchEventType.YellowRedCard || matchEvent.EventType == MatchEventType.End) {
               // The first snippet of a group shows at once. Later snippets wait 1.5 s during
               // penalties, or otherwise 2 / speedup seconds with a floor of 0.5 s. Example:

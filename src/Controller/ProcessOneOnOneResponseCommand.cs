@@ -1,4 +1,3 @@
-using ELVABEX.MVCS.Analytics;
 using ELVABEX.MVCS.Model;
 using ELVABEX.MVCS.Service;
 using System;

@@ -60,6 +60,11 @@ namespace ELVABEX.MVCS.Controller
 
 		//=========================================================================
 
+		protected bool StartExclusive(string selector)
+		{
+			return StartExclusive(this, selector);
+		}
+
 		protected static bool StartExclusive(RemoteCommand command, string selector)
 		{
 			// The selector is prefixed with the command type name, so equal selectors from
@@ -81,6 +86,11 @@ namespace ELVABEX.MVCS.Controller
 		}
 
 		//-------------------------------------------------------------------------
+
+		protected void EndExclusive(string selector)
+		{
+			EndExclusive(this, selector);
+		}
 
 		protected static void EndExclusive(RemoteCommand command, string selector)
 		{

@@ -5,7 +5,6 @@ using strange.extensions.command.impl;
 using strange.extensions.signal.impl;
 using ELVABEX.MVCS.Model;
 using ELVABEX.MVCS.Service;
-using ELVABEX.MVCS.View.Views;
 using ELVABEX.MVCS.View;
 
 namespace ELVABEX.MVCS.Controller

@@ -2,7 +2,6 @@ using UnityEngine;
 using strange.extensions.command.impl;
 using ELVABEX.MVCS.Model;
 using ELVABEX.MVCS.View;
-using ELVABEX.MVCS.View.Views;
 
 namespace ELVABEX.MVCS.Controller
 {

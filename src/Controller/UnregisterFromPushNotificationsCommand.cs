@@ -5,7 +5,6 @@ using strange.extensions.command.api;
 using strange.extensions.command.impl;
 using ELVABEX.MVCS.Model;
 using ELVABEX.MVCS.Service;
-using ELVABEX.MVCS.View.Views;
 using ELVABEX.MVCS.View;
 
 #if UNITY_IOS

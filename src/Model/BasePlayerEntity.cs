@@ -26,6 +26,7 @@ namespace ELVABEX.MVCS.Model {
 		//----------------------------------------------------------------------
 		public enum NatureType {
 			Unknown,
+			None = Unknown,
 			Flexible,
 			Unflexible,
 			Steady,
@@ -52,6 +53,7 @@ namespace ELVABEX.MVCS.Model {
 		//----------------------------------------------------------------------
 		public enum TalentType {
 			Unknown,
+			None = Unknown,
 			Cross,
 			Header,
 			Penalty,

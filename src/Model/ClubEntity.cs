@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
-using ELVABEX.MVCS.Exceptions;
 
 namespace ELVABEX.MVCS.Model
 {
@@ -19,6 +18,14 @@ namespace ELVABEX.MVCS.Model
     /// raised.
     /// </summary>
     public ClubEntity(IDictionary<string, object> dictParams) : base(TypeName, dictParams)
+    {
+      Postcondition.Check(Id.Length > 0, new ModelInvalidKeyException());
+    }
+
+    /// <summary>
+    /// For clubs stored under another type, such as "licenced_club".
+    /// </summary>
+    protected ClubEntity(string typeName, IDictionary<string, object> dictParams) : base(typeName, dictParams)
     {
       Postcondition.Check(Id.Length > 0, new ModelInvalidKeyException());
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ELVABEX.MVCS.Exceptions;
 
 namespace ELVABEX.MVCS.Model
 {

@@ -9,6 +9,7 @@ namespace ELVABEX.MVCS.Model
   public class ClubUserEventAggregate : Aggregate, IEnumerable<ClubUserEventEntity>
   {
     public const string TypeName = "v_user_event_list";
+    public const string KEY_ITEMS = "items";
     private readonly Dictionary<string, ClubUserEventEntity> _userEvents = new Dictionary<string, ClubUserEventEntity>();
 
     public ClubUserEventAggregate(string clubId) : base(TypeName)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ELVABEX.MVCS.Exceptions;
 
 namespace ELVABEX.MVCS.Model
 {

@@ -1,6 +1,3 @@
-using BuildAssets;
-using ELVABEX.MVCS.Service.Vos.ResponseVO;
-using ELVABEX.Utils;
 using System;
 using UnityEngine;
 using System.Collections.Generic;

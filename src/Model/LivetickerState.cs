@@ -16,6 +16,8 @@ namespace ELVABEX.MVCS.Model
         OvertimeFirstHalf,
         OvertimeSecondHalf,
         Penalty,
-        End
+        End,
+        EndPenalty,
+        EndNoOvertime
     }
 }

@@ -7,6 +7,7 @@ namespace ELVABEX.MVCS.Model
 	public class TeamAggregate : Aggregate, System.Collections.IEnumerable, System.Collections.Generic.IEnumerable<BasePlayerEntity>
 	{
 		public const string TypeName = "v_datastorageplayer";
+		public const string KEY_PLAYER = "players";
 
 		readonly System.Collections.Generic.Dictionary<string, BasePlayerEntity> _players = new System.Collections.Generic.Dictionary<string, BasePlayerEntity>();
 

@@ -6,6 +6,7 @@ namespace ELVABEX.MVCS.Model
 	public class TransferHistoryAggregate : Aggregate, System.Collections.IEnumerable, System.Collections.Generic.IEnumerable<TransferHistoryEntity>
 	{
 		public const string TypeName = "v_datastoragetransferhistory";
+		public const string KEY_TRANSFER_HISTRORY = "transfer_history";
 
 		readonly System.Collections.Generic.Dictionary<string, TransferHistoryEntity> _transferHistories = new System.Collections.Generic.Dictionary<string, TransferHistoryEntity>();
 

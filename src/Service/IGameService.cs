@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ELVABEX.MVCS.Service.Vo;
 
 namespace ELVABEX.MVCS.Service
 {

@@ -7,7 +7,6 @@ using UnityEngine.Events;
 using UnityEngine.Serialization;
 using strange.extensions.signal.impl;
 using ArabicSupport;
-using ELVABEX.Audio;
 using ELVABEX.MVCS.Controller;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using ELVABEX.Tools.Prefs;
 using DG.Tweening;
 using UnityEngine.Serialization;
 using strange.extensions.signal.impl;

@@ -1,8 +1,6 @@
 using ArabicSupport;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using ELVABEX.Audio;
-using ELVABEX.Tools.Prefs;
 using UnityEngine.Serialization;
 using strange.extensions.signal.impl;
 using UnityEngine.Events;

@@ -1,5 +1,3 @@
-using ELVABEX.Audio;
-using ELVABEX.Tools.Prefs;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;

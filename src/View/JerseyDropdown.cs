@@ -1,6 +1,4 @@
-using ELVABEX.Audio;
 using ELVABEX.MVCS.Model;
-using ELVABEX.Tools.Prefs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -57,7 +57,7 @@ namespace ELVABEX.MVCS.View
         protected override void Start()
         {
             base.Start();
-            var ratio = (float)Screen.width / (float)Screen.height;
+            var ratio = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
             // Scrolling is turned off only on screens within 0.01 of a 9:16 aspect (0.5625), e.g.
             // 1080x1920; every other ratio scrolls.
             _scrollRectLeagueItems.enabled = (Math.Abs((ratio - 9.0f / 16.0f)) < 0.01f) ? false : true;

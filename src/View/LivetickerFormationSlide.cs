@@ -52,7 +52,7 @@ namespace ELVABEX.MVCS.View {
 		protected override void Start() {
 			base.Start();
 			
-			float screenRatio = (float)Screen.width / (float)Screen.height;
+			float screenRatio = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
 			// 0.5625 is 9/16, so scrolling is turned off only when the screen ratio is within 0.01
 			// of it (e.g. 1080x1920); every other ratio keeps the ScrollRect scrolling.
 			this.GetComponent<ScrollRect>().enabled = Mathf.Abs(screenRatio - 0.5625f) < 0.01f ? false : true;

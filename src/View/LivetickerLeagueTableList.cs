@@ -1,6 +1,5 @@
 using ELVABEX.MVCS.Controller;
 using ELVABEX.MVCS.Model;
-using ELVABEX.MVCS.Util;
 using strange.extensions.signal.impl;
 using UnityEngine;
 using UnityEngine.UI;

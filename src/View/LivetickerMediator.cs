@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using ArabicSupport;
-using ELVABEX.Backend;
 using ELVABEX.MVCS.Controller;
 using ELVABEX.MVCS.Model;
-using ELVABEX.Sound;
 using ELVABEX.Tools;
 using strange.extensions.mediation.impl;
 using UnityEngine;

@@ -38,7 +38,7 @@ namespace ELVABEX.MVCS.View
         private string _password = string.Empty;
 
         [SerializeField]
-        private Dropdown _serverSelector;
+        private UnityEngine.UI.Dropdown _serverSelector;
 
         [SerializeField]
         private Text _txtBuildVersion;
@@ -68,12 +68,12 @@ namespace ELVABEX.MVCS.View
             _inputUsername.text = username;
             _username = username;
 
-            var options = new List<Dropdown.OptionData>();
+            var options = new List<UnityEngine.UI.Dropdown.OptionData>();
 			// Dropdown option order follows serverList, so a server index is its position in that
 			// array.
 			foreach (var server in serverList) 
 			{
-				options.Add(new Dropdown.OptionData(server));
+				options.Add(new UnityEngine.UI.Dropdown.OptionData(server));
 			}
 			_serverSelector.options = options;
             // Set after the options are assigned, so the index refers to the new list.

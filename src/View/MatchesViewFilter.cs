@@ -1,6 +1,4 @@
 using ELVABEX.MVCS.Model;
-using ELVABEX.MVCS.View.Footballstars;
-using ELVABEX.MVCS.View.Global;
 using strange.extensions.signal.impl;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using ELVABEX.Audio;
-using ELVABEX.Tools.Prefs;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,5 +1,4 @@
 using System;
-using DataTypes;
 using ELVABEX.MVCS.Model;
 using ELVABEX.MVCS.Controller;
 using strange.extensions.injector.api;

@@ -1,4 +1,3 @@
-using DataTypes;
 using ELVABEX.MVCS.Model;
 using strange.extensions.signal.impl;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using ELVABEX.MVCS.Model;
 using UnityEngine;
 using UnityEngine.UI;
-using Debug = ELVABEX.Logging.LogUtil;
 
 namespace ELVABEX.MVCS.View
 {

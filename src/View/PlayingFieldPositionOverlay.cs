@@ -4,7 +4,6 @@ using ELVABEX.Tools;
 using strange.extensions.signal.impl;
 using UnityEngine;
 using UnityEngine.UI;
-using Debug = ELVABEX.Logging.LogUtil;
 
 namespace ELVABEX.MVCS.View
 {

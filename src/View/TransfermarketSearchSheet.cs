@@ -1,7 +1,6 @@
 using ELVABEX.Components;
 using ELVABEX.MVCS.Controller;
 using ELVABEX.MVCS.Model;
-using ELVABEX.MVCS.Utils;
 using strange.extensions.signal.impl;
 using System;
 using System.Linq;

@@ -1,4 +1,3 @@
-using ELVABEX.Comp.RapidMobile.View.Widget;
 using UnityEngine;
 
 namespace ELVABEX.MVCS.View {

@@ -1,5 +1,4 @@
 using System;
-using ELVABEX.Comp.RapidMobile.View.Widget;
 using ELVABEX.MVCS.Controller;
 using ELVABEX.MVCS.Model;
 using strange.extensions.signal.impl;

@@ -78,7 +78,7 @@ namespace FluorineFx.Net
 			_timerSend = new System.Timers.Timer();
 			// With AutoReset off, the timer fires once per batch.
 			_timerSend.AutoReset = false;
-			_timerSend.Elapsed += OnSend;
+			_timerSend.Elapsed += (sender, e) => UnityEngine.StandIn.Player.Post(() => OnSend(sender, e)); // send from the engine loop, not the timer thread
 
 		}
 

@@ -1,6 +1,4 @@
 using DG.Tweening;
-using ELVABEX.Audio.Core;
-using ELVABEX.MVCS.Context;
 using ELVABEX.MVCS.Controller;
 using ELVABEX.Tools;
 using strange.extensions.pool.api;

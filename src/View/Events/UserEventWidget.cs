@@ -685,6 +685,7 @@ namespace ELVABEX.MVCS.View.Events
 
         private void OnCollected()
         {
+            OnCollect.Dispatch(_currentUserEvent);
             RectTransform.DOComplete();
             // After a collect, the 0.5 s delay lets the reward feedback show before the card flies
             // out to the left and is reported as dismissed.

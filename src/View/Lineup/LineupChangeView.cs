@@ -1,13 +1,10 @@
 using System;
-using ELVABEX.Communication.Systems.Model;
 using ELVABEX.MVCS.Controller;
-using ELVABEX.MVCS.Controller.Game;
 using ELVABEX.MVCS.Model;
 using ELVABEX.Tools;
 using strange.extensions.signal.impl;
 using UnityEngine;
 using UnityEngine.UI;
-using ELVABEX.MVCS.PlayFabModel;
 using DG.Tweening;
 
 namespace ELVABEX.MVCS.View.Lineup

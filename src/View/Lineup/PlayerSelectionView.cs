@@ -8,7 +8,6 @@ using ELVABEX.Tools;
 using strange.extensions.signal.impl;
 using UnityEngine;
 using UnityEngine.UI;
-using Debug = ELVABEX.Logging.LogUtil;
 
 namespace ELVABEX.MVCS.View.Lineup
 {

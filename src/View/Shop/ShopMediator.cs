@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using ELVABEX.MVCS.Controller;
 using ELVABEX.MVCS.Model;
-using ELVABEX.MVCS.View.Basegame;
-using ELVABEX.MVCS.View.Boosterpacks;
-using ELVABEX.MVCS.View.Racegame;
-using ELVABEX.MVCS.View.SaiShop;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 

@@ -1,10 +1,8 @@
 using DG.Tweening;
 using FluorineFx;
-using ELVABEX.MVCS.Component;
 using ELVABEX.MVCS.Controller;
 using ELVABEX.MVCS.Model;
 using ELVABEX.MVCS.View.Elements;
-using ELVABEX.MVCS.View.Popups;
 using strange.extensions.signal.impl;
 using System;
 using System.Collections.Generic;

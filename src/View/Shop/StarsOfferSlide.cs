@@ -1,8 +1,6 @@
-using ELVABEX.MVCS.Component;
 using ELVABEX.MVCS.Controller;
 using ELVABEX.MVCS.Model;
 using ELVABEX.MVCS.View.Elements;
-using ELVABEX.MVCS.View.Popups;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GU.Components;
+using ELVABEX.Components;
 using ELVABEX.MVCS.Controller;
 using ELVABEX.MVCS.Model;
 using strange.extensions.signal.impl;

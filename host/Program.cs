@@ -1,0 +1,148 @@
+// The start: plays the engine player's part for the game's scripts. It builds the scene's root
+// object with GameBootstrap (and the scene components nothing in the code creates), runs the frame
+// loop in real time, and reads typed lines as the player's finger and eyes.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using ELVABEX;
+using ELVABEX.MVCS.Controller;
+using ELVABEX.MVCS.View;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+public static class GameHost
+{
+    public const float FrameSeconds = 1f / 30f;
+
+    /// <summary>The scene: a root object with the bootstrap and the scene components.</summary>
+    public static GameObject Boot()
+    {
+        var root = new GameObject("GameBootstrap");
+        root.AddComponent<GameBootstrap>();
+        root.AddComponent<ApplicationStateMonitor>();
+        root.AddComponent<ELVABEX.MVCS.Controller.Logger>();
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        // The debug overlay is a scene object of its own; its art is a blank placeholder.
+        GameObject overlay = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/DebugSystemInfo"));
+        overlay.transform.SetParent(root.transform, false);
+        overlay.GetComponent<DebugSystemInfo>();
+        return root;
+    }
+
+    /// <summary>The active game views and, below each, its texts and controls.</summary>
+    public static string Show()
+    {
+        var output = new StringBuilder();
+        foreach (GameObject root in Player.Roots) {
+            Describe(root.transform, "/" + root.name, output);
+        }
+        return output.ToString();
+    }
+
+    private static void Describe(Transform node, string path, StringBuilder output)
+    {
+        GameObject gameObject = node.gameObject;
+        if (!gameObject.activeSelf) {
+            return;
+        }
+        foreach (Component component in gameObject.GetComponents<Component>()) {
+            if (component is AbstractView) {
+                output.AppendLine("view " + component.GetType().Name + " " + path);
+            } else if (component is Text text && !string.IsNullOrEmpty(text.text)) {
+                output.AppendLine("  text " + path + ": " + text.text);
+            } else if (component is InputField input) {
+                output.AppendLine("  input " + path + ": " + input.text);
+            } else if (component is Toggle toggle) {
+                output.AppendLine("  toggle " + path + ": " + (toggle.isOn ? "on" : "off"));
+            } else if (component is Button button) {
+                output.AppendLine("  button " + path + (button.interactable ? "" : " (disabled)"));
+            }
+        }
+        for (int i = 0; i < node.childCount; i++) {
+            Transform child = node.GetChild(i);
+            Describe(child, path + "/" + child.name, output);
+        }
+    }
+
+    /// <summary>Runs one typed line; answers what the player sees, or null to quit.</summary>
+    public static string Execute(string line, Action<float> wait)
+    {
+        string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) {
+            return "";
+        }
+        switch (words[0]) {
+            case "show":
+                return Show();
+            case "click" when words.Length > 1:
+                GameObject clicked = GameObject.Find(words[1]);
+                if (clicked == null) {
+                    return "no active object " + words[1];
+                }
+                Finger.Click(clicked);
+                return "clicked " + words[1];
+            case "type" when words.Length > 1:
+                GameObject typed = GameObject.Find(words[1]);
+                if (typed == null) {
+                    return "no active object " + words[1];
+                }
+                Finger.Type(typed, words.Length > 2 ? words[2] : "");
+                return "typed into " + words[1];
+            case "wait" when words.Length > 1:
+                wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                return "";
+            case "quit":
+                return null;
+            default:
+                return "commands: show | click <path> | type <path> <text> | wait <seconds> | quit";
+        }
+    }
+
+    public static void Main()
+    {
+        var lines = new BlockingCollection<string>();
+        var reader = new Thread(() => {
+            string line;
+            while ((line = Console.ReadLine()) != null) {
+                lines.Add(line);
+            }
+            lines.Add("quit");
+        }) { IsBackground = true };
+        reader.Start();
+
+        Boot();
+        var clock = Stopwatch.StartNew();
+        double last = 0;
+        void StepRealTime()
+        {
+            Thread.Sleep(TimeSpan.FromSeconds(FrameSeconds));
+            double now = clock.Elapsed.TotalSeconds;
+            Player.Step((float)(now - last));
+            last = now;
+        }
+        void Wait(float seconds)
+        {
+            double until = clock.Elapsed.TotalSeconds + seconds;
+            while (clock.Elapsed.TotalSeconds < until && !Player.QuitRequested) {
+                StepRealTime();
+            }
+        }
+
+        while (!Player.QuitRequested) {
+            StepRealTime();
+            while (lines.TryTake(out string line)) {
+                string answer = Execute(line, Wait);
+                if (answer == null) {
+                    return;
+                }
+                Console.Write(answer.Length == 0 || answer.EndsWith("\n") ? answer : answer + "\n");
+                Console.Out.Flush();
+            }
+        }
+    }
+}

@@ -1,0 +1,420 @@
+// Stand-in of the game's server: processData and setElement, which change the in-memory data and
+// answer with the changed rows as notifications.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using FluorineFx;
+
+namespace GameServer
+{
+    public sealed partial class Server
+    {
+        private static readonly string[] FormationKeys = { "club_id", "match_id", "card_id", "formation_type_id", "marking", "engagement", "tactic", "offside_trap", "captain", "corner", "penalty", "freekick" };
+
+        private ASObject ProcessData(string context, string action, IDictionary<string, object> p)
+        {
+            var r = new Reply(D);
+            switch (context)
+            {
+                case "tick":
+                case "pushNotification":
+                case "clientAction":
+                case "log":
+                case "sortCards":
+                    return r.Build();
+                case "setFormation": return SetFormation(r, p);
+                case "setHalftimeCard":
+                {
+                    ASObject m = D.Find("match", GameData.Num(V(p, "matchId")));
+                    if (m == null) return r.Fail("label_error", "No such match");
+                    int side = GameData.Num(m["club_1_id"]) == D.ClubId ? 1 : 2;
+                    ASObject f = D.Find("formation_base", GameData.Num(m["formation_base_id" + side]));
+                    if (f == null) return r.Fail("label_error", "No lineup for this match");
+                    long card = GameData.Num(V(p, "cardId"));
+                    if (card > 0)
+                    {
+                        ASObject stack = UseCard(card);
+                        if (stack == null) return r.Fail("label_error", "Card not available");
+                        r.Notify("v_card_stack", stack);
+                    }
+                    f["card_id"] = (int)card;
+                    return r.Add("match", m).Add("formation_base", f).Build();
+                }
+                case "united1on1Matchmaking":
+                case "united1on1":
+                    return OneOnOne(r, context, action, p);
+                case "buyBoosterPackOffer":
+                {
+                    ASObject offer = D.Find("boosterpack_offers", GameData.Num(V(p, "boosterpack_offer_id")));
+                    if (offer == null) return r.Fail("label_error", "No such offer");
+                    int price = (int)GameData.Num(offer["v_price"]);
+                    if (D.Stars < price) return r.Fail("text_error_not_enough_stars", "Not enough stars.");
+                    D.Stars -= price;
+                    int packs = Math.Max(1, (int)GameData.Num(offer["amount"]));
+                    for (int i = 0; i < packs; i++)
+                    {
+                        long id = D.NextId("v_card_deck_booster");
+                        D.Rows("v_card_deck_booster").Add(new ASObject
+                        {
+                            { "v_card_deck_booster_id", (int)id },
+                            { "boosterpack", new ASObject { { "boosterpack_id", (int)id }, { "amount", 1 }, { "boosterpack_name", offer["v_boosterpack_name"] }, { "type", offer["type"] }, { "rarity", offer["v_boosterpack_rarity"] }, { "v_content", new object[0] } } }
+                        });
+                    }
+                    D.Club["v_num_boosterpack"] = D.Rows("v_card_deck_booster").Count;
+                    return r.NotifyResources().Build();
+                }
+                case "unpackBooster":
+                {
+                    var decks = action == "unpackAll" ? D.Rows("v_card_deck_booster").ToList() : D.Rows("v_card_deck_booster").Where(b => GameData.Num(b["v_card_deck_booster_id"]) == GameData.Num(V(p, "id"))).ToList();
+                    if (decks.Count == 0) return r.Fail("label_error", "No such booster");
+                    var changed = new List<ASObject>();
+                    foreach (ASObject deck in decks)
+                    {
+                        D.Rows("v_card_deck_booster").Remove(deck);
+                        var cards = ((object[])D.Extra["booster_cards"]).Select(GameData.Clone).ToArray();
+                        foreach (ASObject c in cards) changed.Add(AddCards(GameData.Num(c["id"]), (int)GameData.Num(c["cnt"])));
+                        r.Add("v_unpacked_booster", new ASObject { { "cards", cards } });
+                    }
+                    D.Club["v_num_boosterpack"] = D.Rows("v_card_deck_booster").Count;
+                    foreach (ASObject s in changed.Distinct()) r.Notify("v_card_stack", s);
+                    return r.Notify("club", D.Club).Build();
+                }
+                case "buyUserOffer":
+                {
+                    ASObject offer = D.Rows("v_user_offer").FirstOrDefault(o => Equals(o["handlerId"], V(p, "handlerId")));
+                    if (offer == null) return r.Add("result", Result(false)).Build();
+                    int price = (int)GameData.Num(V(offer["price"] as IDictionary<string, object>, "stars"));
+                    if (D.Stars < price) return r.Fail("text_error_not_enough_stars", "Not enough stars.");
+                    D.Stars -= price;
+                    D.Rows("v_user_offer").Remove(offer);
+                    return r.Add("result", Result(true)).NotifyResources().Build();
+                }
+                case "userEvents":
+                {
+                    ASObject ev = D.Find("club_user_event", GameData.Num(V(p, "clubUserEventId")));
+                    if (ev == null) return r.Add("result", Result(false)).Build();
+                    ev["v_is_new"] = 0;
+                    D.Rows("club_user_event").Remove(ev);
+                    D.Rows("club_user_event_history").Insert(0, ev);
+                    if (action == "collect")
+                    {
+                        r.Add("result", Result(true));
+                        r.Notify("v_user_event_list", D.Rows("club_user_event").Cast<object>().ToArray());
+                    }
+                    return r.Build();
+                }
+                case "rewardLoginBonus":
+                {
+                    var config = (ASObject)D.Singletons["v_config_club"]["club_config"];
+                    bool grant = !GameData.Truth(config.GetValueOrDefault("login_bonus_rewarded"));
+                    if (grant)
+                    {
+                        config["login_bonus_rewarded"] = 1;
+                        D.Money += (int)GameData.Num(D.Extra["login_bonus_money"]);
+                        r.Notify("v_config_club", D.Singletons["v_config_club"]).NotifyResources();
+                    }
+                    return r.Add("result", Result(grant)).Build();
+                }
+                case "SaiBookProduct":
+                    // No store receipt can be verified here: the purchase is not credited.
+                    return r.Add("v_sai_status_code", new ASObject { { "code", 402 } }).Build();
+            }
+            return r.Build();
+        }
+
+        private ASObject SetFormation(Reply r, IDictionary<string, object> p)
+        {
+            ASObject m = D.Find("match", GameData.Num(V(p, "match_id")));
+            if (m == null) return r.Fail("label_error", "No such match");
+            long club = V(p, "club_id") == null ? D.ClubId : GameData.Num(V(p, "club_id"));
+            int side = GameData.Num(m["club_1_id"]) == club ? 1 : 2;
+            ASObject f = D.Find("formation_base", GameData.Num(m["formation_base_id" + side]));
+            if (f == null)
+            {
+                f = new ASObject { { "formation_base_id", (int)D.NextId("formation_base") }, { "formation_base_db", D.Db } };
+                D.Rows("formation_base").Add(f);
+                m["formation_base_id" + side] = f["formation_base_id"];
+            }
+            foreach (string k in FormationKeys.Concat(Enumerable.Range(1, 16).Select(n => "player" + n + "_id")))
+            {
+                if (p.ContainsKey(k)) f[k] = p[k];
+            }
+            f["club_id"] = (int)club;
+            f["match_id"] = m["match_id"];
+            D.Normalize("formation_base", f);
+
+            if (V(p, "preset_slots_ids") is IDictionary<string, object> slots)
+            {
+                foreach (object presetId in slots.Values)
+                {
+                    ASObject preset = D.Find("formation_preset", GameData.Num(presetId));
+                    if (preset == null) continue;
+                    foreach (string k in FormationKeys.Concat(Enumerable.Range(1, 16).Select(n => "player" + n + "_id")))
+                    {
+                        if (k != "match_id" && p.ContainsKey(k)) preset[k] = p[k];
+                    }
+                }
+            }
+            return r.Add("result", Result(new ASObject { { "formation_base", f } })).Notify("match", m).Build();
+        }
+
+        private ASObject OneOnOne(Reply r, string context, string action, IDictionary<string, object> p)
+        {
+            ASObject u = D.Singletons["v_united1on1"];
+            double now = GameData.NowStamp();
+            var match = new ASObject { { "match_id", 0 }, { "gmt_time", now + 600 } };
+            switch (context + "/" + action)
+            {
+                case "united1on1Matchmaking/create":
+                    u["running_united_1on1_matchmaking"] = new ASObject
+                    {
+                        { "united_1on1_matchmaking_id", (int)D.NextId("united_1on1") }, { "united_1on1_id", 0 }, { "status", "open" },
+                        { "handicap", (int)GameData.Num(V(p, "handicap")) }, { "with_overtime", (int)GameData.Num(V(p, "overtime")) }, { "with_penalty", (int)GameData.Num(V(p, "penalty")) },
+                        { "strength_type", V(p, "strengthType") }, { "payment_type", V(p, "paymentType") }, { "v_costs", new ASObject() }, { "v_match", match }
+                    };
+                    break;
+                case "united1on1Matchmaking/cancel":
+                    u["running_united_1on1_matchmaking"] = null;
+                    break;
+                case "united1on1/invite":
+                    u["running_united_1on1"] = new ASObject
+                    {
+                        { "united_1on1_id", (int)D.NextId("united_1on1") }, { "status", "invited" },
+                        { "handicap", (int)GameData.Num(V(p, "handicap")) }, { "with_overtime", (int)GameData.Num(V(p, "overtime")) }, { "with_penalty", (int)GameData.Num(V(p, "penalty")) },
+                        { "club_db", V(p, "clubDb") }, { "club_id", V(p, "clubId") }, { "v_costs", new ASObject() }, { "v_match", match }
+                    };
+                    break;
+                case "united1on1/cancel":
+                    u["running_united_1on1"] = null;
+                    break;
+                case "united1on1/startChain":
+                    u["running_united_1on1_chain"] = new ASObject
+                    {
+                        { "united_1on1_chain_id", (int)D.NextId("united_1on1") }, { "rounds", (int)GameData.Num(V(p, "rounds")) }, { "current", 1 }, { "status", "running" }, { "v_connected_1on1", new object[0] }
+                    };
+                    break;
+                default:
+                    if (u["running_united_1on1"] is ASObject running) running["status"] = action;
+                    break;
+            }
+            return r.Notify("v_united1on1", u).Notify("v_club_resources", D.Singletons["v_club_resources"]).Build();
+        }
+
+        // ---- setElement ----
+
+        private ASObject SetElement(string type, long id, string action, IDictionary<string, object> p)
+        {
+            var r = new Reply(D);
+            switch (type + "/" + action)
+            {
+                case "player/trikot_number":
+                {
+                    ASObject pl = OwnPlayer(id);
+                    if (pl == null) return r.Fail("label_error", "No such player");
+                    long number = GameData.Num(V(p, "trikot_number"));
+                    if (OwnPlayers().Any(x => x != pl && GameData.Num(x.GetValueOrDefault("trikot_number")) == number)) return r.Fail("label_error", "The number is taken.");
+                    pl["trikot_number"] = (int)number;
+                    return r.Notify("player", pl).Build();
+                }
+                case "player/play_card":
+                {
+                    ASObject pl = OwnPlayer(id);
+                    if (pl == null) return r.Fail("label_error", "No such player");
+                    long cardId = GameData.Num(V(p, "cardId"));
+                    if (cardId == 0) return r.Build();
+                    ASObject card = D.Find("card", cardId);
+                    ASObject stack = UseCard(cardId);
+                    if (card == null || stack == null) return r.Fail("label_error", "Card not available");
+                    if (V(p, "nickname") is string nick) pl["nickname"] = nick;
+                    switch (card["subcategory"] as string)
+                    {
+                        case "form": pl["prop_form"] = Math.Min(10, GameData.Dbl(pl.GetValueOrDefault("prop_form")) + 1); break;
+                        case "stamina": pl["prop_stamina"] = Math.Min(10, GameData.Dbl(pl.GetValueOrDefault("prop_stamina")) + 1); break;
+                        case "freshness": pl["prop_freshness"] = 10.0; break;
+                        case "injury": pl["injury_days"] = 0; pl["bruise_days"] = 0; pl["v_bruised"] = 0; break;
+                    }
+                    return r.Notify("player", pl).Notify("v_card_stack", stack).Build();
+                }
+                case "player/contract":
+                {
+                    ASObject pl = OwnPlayer(id);
+                    if (pl == null) return r.Fail("label_error", "No such player");
+                    int weeks = (int)GameData.Num(V(p, "v_contract_duration"));
+                    var offer = (pl.GetValueOrDefault("v_available_contracts") as object[] ?? new object[0]).OfType<ASObject>().FirstOrDefault(c => GameData.Num(c["duration"]) == weeks);
+                    if (offer == null || !GameData.Truth(offer.GetValueOrDefault("valid"))) return r.Fail("label_error", "This contract is not offered.");
+                    pl["v_contract_duration"] = weeks;
+                    pl["contract_runtime"] = weeks;
+                    pl["v_contract_remaining_weeks"] = weeks;
+                    pl["wage"] = offer["wage"];
+                    pl["contract_end"] = GameData.NowStamp() + weeks * 7 * 86400.0;
+                    return r.Notify("player", pl).NotifyResources().Build();
+                }
+                case "player/change_type":
+                {
+                    ASObject pl = OwnPlayer(id);
+                    if (pl == null) return r.Fail("label_error", "No such player");
+                    pl["training_type"] = (V(p, "type") as string ?? "").ToUpperInvariant();
+                    return r.Notify("player", pl).Build();
+                }
+                case "player/on_transfer":
+                {
+                    ASObject pl = OwnPlayer(id);
+                    if (pl == null) return r.Fail("label_error", "No such player");
+                    var t = (ASObject)GameData.Clone(pl);
+                    t.Remove("player_id");
+                    t.Remove("player_db");
+                    t["transferplayer_id"] = (int)D.NextId("transferplayer");
+                    t["transferplayer_db"] = D.Db;
+                    t["startprice"] = Math.Max(1, (int)GameData.Num(pl.GetValueOrDefault("sv")));
+                    t["act_bid"] = 0; t["agent_max_bid"] = 0; t["bidder_club_id"] = 0; t["counter_bids"] = 0; t["v_bid"] = 0; t["v_observe"] = 0; t["finished"] = 0;
+                    t["transfer_stamp"] = GameData.NowStamp() + 2 * 86400.0;
+                    D.Normalize("transferplayer", t);
+                    D.Rows("transferplayer").Add(t);
+                    pl["club_id"] = 0;
+                    return r.Notify("player", pl).Notify("transferplayer", t).Build();
+                }
+                case "transferplayer/agent_bid":
+                {
+                    ASObject t = D.Find("transferplayer", id);
+                    if (t == null || GameData.Truth(t.GetValueOrDefault("finished"))) return r.Fail("label_error", "The auction is over.");
+                    long bid = GameData.Num(V(p, "bid"));
+                    long act = GameData.Num(t.GetValueOrDefault("act_bid"));
+                    bool leading = GameData.Num(t.GetValueOrDefault("bidder_club_id")) == D.ClubId;
+                    double pct = GameData.Dbl(D.Singletons["v_config_transfer"].GetValueOrDefault("next_bid_pct"));
+                    long min = leading ? GameData.Num(t.GetValueOrDefault("agent_max_bid")) + 1 : act > 0 ? (long)Math.Ceiling(act * (pct > 0 ? pct : 1.1)) : GameData.Num(t.GetValueOrDefault("startprice"));
+                    if (bid < min) return r.Fail("label_error", "The bid is too low.");
+                    if (bid > D.Money) return r.Fail("label_error", "Not enough money.");
+                    if (!leading) t["act_bid"] = (int)(act > 0 ? min : GameData.Num(t.GetValueOrDefault("startprice")));
+                    t["agent_max_bid"] = (int)bid;
+                    t["bidder_club_id"] = (int)D.ClubId;
+                    t["counter_bids"] = (int)GameData.Num(t.GetValueOrDefault("counter_bids")) + 1;
+                    t["v_bid"] = 1;
+                    var bids = t.GetValueOrDefault("last_bids") as ASObject ?? new ASObject();
+                    bids["b" + bids.Count] = new ASObject { { "club_db", D.Db }, { "clubname", D.Club["name"] }, { "bid", t["act_bid"] } };
+                    t["last_bids"] = bids;
+                    if (!D.Watchlist.Contains(id)) D.Watchlist.Add(id);
+                    return r.Notify("transferplayer", t).Build();
+                }
+                case "transfer_watchlist/set":
+                case "transfer_watchlist/delete":
+                {
+                    long tid = GameData.Num(V(p, "transferplayer_id"));
+                    ASObject t = D.Find("transferplayer", tid);
+                    if (t == null) return r.Fail("label_error", "No such player");
+                    D.Watchlist.Remove(tid);
+                    if (action == "set") D.Watchlist.Add(tid);
+                    t["v_observe"] = action == "set" ? 1 : 0;
+                    return r.Build();
+                }
+                case "account_club/activate":
+                {
+                    ASObject ac = D.Find("account_club", id);
+                    if (ac == null) return r.Fail("label_error", "No such club");
+                    D.ClubId = GameData.Num(ac["club_id"]);
+                    return r.Build();
+                }
+                case "account_setting_pushnotification/set_filter":
+                {
+                    ASObject s = D.Find(type, id);
+                    if (s == null) return r.Fail("label_error", "No such setting");
+                    foreach (var e in p) s[e.Key] = GameData.Truth(e.Value);
+                    return r.Build();
+                }
+                case "club_building_upgrades/buy":
+                case "club_building_upgrades/extend":
+                {
+                    ASObject o = action == "buy"
+                        ? D.Rows("upgrade_offer").FirstOrDefault(x => GameData.Num(x["building_upgrades_id"]) == GameData.Num(V(p, "building_upgrade_id")))
+                        : D.Rows("upgrade_offer").FirstOrDefault(x => GameData.Num(x.GetValueOrDefault("v_clubBuildingId")) == GameData.Num(V(p, "club_building_upgrade_id")) && GameData.Num(x.GetValueOrDefault("v_clubBuildingId")) != 0);
+                    if (o == null) return r.Fail("label_error", "No such upgrade");
+                    int price = (int)GameData.Num(GameData.Truth(o.GetValueOrDefault("v_isDiscounted")) ? o["v_discountPrice"] : o["price"]);
+                    if (D.Stars < price) return r.Fail("text_error_not_enough_stars", "Not enough stars.");
+                    D.Stars -= price;
+                    int days = (int)GameData.Num(o.GetValueOrDefault("contract_duration"));
+                    if (action == "buy")
+                    {
+                        o["v_status"] = "active";
+                        o["v_clubBuildingId"] = (int)D.NextId("club_building_upgrades");
+                        D.Rows("club_building_upgrades").Add(new ASObject { { "club_building_upgrades_id", o["v_clubBuildingId"] }, { "building_upgrades_id", o["building_upgrades_id"] }, { "visible", 1 }, { "valid_till", GameData.NowStamp() + days * 86400.0 } });
+                        o["v_remainingDays"] = days;
+                    }
+                    else
+                    {
+                        o["v_remainingDays"] = (int)GameData.Num(o.GetValueOrDefault("v_remainingDays")) + days;
+                    }
+                    return r.NotifyResources().Notify("v_shop_offer_states", D.Singletons["v_shop_offer_states"]).Build();
+                }
+                case "global_shop_offer/buy":
+                {
+                    ASObject o = D.Find(type, id);
+                    if (o == null) return r.Fail("label_error", "No such offer");
+                    int max = (int)GameData.Num(o.GetValueOrDefault("v_max_buy"));
+                    int bought = (int)GameData.Num(o.GetValueOrDefault("bought"));
+                    if (max > 0 && bought >= max) return r.Fail("label_error", "Sold out.");
+                    int price = (int)GameData.Num(o["v_package_price"]);
+                    if (D.Stars < price) return r.Fail("text_error_not_enough_stars", "Not enough stars.");
+                    D.Stars -= price;
+                    o["bought"] = bought + 1;
+                    foreach (ASObject item in (object[])o["v_package_items"])
+                    {
+                        int amount = (int)GameData.Num(item["amount"]);
+                        switch (item["type"] as string)
+                        {
+                            case "stars": D.Stars += amount; break;
+                            case "money": D.Money += amount; break;
+                            case "card":
+                                if (item.GetValueOrDefault("v_data") is IDictionary<string, object> data) r.Notify("v_card_stack", AddCards(GameData.Num(V(data, "card_id")), amount));
+                                break;
+                        }
+                    }
+                    return r.Notify("global_shop_offer", o).NotifyResources().Build();
+                }
+                case "global_shop_offer/activate":
+                {
+                    ASObject o = D.Find(type, id);
+                    if (o == null) return r.Fail("label_error", "No such offer");
+                    o["status"] = "active";
+                    return r.Add("result", Result((int)id)).Notify("global_shop_offer", o).Build();
+                }
+                case "v_shop_premium_offer/book":
+                {
+                    ASObject o = D.Find(type, id);
+                    if (o == null) return r.Fail("label_error", "No such offer");
+                    int price = GameData.Truth(o.GetValueOrDefault("isFree")) ? 0 : (int)GameData.Num(o["price"]);
+                    if (D.Stars < price) return r.Fail("text_error_not_enough_stars", "Not enough stars.");
+                    D.Stars -= price;
+                    double until = Math.Max(GameData.NowStamp(), GameData.Dbl(D.Account.GetValueOrDefault("package_duration"))) + GameData.Num(o["days"]) * 86400.0;
+                    D.Account["package_duration"] = until;
+                    D.Account["v_is_premium"] = 1;
+                    D.Singletons["v_club_resources"]["premiumDuration"] = until;
+                    return r.NotifyResources().Build();
+                }
+            }
+            return r.Fail("label_error", "Unknown action " + type + "/" + action);
+        }
+
+        private ASObject OwnPlayer(long id) => OwnPlayers().FirstOrDefault(x => GameData.Num(x["player_id"]) == id);
+
+        /// <summary>Plays one card of the stack; null when none is left.</summary>
+        private ASObject UseCard(long cardId)
+        {
+            ASObject stack = D.Rows("v_card_stack").FirstOrDefault(s => GameData.Num(s["card_id"]) == cardId);
+            if (stack == null || GameData.Num(stack["amount"]) <= 0) return null;
+            stack["amount"] = (int)GameData.Num(stack["amount"]) - 1;
+            stack["played"] = (int)GameData.Num(stack.GetValueOrDefault("played")) + 1;
+            return stack;
+        }
+
+        private ASObject AddCards(long cardId, int count)
+        {
+            ASObject stack = D.Rows("v_card_stack").FirstOrDefault(s => GameData.Num(s["card_id"]) == cardId);
+            if (stack == null)
+            {
+                stack = new ASObject { { "v_card_stack_id", (int)D.NextId("v_card_stack") }, { "card_id", (int)cardId }, { "amount", 0 }, { "played", 0 }, { "is_hidden", 0 }, { "card_not_usable", 0 }, { "max_cards_allowed_for_club", 99 } };
+                D.Rows("v_card_stack").Add(stack);
+            }
+            stack["amount"] = (int)GameData.Num(stack["amount"]) + count;
+            return stack;
+        }
+    }
+}

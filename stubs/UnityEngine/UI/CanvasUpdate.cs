@@ -1,0 +1,27 @@
+// Stand-in for the engine's UnityEngine.UI.CanvasUpdate and ICanvasElement: the canvas rebuild
+// stages and the interface of an element rebuilt in them. No rebuild loop runs here.
+namespace UnityEngine.UI
+{
+    public enum CanvasUpdate
+    {
+        Prelayout = 0,
+        Layout = 1,
+        PostLayout = 2,
+        PreRender = 3,
+        LatePreRender = 4,
+        MaxUpdateValue = 5
+    }
+
+    public interface ICanvasElement
+    {
+        void Rebuild(CanvasUpdate executing);
+
+        Transform transform { get; }
+
+        void LayoutComplete();
+
+        void GraphicUpdateComplete();
+
+        bool IsDestroyed();
+    }
+}
