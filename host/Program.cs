@@ -47,10 +47,15 @@ public static class GameHost
     private static void Describe(Transform node, string path, StringBuilder output)
     {
         GameObject gameObject = node.gameObject;
-        if (!gameObject.activeSelf) {
+        // What the player can't see: inactive, faded out, or on a canvas that isn't drawn.
+        // (GetComponents, not GetComponent: asking a placeholder for a missing component adds one.)
+        Component[] components = gameObject.GetComponents<Component>();
+        if (!gameObject.activeSelf
+            || components.OfType<CanvasGroup>().Any(group => group.alpha < 0.01f)
+            || components.OfType<Canvas>().Any(canvas => !canvas.enabled)) {
             return;
         }
-        foreach (Component component in gameObject.GetComponents<Component>()) {
+        foreach (Component component in components) {
             if (component is AbstractView) {
                 output.AppendLine("view " + component.GetType().Name + " " + path);
             } else if (component is Text text && !string.IsNullOrEmpty(text.text)) {

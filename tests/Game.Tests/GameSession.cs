@@ -52,9 +52,35 @@ namespace Game.Tests
 
         public bool Shows(string viewName) => Show().Contains("view " + viewName + " ");
 
-        public bool WaitFor(string viewName, float gameSeconds = 30f) => StepUntil(() => Shows(viewName), gameSeconds);
+        /// <summary>Waits until the view shows, then a moment more, as a player looks before tapping.</summary>
+        public bool WaitFor(string viewName, float gameSeconds = 30f)
+        {
+            bool shown = StepUntil(() => Shows(viewName), gameSeconds);
+            Wait(0.2f);
+            return shown;
+        }
 
-        public string Do(string line) => GameHost.Execute(line, Wait);
+        /// <summary>A typed host line, then a few frames, as a player's pace gives them.</summary>
+        public string Do(string line)
+        {
+            string answer = GameHost.Execute(line, Wait);
+            Wait(0.2f);
+            return answer;
+        }
+
+        /// <summary>Logs in on the login view as the player does, and waits for the home view.</summary>
+        public bool LogIn(string username = "manager", string password = "secret")
+        {
+            if (!WaitFor("LoginView")) {
+                return false;
+            }
+            Do("type " + LoginView + "/_inputUsername " + username);
+            Do("type " + LoginView + "/_inputPassword " + password);
+            Do("click " + LoginView + "/_btnLogin");
+            return WaitFor("HomeView");
+        }
+
+        public const string LoginView = "/GameBootstrap/StartScreen/LoginView";
 
         public void Dispose()
         {
