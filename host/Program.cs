@@ -39,7 +39,7 @@ public static class GameHost
     {
         var output = new StringBuilder();
         foreach (GameObject root in Player.Roots) {
-            Describe(root.transform, "/" + root.name, output);
+            Describe(root.transform, "/" + Name(root.transform), output);
         }
         return output.ToString();
     }
@@ -58,7 +58,7 @@ public static class GameHost
         foreach (Component component in components) {
             if (component is AbstractView) {
                 output.AppendLine("view " + component.GetType().Name + " " + path);
-            } else if (component is Text text && !string.IsNullOrEmpty(text.text)) {
+            } else if (component is Text text && text.enabled && !string.IsNullOrEmpty(text.text)) {
                 output.AppendLine("  text " + path + ": " + text.text);
             } else if (component is InputField input) {
                 output.AppendLine("  input " + path + ": " + input.text);
@@ -70,8 +70,41 @@ public static class GameHost
         }
         for (int i = 0; i < node.childCount; i++) {
             Transform child = node.GetChild(i);
-            Describe(child, path + "/" + child.name, output);
+            Describe(child, path + "/" + Name(child), output);
         }
+    }
+
+    /// <summary>An object's name in a path; a name its earlier siblings already have gets "#n".</summary>
+    private static string Name(Transform node)
+    {
+        IEnumerable<Transform> siblings = node.parent != null
+            ? Enumerable.Range(0, node.parent.childCount).Select(node.parent.GetChild)
+            : Player.Roots.Select(root => root.transform);
+        int earlier = siblings.TakeWhile(sibling => sibling != node).Count(sibling => sibling.name == node.name);
+        return earlier == 0 ? node.name : node.name + "#" + earlier;
+    }
+
+    /// <summary>The active object at a path as show prints it (names may hold a slash).</summary>
+    public static GameObject Find(string path)
+    {
+        return Find(Player.Roots.Select(root => root.transform), path.TrimStart('/'));
+    }
+
+    private static GameObject Find(IEnumerable<Transform> nodes, string rest)
+    {
+        foreach (Transform node in nodes.Where(node => node.gameObject.activeSelf).ToList()) {
+            string name = Name(node);
+            if (rest == name) {
+                return node.gameObject;
+            }
+            if (rest.StartsWith(name + "/")) {
+                GameObject found = Find(Enumerable.Range(0, node.childCount).Select(node.GetChild), rest.Substring(name.Length + 1));
+                if (found != null) {
+                    return found;
+                }
+            }
+        }
+        return null;
     }
 
     /// <summary>Runs one typed line; answers what the player sees, or null to quit.</summary>
@@ -85,14 +118,14 @@ public static class GameHost
             case "show":
                 return Show();
             case "click" when words.Length > 1:
-                GameObject clicked = GameObject.Find(words[1]);
+                GameObject clicked = Find(words[1]);
                 if (clicked == null) {
                     return "no active object " + words[1];
                 }
                 Finger.Click(clicked);
                 return "clicked " + words[1];
             case "type" when words.Length > 1:
-                GameObject typed = GameObject.Find(words[1]);
+                GameObject typed = Find(words[1]);
                 if (typed == null) {
                     return "no active object " + words[1];
                 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
-#pragma warning disable SYSLIB0011 // BinaryFormatter is obsolete on .NET; SaveToFile/LoadFromFile keep it as written.
 
 using UnityEngine;
 

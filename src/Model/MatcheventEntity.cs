@@ -9,7 +9,7 @@ namespace ELVABEX.MVCS.Model
     /// narration snippets. "event_type" is the MatchEventType number; "snip_objs" holds the
     /// snippets, "keyevent" the key event, "info_table" and "infos" the data of info events.
     /// </summary>
-    public class MatcheventEntity : Entity
+    public class MatcheventEntity : Entity, IComparable<MatcheventEntity>
     {
         public const string TypeName = "matchevent";
 
@@ -188,6 +188,14 @@ namespace ELVABEX.MVCS.Model
                 default:
                     return false;
             }
+        }
+
+        /// <summary>
+        /// Orders events by playtime, as the liveticker lists them.
+        /// </summary>
+        public int CompareTo(MatcheventEntity other)
+        {
+            return other == null ? 1 : Playtime.CompareTo(other.Playtime);
         }
 
         /// <summary>

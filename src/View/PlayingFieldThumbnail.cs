@@ -6,7 +6,7 @@ namespace ELVABEX.MVCS.View
 {
     /// <summary>
     /// A miniature pitch that shows a formation, a tactic or a marking, named in its caption.
-    /// ContextParam holds what it shows: the formation type id, the tactic or the marking.
+    /// ContextParam holds what it shows: the formation type's entity id, the tactic or the marking.
     /// </summary>
     public class PlayingFieldThumbnail : MonoBehaviour
     {
@@ -17,7 +17,7 @@ namespace ELVABEX.MVCS.View
 
         public void ShowFormationType(FormationTypeEntity formation)
         {
-            ContextParam = formation.FormationTypeId.ToString();
+            ContextParam = formation.Id;
             _txtCaption.text = formation.Label;
         }
 

@@ -7,17 +7,23 @@ namespace ELVABEX.MVCS.View
 {
     /// <summary>
     /// The one modal message box, made once at startup under the context root: header, message,
-    /// an optional image and a close button. Its mediator decides what it shows and when.
+    /// an optional image, a close button and, for a card to pick, a select button. Its mediator
+    /// decides what it shows and when.
     /// </summary>
     public class PopupView : ViewWidget
     {
         public Signal OnClose = new Signal();
+
+        public Signal OnSelect = new Signal();
 
         [Inject]
         public IAssetManager AssetManager { get; set; }
 
         [SerializeField]
         private Button _btnClose;
+
+        [SerializeField]
+        private Button _btnSelect;
 
         [SerializeField]
         private Image _imgIcon;
@@ -33,11 +39,13 @@ namespace ELVABEX.MVCS.View
             base.Start();
 
             _btnClose.onClick.AddListener(OnCloseClicked);
+            _btnSelect.onClick.AddListener(OnSelectClicked);
         }
 
         protected override void OnDestroy()
         {
             _btnClose.onClick.RemoveListener(OnCloseClicked);
+            _btnSelect.onClick.RemoveListener(OnSelectClicked);
 
             base.OnDestroy();
         }
@@ -60,9 +68,22 @@ namespace ELVABEX.MVCS.View
             }
         }
 
+        /// <summary>
+        /// Shows or hides the button that picks what the popup shows (a card from the deck).
+        /// </summary>
+        public void SetSelectable(bool selectable)
+        {
+            _btnSelect.gameObject.SetActive(selectable);
+        }
+
         private void OnCloseClicked()
         {
             OnClose.Dispatch();
+        }
+
+        private void OnSelectClicked()
+        {
+            OnSelect.Dispatch();
         }
     }
 }

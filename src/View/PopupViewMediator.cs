@@ -9,7 +9,8 @@ namespace ELVABEX.MVCS.View
     /// Shows the popups asked for through ShowPopupSignal one at a time, with the card info and
     /// daily login bonus popups as messages of their own. Queueable popups wait for the ones before
     /// them; a popup that is not queueable is shown at once and the one it covers waits first in
-    /// line. Closing a popup calls its CloseCallback, then the next one is shown.
+    /// line. Closing a popup calls its CloseCallback, then the next one is shown. A card info popup
+    /// from a deck opened to use a card offers the card for selection through SelectedCardSignal.
     /// </summary>
     [Mediates(typeof(PopupView))]
     public class PopupViewMediator : Mediator
@@ -28,6 +29,9 @@ namespace ELVABEX.MVCS.View
         public ShowDailyLoginBonusSignal ShowDailyLoginBonusSignal { get; set; }
 
         [Inject]
+        public SelectedCardSignal SelectedCardSignal { get; set; }
+
+        [Inject]
         public ShowPopupSignal ShowPopupSignal { get; set; }
 
         [Inject]
@@ -36,6 +40,7 @@ namespace ELVABEX.MVCS.View
         public override void OnRegister()
         {
             View.OnClose.AddListener(OnPopupClosed);
+            View.OnSelect.AddListener(OnCardSelected);
             ShowPopupSignal.AddListener(OnShowPopup);
             ShowCardInfoPopupSignal.AddListener(OnShowCardInfoPopup);
             ShowDailyLoginBonusSignal.AddListener(OnShowDailyLoginBonus);
@@ -44,6 +49,7 @@ namespace ELVABEX.MVCS.View
         public override void OnRemove()
         {
             View.OnClose.RemoveListener(OnPopupClosed);
+            View.OnSelect.RemoveListener(OnCardSelected);
             ShowPopupSignal.RemoveListener(OnShowPopup);
             ShowCardInfoPopupSignal.RemoveListener(OnShowCardInfoPopup);
             ShowDailyLoginBonusSignal.RemoveListener(OnShowDailyLoginBonus);
@@ -78,10 +84,11 @@ namespace ELVABEX.MVCS.View
                 message += "\n" + Loca.GetText("label_rarity_" + card.Rarity);
             }
 
-            OnShowPopup(new ShowPopupVo
+            OnShowPopup(new CardPopupVo
                         {
                             Header = Loca.GetText("label_card_" + card.Name + "_short"),
-                            Message = message
+                            Message = message,
+                            Card = withContext ? card : null
                         });
         }
 
@@ -98,8 +105,24 @@ namespace ELVABEX.MVCS.View
         {
             _current = vo;
             View.SetData(vo);
+            View.SetSelectable(vo is CardPopupVo && ((CardPopupVo) vo).Card != null);
             View.BringToFront();
             View.Show();
+        }
+
+        /// <summary>
+        /// The card is handed on after its popup has closed, so the one choosing it takes over.
+        /// </summary>
+        private void OnCardSelected()
+        {
+            var cardPopup = _current as CardPopupVo;
+            if (cardPopup == null || cardPopup.Card == null)
+            {
+                return;
+            }
+
+            OnPopupClosed();
+            SelectedCardSignal.Dispatch(cardPopup.Card);
         }
 
         private void OnPopupClosed()
@@ -120,6 +143,12 @@ namespace ELVABEX.MVCS.View
                 _queue.RemoveFirst();
                 Show(next);
             }
+        }
+
+        /// <summary>A card info popup; Card is set when the card may be chosen.</summary>
+        private class CardPopupVo : ShowPopupVo
+        {
+            public CardEntity Card;
         }
     }
 }

@@ -171,9 +171,10 @@ namespace ELVABEX.MVCS.View
 
         private void OnPlayerClicked(IPlayerMarketValuesEntity player)
         {
-            var playerDetailViewParams = new ViewParams(GetType());
-            playerDetailViewParams.Add("Player", player);
-            playerDetailViewParams.Add("ClubId", player.ClubId);
+            // The list's sort goes along, so the detail view pages through the players in the
+            // same order.
+            var sortOrder = View.SortOrder;
+            var playerDetailViewParams = PlayerDetailsViewMediator.CreateViewParams(GetType(), player, sortOrder.Prop, sortOrder.Type, sortOrder.Descending);
 
             ChangeViewSignal.Dispatch(new ChangeViewVo(typeof(PlayerDetailView), playerDetailViewParams, player.ClubId, false));
         }

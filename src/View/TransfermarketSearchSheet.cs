@@ -172,7 +172,7 @@ namespace ELVABEX.MVCS.View
         public void InitPersonalityFilter()
         {
             string txt = Loca.GetText("label_personality");
-            _personalityDropdown.SetSelectedText(txt);
+            _personalityDropdown.SetSelectedText(txt, true);
 
             // Items and Ids are parallel lists, so both are cleared and filled in the same order;
             // index 0 is the "all" entry that counts as the default.
@@ -201,7 +201,7 @@ namespace ELVABEX.MVCS.View
         public void InitTalentFilter()
         {
             string locaTitleTxt = Loca.GetText("label_talent");
-            _talentDropdown.SetSelectedText(locaTitleTxt);
+            _talentDropdown.SetSelectedText(locaTitleTxt, true);
 
             _talentDropdown.Items.Clear();
             _talentDropdown.Ids.Clear();

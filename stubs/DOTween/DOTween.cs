@@ -142,6 +142,11 @@ namespace DG.Tweening
         internal static List<Tween> ByTarget(object target)
         {
             List<Tween> found = new List<Tween>();
+            if (target == null)
+            {
+                // No target (e.g. a component already gone) matches nothing, not the targetless sequences.
+                return found;
+            }
             foreach (Tween t in Active)
             {
                 if (t.isActive && ReferenceEquals(t.target, target))

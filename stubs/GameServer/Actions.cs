@@ -17,6 +17,8 @@ namespace GameServer
             switch (context)
             {
                 case "tick":
+                    // What changed since the last call: here the own club's money and stars.
+                    return r.NotifyResources().Build();
                 case "pushNotification":
                 case "clientAction":
                 case "log":
@@ -50,7 +52,7 @@ namespace GameServer
                     int price = (int)GameData.Num(offer["v_price"]);
                     if (D.Stars < price) return r.Fail("text_error_not_enough_stars", "Not enough stars.");
                     D.Stars -= price;
-                    int packs = Math.Max(1, (int)GameData.Num(offer["amount"]));
+                    int packs = Math.Max(1, (int)GameData.Num(offer["amount"])) + (int)GameData.Num(offer.GetValueOrDefault("v_additional_amount"));
                     for (int i = 0; i < packs; i++)
                     {
                         long id = D.NextId("v_card_deck_booster");
@@ -61,7 +63,7 @@ namespace GameServer
                         });
                     }
                     D.Club["v_num_boosterpack"] = D.Rows("v_card_deck_booster").Count;
-                    return r.NotifyResources().Build();
+                    return r.NotifyResources().Notify("v_cache_control", new ASObject { { "action", "remove" }, { "call", "getData" }, { "context", "cardDeckBooster" } }).Build();
                 }
                 case "unpackBooster":
                 {
@@ -94,13 +96,19 @@ namespace GameServer
                     ASObject ev = D.Find("club_user_event", GameData.Num(V(p, "clubUserEventId")));
                     if (ev == null) return r.Add("result", Result(false)).Build();
                     ev["v_is_new"] = 0;
-                    D.Rows("club_user_event").Remove(ev);
-                    D.Rows("club_user_event_history").Insert(0, ev);
                     if (action == "collect")
                     {
-                        r.Add("result", Result(true));
-                        r.Notify("v_user_event_list", D.Rows("club_user_event").Cast<object>().ToArray());
+                        // The rewards once; the card leaves the list when it is then reported viewed.
+                        if (GameData.Truth(ev.GetValueOrDefault("v_collected"))) return r.Add("result", Result(false)).Build();
+                        ev["v_collected"] = 1;
+                        foreach (object o in ev.GetValueOrDefault("v_rewards") as object[] ?? new object[0])
+                        {
+                            if (o is ASObject reward && Equals(reward.GetValueOrDefault("reward_type"), "money")) D.Money += (int)GameData.Num(reward["amount"]);
+                        }
+                        return r.Add("result", Result(true)).NotifyResources().Build();
                     }
+                    D.Rows("club_user_event").Remove(ev);
+                    D.Rows("club_user_event_history").Insert(0, ev);
                     return r.Build();
                 }
                 case "rewardLoginBonus":
@@ -147,7 +155,7 @@ namespace GameServer
             {
                 foreach (object presetId in slots.Values)
                 {
-                    ASObject preset = D.Find("formation_preset", GameData.Num(presetId));
+                    ASObject preset = D.Rows("formation_preset").FirstOrDefault(x => GameData.Num(x["club_id"]) == club && GameData.Num(x.GetValueOrDefault("slot")) == GameData.Num(presetId));
                     if (preset == null) continue;
                     foreach (string k in FormationKeys.Concat(Enumerable.Range(1, 16).Select(n => "player" + n + "_id")))
                     {
@@ -162,42 +170,140 @@ namespace GameServer
         {
             ASObject u = D.Singletons["v_united1on1"];
             double now = GameData.NowStamp();
-            var match = new ASObject { { "match_id", 0 }, { "gmt_time", now + 600 } };
+            var chain = u["running_united_1on1_chain"] as ASObject;
+            bool cup = chain != null && !(V(p, "united1on1ChainId") is string) && GameData.Num(V(p, "united1on1ChainId")) > 0;
             switch (context + "/" + action)
             {
                 case "united1on1Matchmaking/create":
-                    u["running_united_1on1_matchmaking"] = new ASObject
-                    {
-                        { "united_1on1_matchmaking_id", (int)D.NextId("united_1on1") }, { "united_1on1_id", 0 }, { "status", "open" },
-                        { "handicap", (int)GameData.Num(V(p, "handicap")) }, { "with_overtime", (int)GameData.Num(V(p, "overtime")) }, { "with_penalty", (int)GameData.Num(V(p, "penalty")) },
-                        { "strength_type", V(p, "strengthType") }, { "payment_type", V(p, "paymentType") }, { "v_costs", new ASObject() }, { "v_match", match }
-                    };
-                    break;
-                case "united1on1Matchmaking/cancel":
-                    u["running_united_1on1_matchmaking"] = null;
-                    break;
                 case "united1on1/invite":
-                    u["running_united_1on1"] = new ASObject
+                {
+                    // A match costs 100 stars (+100 prepaid for the opponent) or 1 ticket; a cup match the chain's costs.
+                    var costs = cup ? (ASObject)chain["v_costs"] : null;
+                    string pay = V(p, "paymentType") as string;
+                    int price = pay == "mp" ? (cup ? (int)GameData.Num(costs["mp"]) : 1) : (cup ? (int)GameData.Num(costs["stars"]) : 100) + (GameData.Truth(V(p, "prepay")) ? 100 : 0);
+                    string fail = Pay(pay, price);
+                    if (fail != null) return r.Fail(fail, "Not enough " + (pay == "mp" ? "tickets." : "stars."));
+                    long id = D.NextId("united_1on1");
+                    var row = new ASObject
                     {
-                        { "united_1on1_id", (int)D.NextId("united_1on1") }, { "status", "invited" },
+                        { "united_1on1_id", (int)id }, { "club_id", (int)D.ClubId }, { "club_db", D.Db }, { "status", "created" }, { "stamp", now },
                         { "handicap", (int)GameData.Num(V(p, "handicap")) }, { "with_overtime", (int)GameData.Num(V(p, "overtime")) }, { "with_penalty", (int)GameData.Num(V(p, "penalty")) },
-                        { "club_db", V(p, "clubDb") }, { "club_id", V(p, "clubId") }, { "v_costs", new ASObject() }, { "v_match", match }
+                        { "strength_type", V(p, "strengthType") }, { "payment_type", pay }, { "price", price }, { "v_costs", new ASObject() }, { "v_match", null }
                     };
+                    D.Rows("united_1on1").Add(row);
+                    if (action == "create")
+                    {
+                        row["united_1on1_matchmaking_id"] = (int)id;
+                        u[cup ? "running_united_1on1_matchmaking_cup" : "running_united_1on1_matchmaking"] = row;
+                        break;
+                    }
+                    // A direct challenge waits for the invited club; its match is set up at once.
+                    ASObject opponent = D.Find("club", GameData.Num(V(p, "clubId")));
+                    if (opponent == null) { Pay(pay, -price); return r.Fail("label_error", "No such club."); }
+                    row["status"] = "pending";
+                    row["opponent_club_id"] = opponent["club_id"];
+                    row["v_match"] = NewOneOnOneMatch(r, D.ClubId, GameData.Num(opponent["club_id"]), now + 600, row);
+                    u[cup ? "running_united_1on1_cup" : "running_united_1on1"] = row;
                     break;
+                }
+                case "united1on1Matchmaking/cancel":
                 case "united1on1/cancel":
-                    u["running_united_1on1"] = null;
+                {
+                    // Withdrawing ends the entry and gives its price back.
+                    long id = GameData.Num(V(p, action == "cancel" && context == "united1on1" ? "united1on1Id" : "united1on1MatchmakingId"));
+                    ASObject row = D.Find("united_1on1", id);
+                    if (row == null) return r.Fail("label_error", "No such 1on1.");
+                    row["status"] = "cancelled";
+                    Pay(row["payment_type"] as string, -(int)GameData.Num(row["price"]));
+                    foreach (string k in new[] { "running_united_1on1", "running_united_1on1_cup", "running_united_1on1_matchmaking", "running_united_1on1_matchmaking_cup" })
+                    {
+                        if (ReferenceEquals(u[k], row)) u[k] = null;
+                    }
+                    if (row["v_match"] is ASObject m) D.Rows("match").RemoveAll(x => GameData.Num(x["match_id"]) == GameData.Num(m["match_id"]));
                     break;
+                }
+                case "united1on1/accept":
+                case "united1on1/deny":
+                {
+                    // An incoming challenge: accepting pays its price (or was prepaid) and sets up the match.
+                    ASObject row = D.Find("united_1on1", GameData.Num(V(p, "united1on1Id")));
+                    if (row == null || !Equals(row["status"], "pending") || GameData.Num(row["opponent_club_id"]) != D.ClubId) return r.Fail("label_error", "This challenge is no longer open.");
+                    if (action == "deny")
+                    {
+                        row["status"] = "denied";
+                        CloseChallengeEvent(r, row);
+                        break;
+                    }
+                    string pay = V(p, "paymentType") as string;
+                    var costs = (ASObject)row["v_costs"];
+                    int price = GameData.Truth(row.GetValueOrDefault("prepaid")) ? 0 : (int)GameData.Num(costs[pay == "mp" ? "mp" : "stars"]);
+                    string fail = Pay(pay, price);
+                    if (fail != null) return r.Fail(fail, "Not enough " + (pay == "mp" ? "tickets." : "stars."));
+                    row["status"] = "started";
+                    CloseChallengeEvent(r, row);
+                    row["v_match"] = NewOneOnOneMatch(r, GameData.Num(row["club_id"]), D.ClubId, now + 600, row);
+                    u["running_united_1on1"] = row;
+                    break;
+                }
                 case "united1on1/startChain":
                     u["running_united_1on1_chain"] = new ASObject
                     {
-                        { "united_1on1_chain_id", (int)D.NextId("united_1on1") }, { "rounds", (int)GameData.Num(V(p, "rounds")) }, { "current", 1 }, { "status", "running" }, { "v_connected_1on1", new object[0] }
+                        { "united_1on1_chain_id", (int)D.NextId("united_1on1") }, { "rounds", (int)GameData.Num(V(p, "rounds")) }, { "current", 0 }, { "status", "running" },
+                        { "v_costs", GameData.Clone(D.Extra["cup_costs"]) }, { "v_connected_1on1", new object[0] }
                     };
+                    D.Rows("united_1on1").Add(new ASObject { { "united_1on1_id", u["running_united_1on1_chain"] is ASObject c ? c["united_1on1_chain_id"] : 0 }, { "status", "chain" } });
                     break;
                 default:
-                    if (u["running_united_1on1"] is ASObject running) running["status"] = action;
-                    break;
+                    return r.Fail("label_error", "Unknown action " + context + "/" + action);
             }
-            return r.Notify("v_united1on1", u).Notify("v_club_resources", D.Singletons["v_club_resources"]).Build();
+            return r.Notify("v_united1on1", u).NotifyResources().Build();
+        }
+
+        /// <summary>An answered challenge's event card leaves the list (the client never reports it viewed).</summary>
+        private void CloseChallengeEvent(Reply r, ASObject challenge)
+        {
+            foreach (ASObject ev in D.Rows("club_user_event").Where(e => Equals((e["data_user_event"] as ASObject)?["name"], "1on1_challenged") && GameData.Num(e["param"]) == GameData.Num(challenge["united_1on1_id"])).ToList())
+            {
+                D.Rows("club_user_event").Remove(ev);
+                D.Rows("club_user_event_history").Insert(0, ev);
+            }
+            r.Notify("v_user_event_list", D.Rows("club_user_event").Cast<object>().ToArray());
+        }
+
+        /// <summary>Takes (or, negative, gives back) the price in stars or tickets ("mp"); the error code when too little.</summary>
+        private string Pay(string paymentType, int price)
+        {
+            if (paymentType == "mp")
+            {
+                var res = D.Singletons["v_club_resources"];
+                if (GameData.Num(res["matchpoints"]) < price) return "text_error_not_enough_matchpoints";
+                res["matchpoints"] = (int)(GameData.Num(res["matchpoints"]) - price);
+                return null;
+            }
+            if (paymentType != "stars" || price == 0) return null;
+            if (D.Stars < price) return "text_error_not_enough_stars";
+            D.Stars -= price;
+            return null;
+        }
+
+        /// <summary>A 1on1 match row between two clubs, added to the matches; its v_match summary.</summary>
+        private ASObject NewOneOnOneMatch(Reply r, long club1, long club2, double kickoff, ASObject oneOnOne)
+        {
+            long id = D.NextId("match");
+            var m = new ASObject
+            {
+                { "match_id", (int)id }, { "match_type", "united-1on1" }, { "club_1_id", (int)club1 }, { "club_2_id", (int)club2 },
+                { "club_1_name", D.Find("club", club1)?["name"] }, { "club_2_name", D.Find("club", club2)?["name"] },
+                { "gmt_time", kickoff }, { "played", 0 }, { "goals_1", 0 }, { "goals_2", 0 }, { "united_id", oneOnOne["united_1on1_id"] }
+            };
+            foreach (var e in new ASObject { { "season", D.Singletons["v_config_game"]["season_current"] }, { "ccode", D.Db }, { "number", 0 }, { "v_is_running", 0 }, { "v_speedup", 1 }, { "v_formation_deadline", 0 }, { "club_1_avatar", "" }, { "club_2_avatar", "" }, { "formation_base_id1", 0 }, { "formation_base_id2", 0 }, { "layer", 0 }, { "division", 0 }, { "league_id", 0 } })
+            {
+                m[e.Key] = e.Value;
+            }
+            D.Normalize("match", m);
+            D.Rows("match").Add(m);
+            r.Notify("match", m);
+            return new ASObject { { "match_id", (int)id }, { "gmt_time", kickoff } };
         }
 
         // ---- setElement ----
@@ -254,6 +360,8 @@ namespace GameServer
                     ASObject pl = OwnPlayer(id);
                     if (pl == null) return r.Fail("label_error", "No such player");
                     pl["training_type"] = (V(p, "type") as string ?? "").ToUpperInvariant();
+                    // Training away from the current position runs a two-week malus.
+                    pl["v_type_changed_malus_days"] = Equals(pl["training_type"], pl.GetValueOrDefault("position")) ? 0 : 14;
                     return r.Notify("player", pl).Build();
                 }
                 case "player/on_transfer":
@@ -342,7 +450,7 @@ namespace GameServer
                     {
                         o["v_remainingDays"] = (int)GameData.Num(o.GetValueOrDefault("v_remainingDays")) + days;
                     }
-                    return r.NotifyResources().Notify("v_shop_offer_states", D.Singletons["v_shop_offer_states"]).Build();
+                    return r.NotifyResources().Notify("v_shop_offer_states", D.Singletons["v_shop_offer_states"]).Notify("v_cache_control", new ASObject { { "action", "remove" }, { "call", "getData" }, { "context", "buildingUpgradeOffers" } }).Build();
                 }
                 case "global_shop_offer/buy":
                 {
@@ -399,8 +507,8 @@ namespace GameServer
         private ASObject UseCard(long cardId)
         {
             ASObject stack = D.Rows("v_card_stack").FirstOrDefault(s => GameData.Num(s["card_id"]) == cardId);
-            if (stack == null || GameData.Num(stack["amount"]) <= 0) return null;
-            stack["amount"] = (int)GameData.Num(stack["amount"]) - 1;
+            // "amount" is what the club owns, "played" what it has used of it; the game shows the difference.
+            if (stack == null || GameData.Num(stack["amount"]) - GameData.Num(stack.GetValueOrDefault("played")) <= 0) return null;
             stack["played"] = (int)GameData.Num(stack.GetValueOrDefault("played")) + 1;
             return stack;
         }

@@ -19,7 +19,7 @@ namespace GameServer
             switch (procedure)
             {
                 case "getInfo": return GetInfo(S(a, 0));
-                case "getTranslation": return new Reply(D).Build();
+                case "getTranslation": return Translation(V(P(a, 2), "lcode") as string);
                 case "getData": return S(a, 0) == "main" ? Login(headers) : GetData(S(a, 0), P(a, 1));
                 case "getElement": return GetElement(S(a, 0), GameData.Num(At(a, 1)));
                 case "getElements": return GetElements(S(a, 0), P(a, 2), (int)GameData.Num(At(a, 3)), (int)GameData.Num(At(a, 4)), At(a, 5) as string, At(a, 6) as string);
@@ -108,6 +108,18 @@ namespace GameServer
             return pass == D.Password || pass.StartsWith(md5, StringComparison.OrdinalIgnoreCase);
         }
 
+        /// <summary>The texts of the asked language from the seed's "translations" (under "extra"), if it
+        /// has them; otherwise an empty reply, and the game keeps the translation it has.</summary>
+        private ASObject Translation(string lcode)
+        {
+            var r = new Reply(D);
+            if (lcode != null && D.Extra.TryGetValue("translations", out object all) && ((ASObject)all).TryGetValue(lcode, out object texts))
+            {
+                r.Add("translation", texts);
+            }
+            return r.Build();
+        }
+
         // ---- getInfo ----
 
         private ASObject GetInfo(string context)
@@ -185,13 +197,16 @@ namespace GameServer
                         long club = GameData.Num(m["club_" + side + "_id"]);
                         foreach (ASObject pl in D.Rows("player").Where(x => GameData.Num(x["club_id"]) == club)) r.Add("player", pl);
                     }
+                    foreach (ASObject k in D.Rows("keyevent").Where(k => GameData.Num(k["match_id"]) == GameData.Num(m["match_id"]))) r.Add("keyevent", k);
                     return r.Build();
                 }
                 case "clubSearch":
                 {
                     string name = (V(p, "name") as string ?? "").ToLowerInvariant();
                     int limit = V(p, "limit") == null ? 25 : (int)GameData.Num(V(p, "limit"));
-                    foreach (ASObject s in D.Rows("search_result").Where(s => (s["club_name"] as string ?? "").ToLowerInvariant().Contains(name) || (s["account_alias"] as string ?? "").ToLowerInvariant().Contains(name)).Take(limit))
+                    // type "club" looks at club names, "account" at manager names, "all" at both.
+                    string kind = V(p, "type") as string ?? "all";
+                    foreach (ASObject s in D.Rows("search_result").Where(s => kind != "account" && (s["club_name"] as string ?? "").ToLowerInvariant().Contains(name) || kind != "club" && (s["account_alias"] as string ?? "").ToLowerInvariant().Contains(name)).Take(limit))
                     {
                         r.Add("search_result", s);
                     }
@@ -204,11 +219,19 @@ namespace GameServer
                     foreach (ASObject b in D.Rows("buddylist").Where(b => V(p, "buddyType") == null || Equals(b.GetValueOrDefault("buddyType"), V(p, "buddyType")))) r.Add("buddylist", b);
                     return r.Build();
                 case "ticker":
+                {
+                    // The match's events from the given minute on, future ones too: the client holds
+                    // those back until their time comes.
+                    long match = GameData.Num(V(p, "match_id"));
+                    double from = V(p, "from") == null ? -5 : GameData.Dbl(V(p, "from"));
+                    foreach (ASObject e in D.Rows("matchevent").Where(e => GameData.Num(e["match_id"]) == match && GameData.Dbl(e["playtime"]) >= from)) r.Add("matchevent", e);
                     return r.Build();
+                }
                 case "getShopOffers":
                     foreach (string t in new[] { "boosterpack_offers", "global_shop_offer", "v_user_offer" })
                     {
-                        foreach (ASObject o in D.Rows(t)) r.Add(t, o);
+                        // A global offer is in the shop once it is active (an event's offer is activated first).
+                        foreach (ASObject o in D.Rows(t).Where(o => t != "global_shop_offer" || Equals(o.GetValueOrDefault("status"), "active"))) r.Add(t, o);
                     }
                     return r.Build();
                 case "premiumAccountOffers": return AddAll(r, "v_shop_premium_offer");

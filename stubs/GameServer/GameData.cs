@@ -88,7 +88,7 @@ namespace GameServer
                     Default(row, type + "_db", Db);
                     Default(row, "club_db", Db);
                     Default(row, "best_type", row.ContainsKey("position") ? row["position"] : "MID");
-                    Default(row, "v_slot_strengths", null);
+                    if (!row.ContainsKey("v_slot_strengths")) row["v_slot_strengths"] = SlotStrengths(row);
                     break;
                 case "match":
                     Default(row, "match_db", Db);
@@ -105,6 +105,10 @@ namespace GameServer
                     Default(row, "stat_posession", 50);
                     for (int i = 1; i <= 9; i++) Default(row, "spqr_" + i, 0);
                     Default(row, "v_inj_time", new object[] { 0, 0 });
+                    break;
+                case "matchevent":
+                    Default(row, "matchevent_db", Db);
+                    Default(row, "match_db", Db);
                     break;
                 case "formation_base":
                 case "formation_preset":
@@ -124,6 +128,20 @@ namespace GameServer
                     if (row.ContainsKey(type + "_id") && (type.EndsWith("_club") || type.StartsWith("stats_"))) Default(row, type + "_db", Db);
                     break;
             }
+        }
+
+        /// <summary>Strength per slot type [left, centre, right]: full on the own position, one less elsewhere.</summary>
+        private static ASObject SlotStrengths(ASObject player)
+        {
+            double strength = player.ContainsKey("strength") ? Dbl(player["strength"]) : 0;
+            string own = (player.GetValueOrDefault("position") as string ?? "").ToLowerInvariant();
+            var slots = new ASObject();
+            foreach (string slot in new[] { "kep", "def", "mid", "wng", "off", "def_mid", "def_wng", "mid_wng", "mid_off", "wng_off" })
+            {
+                double s = slot == own ? strength : Math.Max(0, strength - 1);
+                slots[slot] = new object[] { s, s, s };
+            }
+            return slots;
         }
 
         private static void Default(ASObject row, string key, object value)

@@ -167,17 +167,29 @@ namespace UnityEngine
 
         private static void DestroyTree(GameObject go)
         {
-            foreach (var child in go.transform._children.ToArray()) DestroyTree(child.gameObject);
-            foreach (var c in go._components.ToArray())
+            // OnDestroy runs parent first while the whole tree still stands; then all of it goes.
+            var tree = new List<GameObject>();
+            Collect(go, tree);
+            foreach (var o in tree)
+                foreach (var c in o._components.ToArray())
+                {
+                    var mb = c as MonoBehaviour;
+                    if (mb != null && mb._awoken && !mb._destroyed) Message(mb, "OnDestroy");
+                }
+            foreach (var o in tree)
             {
-                if (c is Transform) continue;
-                var mb = c as MonoBehaviour;
-                if (mb != null && mb._awoken && !mb._destroyed) Message(mb, "OnDestroy");
-                Forget(c);
+                foreach (var c in o._components.ToArray())
+                    if (!(c is Transform)) Forget(c);
+                Forget(o.transform);
+                o._destroyed = true;
+                SceneObjects.Remove(o);
             }
-            Forget(go.transform);
-            go._destroyed = true;
-            SceneObjects.Remove(go);
+        }
+
+        private static void Collect(GameObject go, List<GameObject> tree)
+        {
+            tree.Add(go);
+            foreach (var child in go.transform._children.ToArray()) Collect(child.gameObject, tree);
         }
 
         private static void DestroyComponent(Component c)

@@ -95,6 +95,8 @@ namespace UnityEngine
                 var src = pair.Key as Component;
                 if (src != null && !(src is Transform)) CopyFields(src, (Component)pair.Value, map);
             }
+            foreach (var copy in map.Values)
+                if (copy is Component && ((Component)copy).gameObject._placeholder) Placeholders.Listen((Component)copy);
             Engine.Activate(clone);
             return comp != null ? map[comp] : clone;
         }

@@ -122,7 +122,8 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
+        /// <summary>A release player: debug-only prefab parts (the liveticker clock's "DbgState" label) aren't there.</summary>
+        public static bool isDebugBuild { get { return false; } }
 
         public static void Log(object message)
         {

@@ -162,16 +162,18 @@ namespace FluorineFx.Net
 			{
 				// Status 430 or 405 counts as maintenance. Only the first registered callback is
 				// told; then all callbacks fail as usual.
+				// Calls placed while maintenance is handled (a relogin) are not part of this reply.
+				List<string> answered = _registeredCallbacks.Keys.ToList();
 				if (response != null && (response.StatusCode == 430 || response.StatusCode == 405) )
 				{
 					if (_registeredCallbacks.Any())
 						_registeredCallbacks.First().Value.TriggerMaintenance();
 				}
-				HandleServiceFailure(request);
+				HandleServiceFailure(request, answered);
 			}
 		}
 
-		private void HandleServiceFailure(HTTPRequest request)
+		private void HandleServiceFailure(HTTPRequest request, List<string> answered = null)
 		{
 			string message;
 			string code;
@@ -211,9 +213,9 @@ namespace FluorineFx.Net
 
 			// Every pending callback receives the failure info, with -1 as the status when there
 			// was no reply. The dictionary ends empty.
-			while (_registeredCallbacks.Any())
+			while (_registeredCallbacks.Any(c => answered == null || answered.Contains(c.Key)))
 			{
-				var item = _registeredCallbacks.First();
+				var item = _registeredCallbacks.First(c => answered == null || answered.Contains(c.Key));
 				item.Value.ResultReceived(info, (request.Response != null ? request.Response.StatusCode : -1));
 				_registeredCallbacks.Remove(item.Key);
 			}

@@ -80,16 +80,17 @@ namespace strange.extensions.context.impl
 
         /// <summary>
         /// Registers a view with the context of the nearest ContextView above it (or on its own object);
-        /// failing that with the first context; with none yet, when the first context starts.
+        /// on the final try (Start) failing that with the first context; with none yet, when the first
+        /// context starts. A first try (Awake) that finds no context view above leaves it to Start.
         /// </summary>
-        public static void Register(MonoBehaviour view)
+        public static void Register(MonoBehaviour view, bool finalTry = true)
         {
-            IContext context = Find(view) ?? firstContext;
+            IContext context = Find(view) ?? (finalTry ? firstContext : null);
             if (context != null)
             {
                 context.AddView(view);
             }
-            else if (((IView)view).requiresContext && !Waiting.Contains((IView)view))
+            else if (finalTry && ((IView)view).requiresContext && !Waiting.Contains((IView)view))
             {
                 Waiting.Add((IView)view);
             }

@@ -1,5 +1,6 @@
 // Stand-in for StrangeIoC's mediation.impl.View: a MonoBehaviour that registers with its context on
-// Awake (again on Start if that failed) and unregisters on destroy.
+// Awake when a context view is above it, else on Start (then with the first context), and
+// unregisters on destroy.
 using strange.extensions.context.impl;
 using strange.extensions.mediation.api;
 using UnityEngine;
@@ -22,7 +23,7 @@ namespace strange.extensions.mediation.impl
         {
             if (!registeredWithContext)
             {
-                Context.Register(this);
+                Context.Register(this, false);
             }
         }
 

@@ -13,6 +13,7 @@ namespace UnityEngine.StandIn
         private static readonly ConcurrentQueue<Action> Posted = new ConcurrentQueue<Action>();
         private static string _streamingAssetsPath;
         private static string _persistentDataPath;
+        private static int _run;
 
         /// <summary>Raised once per Step after Update, coroutines, Invoke and LateUpdate (DOTween, HTTP delivery).</summary>
         public static event Action Frame;
@@ -44,7 +45,9 @@ namespace UnityEngine.StandIn
         /// <summary>Thread-safe: runs the action on the loop thread at the start of the next Step.</summary>
         public static void Post(Action action)
         {
-            Posted.Enqueue(action);
+            // Work of threads started before a Reset belongs to the old run and is dropped.
+            int run = _run;
+            Posted.Enqueue(() => { if (run == _run) action(); });
         }
 
         /// <summary>One frame: posted actions, Start of behaviours not yet started, Update, coroutines,
@@ -91,6 +94,7 @@ namespace UnityEngine.StandIn
             Engine.Frame = 0;
             Action a;
             while (Posted.TryDequeue(out a)) { }
+            _run++;
             Time.ResetClock();
             Resources.ClearCache();
             QuitRequested = false;

@@ -31,7 +31,9 @@ namespace UnityEngine.UI
         [SerializeField]
         private SubmitEvent m_OnEndEdit = new SubmitEvent();
 
-        private Graphic m_Placeholder;
+        // A prefab's placeholder is a Text, so a placeholder field gets a blank Text.
+        [SerializeField]
+        private Text m_Placeholder;
 
         /// <summary>The field's text; null is stored as empty and a longer text is cut to
         /// <see cref="characterLimit"/> (0 = no limit).</summary>
@@ -59,7 +61,7 @@ namespace UnityEngine.UI
         public Graphic placeholder
         {
             get { return m_Placeholder; }
-            set { m_Placeholder = value; }
+            set { m_Placeholder = value as Text; }
         }
 
         public bool isFocused

@@ -1,0 +1,161 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>League table, match schedule, match report and the liveticker.</summary>
+    public class CompetitionTests
+    {
+        private const string Matches = "/GameBootstrap/MainScreen/MatchesView";
+        private const string MatchRow = Matches + "/_scrollRectMatchItems/m_Content/MatchViewRowItem(Clone)";
+        private const string LeagueRow = "/GameBootstrap/MainScreen/LeagueView/_scrollRectLeagueItems/m_Content/LeagueViewRowItem(Clone)";
+        private const string Ticker = "/GameBootstrap/MainScreen/LivetickerView";
+
+        /// <summary>Waits (in real time, bounded) until the shown screen contains the text.</summary>
+        private static bool WaitForText(GameSession game, string text, float gameSeconds = 600f)
+        {
+            return game.StepUntil(() => game.Show().Contains(text), gameSeconds);
+        }
+
+        /// <summary>Whether the server was called with a call starting so (its log is written on its thread).</summary>
+        private static bool Called(GameSession game, string start)
+        {
+            lock (game.Server.Sync) {
+                return game.Server.CallLog.Exists(call => call.StartsWith(start));
+            }
+        }
+
+        [Fact]
+        public void LeagueTableShowsTheTwelveClubsOfTheOwnLeague()
+        {
+            using (var game = new GameSession()) {
+                game.LogInToHome();
+                game.OpenMenuEntry("_btnLeague");
+                Assert.True(WaitForText(game, LeagueRow + "11/_txtClub: SV Hochberg"), game.Show());
+                string shown = game.Show();
+                Assert.Contains(LeagueRow + "0/_txtClub: TSV Bergtal", shown);
+                Assert.Contains(LeagueRow + "2/_txtClub: FC Manager", shown);
+                Assert.Contains(LeagueRow + "2/_txtPoints: 7", shown);
+                Assert.Contains(LeagueRow + "2/_txtGoals: 7:4", shown);
+                Assert.True(Called(game, "getElements \"league\" \"de\" {season:1,layer:1,division:1}"));
+                // Tapping another club opens its profile.
+                game.Do("click " + LeagueRow + "0");
+                Assert.True(game.WaitFor("ProfileView"), game.Show());
+            }
+        }
+
+        [Fact]
+        public void LeagueWithoutTwelveClubsShowsNoTable()
+        {
+            using (var game = new GameSession()) {
+                lock (game.Server.Sync) {
+                    game.Server.Data.Rows("league").RemoveAll(row => Equals(row["club_id"], 21));
+                }
+                game.LogInToHome();
+                game.OpenMenuEntry("_btnLeague");
+                Assert.True(game.StepUntil(() => Called(game, "getElements \"league\""), 600), game.Show());
+                var noLeague = GameObject.Find("/GameBootstrap/MainScreen/LeagueView/_txtNoLeague").GetComponent<Text>();
+                Assert.True(game.StepUntil(() => noLeague.enabled, 600), game.Show());
+                Assert.DoesNotContain(LeagueRow, game.Show());
+            }
+        }
+
+        [Fact]
+        public void MatchScheduleListsResultsTheRunningAndTheComingMatches()
+        {
+            using (var game = new GameSession()) {
+                game.LogInToHome();
+                game.OpenMenuEntry("_btnMatches");
+                Assert.True(WaitForText(game, MatchRow + "4/_txtOpponent: Union Ostheim"), game.Show());
+                string shown = game.Show();
+                Assert.Contains(MatchRow + "0/_txtOpponent: SV Nordhafen", shown);
+                Assert.Contains(MatchRow + "0/_txtGoals: 2:1", shown);
+                Assert.Contains(MatchRow + "1/_txtGoals: 1:1", shown);
+                Assert.Contains(MatchRow + "2/_txtOpponent: TSV Bergtal", shown);
+                Assert.DoesNotContain(MatchRow + "3/_txtGoals", shown);
+            }
+        }
+
+        [Fact]
+        public void MatchFilterHidesLeagueMatchesAndAComingMatchOpensTheLineup()
+        {
+            using (var game = new GameSession()) {
+                game.LogInToHome();
+                game.OpenMenuEntry("_btnMatches");
+                Assert.True(WaitForText(game, MatchRow + "4/_txtOpponent"), game.Show());
+                game.Do("click " + MatchRow + "4");
+                Assert.True(game.WaitFor("LineupView"), game.Show());
+                game.OpenMenuEntry("_btnMatches");
+                Assert.True(WaitForText(game, MatchRow + "4/_txtOpponent"), game.Show());
+                // The filter button opens the filter panel; closing it applies the toggles.
+                game.Do("click " + Matches + "/_btnFilter");
+                game.Do("click " + Matches + "/_pnlFilter/_tglLeagueFilter");
+                game.Do("click " + Matches + "/_btnFilter");
+                Assert.True(game.StepUntil(() => !game.Show().Contains(MatchRow), 600), game.Show());
+            }
+        }
+
+        [Fact]
+        public void TappingAPlayedMatchOpensItsReportWithKeyEventsAndStatistics()
+        {
+            using (var game = new GameSession()) {
+                game.LogInToHome();
+                game.OpenMenuEntry("_btnMatches");
+                Assert.True(WaitForText(game, MatchRow + "0/_txtGoals: 2:1"), game.Show());
+                game.Do("click " + MatchRow + "0");
+                Assert.True(WaitForText(game, "_txtActorHome: Moritz Peters"), game.Show());
+                string shown = game.Show();
+                Assert.Contains("/MatchReportView/_matchOverview/_txtResult: 2:1", shown);
+                Assert.Contains("_txtActorAway: Jan Wolf", shown);
+                Assert.Contains("_txtActorAway: Luis Busch", shown);
+                Assert.Contains("/_matchReportStatsSheet/_txtShotsHome: 11", shown);
+                // Played two weeks ago: older than the liveticker lifetime, so no replay.
+                Assert.DoesNotContain("/MatchReportView/_btnLiveticker", shown);
+                Assert.True(Called(game, "getData \"matchReport\" {matchId:1001}"));
+            }
+        }
+
+        [Fact]
+        public void ARecentReportOffersTheLivetickerReplay()
+        {
+            using (var game = new GameSession()) {
+                lock (game.Server.Sync) {
+                    game.Server.Data.Find("match", 1002)["gmt_time"] = GameServer.GameData.NowStamp() - 3600;
+                }
+                game.LogInToHome();
+                game.OpenMenuEntry("_btnMatches");
+                Assert.True(WaitForText(game, MatchRow + "1/_txtGoals: 1:1"), game.Show());
+                game.Do("click " + MatchRow + "1");
+                Assert.True(WaitForText(game, "button /GameBootstrap/MainScreen/MatchReportView/_btnLiveticker"), game.Show());
+                game.Do("click /GameBootstrap/MainScreen/MatchReportView/_btnLiveticker");
+                Assert.True(game.WaitFor("LivetickerView"), game.Show());
+                Assert.True(WaitForText(game, Ticker + "/_scoreBoard/_txtGoalsHome: 1"), game.Show());
+            }
+        }
+
+        [Fact]
+        public void LivetickerShowsClockSnippetsScoreAndTheNextGoalLive()
+        {
+            using (var game = new GameSession()) {
+                game.LogInToHome();
+                game.OpenMenuEntry("_btnMatches");
+                Assert.True(WaitForText(game, MatchRow + "2/_txtOpponent: TSV Bergtal"), game.Show());
+                game.Do("click " + MatchRow + "2");
+                Assert.True(game.WaitFor("LivetickerView"), game.Show());
+                // Second half at six times speed: 1:1 after the goals of minute 17 and 50.
+                Assert.True(WaitForText(game, "_txtMessage: Hahn rises above Hahn and heads in: 1:1."), game.Show());
+                string shown = game.Show();
+                Assert.Contains(Ticker + "/_scoreBoard/_txtGoalsHome: 1", shown);
+                Assert.Contains(Ticker + "/_scoreBoard/_txtGoalsAway: 1", shown);
+                Assert.Matches(Ticker + "/_clockWidget/_txtMinutes: 5[5-7]", shown);
+                Assert.Contains("_txtMessage: Roth dribbles past Peters and shoots just wide.", shown);
+                Assert.Contains("_txtCaption: label_halftime", shown);
+                // The goal of minute 57 comes while watching; the board counts it.
+                Assert.True(WaitForText(game, Ticker + "/_scoreBoard/_txtGoalsHome: 2", 5000f), game.Show());
+                Assert.Contains("Peters slots it in: 2:1!", game.Show());
+                Assert.True(Called(game, "getData \"ticker\" {action:\"get_matchevents\",match_id:1003"));
+            }
+        }
+    }
+}

@@ -1,0 +1,254 @@
+using System.Collections.Generic;
+using System.Linq;
+using FluorineFx;
+using GameServer;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Player actions on the player sheets (training position, action cards, transfer list) and the
+    /// lineup of a match (formation, tactic, preset, halftime card), against the server stand-in.
+    /// </summary>
+    public class LineupTests
+    {
+        private const string Home = "/GameBootstrap/MainScreen/HomeView/PlayerListWidget/_pnlRows/PlayerListRow";
+        private const string Detail = "/GameBootstrap/MainScreen/PlayerDetailView";
+        private const string Lineup = "/GameBootstrap/MainScreen/LineupView";
+        private const string Change = "/GameBootstrap/MainScreen/LineupChangeView";
+
+        [Fact]
+        public void TrainingPositionChangeIsSavedAndShowsTheMalus()
+        {
+            using (var game = GameSession.AtHome()) {
+                OpenPlayer(game, 2, "Leon Wolf");
+                game.Do("click " + Detail + "/_pnlPosSheetSheet/_dropdownPosition/ImgBtn");
+                game.Do("click /GameBootstrap/DropdownList/PnlRows/PnlListItem02");
+                game.Do("click " + Detail + "/_pnlPosSheetSheet/_btnOk");
+                game.Do("click " + Detail + "/_pnlPosSheetSheet/_confirmButton/_btnYes");
+
+                Assert.True(game.StepUntil(() => (string) Row(game, "player", 102).GetValueOrDefault("training_type") == "MID"), game.Show());
+                Assert.True(game.StepUntil(() => game.Show().Contains("_pnlPosSheetSheet/_txtSwitchInfo: 14 days left")), game.Show());
+                Assert.Contains("_dropdownPosition/TxtSelected: Midfielder", game.Show());
+            }
+        }
+
+        [Fact]
+        public void ActionCardChosenFromTheDeckHealsTheInjuredPlayer()
+        {
+            using (var game = GameSession.AtHome()) {
+                OpenPlayer(game, 6, "Lukas Berger");
+                game.Do("click " + Detail + "/_pnlState/CardSelectButton");
+                Assert.True(game.WaitFor("CardDeckScreen"), game.Show());
+                TapCard(game);
+                game.Do("click /GameBootstrap/PopupView/_btnSelect");
+                game.Do("click " + Detail + "/_pnlState/CardConfirmButton/_btnYes");
+
+                Assert.True(game.StepUntil(() => GameData.Num(Row(game, "player", 106)["injury_days"]) == 0), game.Show());
+                Assert.True(game.StepUntil(() => game.Show().Contains("_pnlState/_txtInjury: Healthy")), game.Show());
+            }
+        }
+
+        [Fact]
+        public void PlayerPutOnTheTransferListLeavesTheSquad()
+        {
+            using (var game = GameSession.AtHome()) {
+                OpenPlayer(game, 2, "Leon Wolf");
+                game.Do("click " + Detail + "/_pnlTransferSheet/_btnOk");
+                game.Do("click " + Detail + "/_pnlTransferSheet/_confirmButton/_btnYes");
+
+                Assert.True(game.StepUntil(() => GameData.Num(Row(game, "player", 102)["club_id"]) == 0), game.Show());
+                lock (game.Server.Sync) {
+                    Assert.Contains(game.Server.Data.Rows("transferplayer"), t => (string) t["surname"] == "Wolf");
+                }
+                game.Do("click /GameBootstrap/MainHud/_btnMain");
+                Assert.True(game.StepUntil(() => game.Show().Contains("_txtSquadSize: 17/25")), game.Show());
+                Assert.DoesNotContain("Leon Wolf", game.Show());
+            }
+        }
+
+        [Fact]
+        public void SaleWithinTwoDaysOfTheLastTradeIsRefusedWithAPopup()
+        {
+            using (var game = new GameSession()) {
+                lock (game.Server.Sync) {
+                    game.Server.Data.Find("player", 102)["last_trade"] = GameData.NowStamp() - 3600;
+                }
+                game.LogInToHome();
+                OpenPlayer(game, 2, "Leon Wolf");
+                game.Do("click " + Detail + "/_pnlTransferSheet/_btnOk");
+                game.Do("click " + Detail + "/_pnlTransferSheet/_confirmButton/_btnYes");
+
+                Assert.True(game.StepUntil(() => game.Shows("PopupView")), game.Show());
+                lock (game.Server.Sync) {
+                    Assert.DoesNotContain(game.Server.CallLog, c => c.Contains("on_transfer"));
+                    Assert.Equal(10, GameData.Num(game.Server.Data.Find("player", 102)["club_id"]));
+                }
+            }
+        }
+
+        [Fact]
+        public void CardTappedInTheOpenDeckOnlyShowsItsInfo()
+        {
+            using (var game = GameSession.AtHome()) {
+                game.Do("click /GameBootstrap/MainHud/_btnCardDeck");
+                Assert.True(game.WaitFor("CardDeckScreen"), game.Show());
+                game.Do("click /GameBootstrap/CardDeckScreen/_btnActionCards");
+                TapCard(game);
+
+                Assert.True(game.Shows("PopupView"), game.Show());
+                Assert.DoesNotContain("PopupView/_btnSelect", game.Show());
+            }
+        }
+
+        [Fact]
+        public void LineupWithOtherFormationAndTacticIsSavedForTheMatchAndItsPreset()
+        {
+            using (var game = GameSession.AtHome()) {
+                OpenLineup(game);
+                game.Do("click " + Lineup + "/_btnChange");
+                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+                game.Do("click " + Change + "/_btnFieldTactic/_button");
+                Assert.True(game.WaitFor("LineupTacticSelectionView"), game.Show());
+                game.Do("click /GameBootstrap/MainScreen/LineupTacticSelectionView/_btnPressing/_button");
+                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+                game.Do("click " + Change + "/_btnFieldFormation/_button");
+                Assert.True(game.WaitFor("LineupFormationTypeSelectionView"), game.Show());
+                TapLabelled(game, "/GameBootstrap/MainScreen/LineupFormationTypeSelectionView/_scrollRect/m_Content", "4-5-1");
+                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+                game.Do("click " + Change + "/_toggleSaveToPreset");
+                game.Do("click " + Change + "/_btnSave");
+
+                Assert.True(game.StepUntil(() => game.Show().Contains(Lineup + "/_txtFormationLabel: 4-5-1")), game.Show());
+                lock (game.Server.Sync) {
+                    ASObject formation = game.Server.Data.Find("formation_base", GameData.Num(game.Server.Data.Find("match", 1004)["formation_base_id2"]));
+                    Assert.Equal(3, GameData.Num(formation["formation_type_id"]));
+                    Assert.Equal("prop_pressing", formation["tactic"]);
+                    Assert.Equal("prop_pressing", game.Server.Data.Find("formation_preset", 1)["tactic"]);
+                }
+            }
+        }
+
+        [Fact]
+        public void FormationAboveTheClubsCareerLevelIsLocked()
+        {
+            using (var game = GameSession.AtHome()) {
+                OpenLineup(game);
+                game.Do("click " + Lineup + "/_btnChange");
+                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+                game.Do("click " + Change + "/_btnFieldFormation/_button");
+                Assert.True(game.WaitFor("LineupFormationTypeSelectionView"), game.Show());
+
+                TapLabelled(game, "/GameBootstrap/MainScreen/LineupFormationTypeSelectionView/_scrollRect/m_Content", "4-3-3");
+                Assert.True(game.Shows("LineupFormationTypeSelectionView"), game.Show());
+            }
+        }
+
+        [Fact]
+        public void HalftimeCardIsPlayedOnTheLineupAndRemovedAgain()
+        {
+            using (var game = new GameSession()) {
+                GiveMatchALineup(game, 1004);
+                game.LogInToHome();
+                OpenLineup(game);
+                game.Do("click " + Lineup + "/_cardSlot/_btnChoose");
+                Assert.True(game.WaitFor("CardDeckScreen"), game.Show());
+                TapCard(game);
+                game.Do("click /GameBootstrap/PopupView/_btnSelect");
+
+                Assert.True(game.StepUntil(() => HalftimeCard(game, 1004) == 1), game.Show());
+                Assert.True(game.StepUntil(() => game.Show().Contains(Lineup + "/_cardSlot/_btnRemove")), game.Show());
+                lock (game.Server.Sync) {
+                    Assert.Equal(1, GameData.Num(game.Server.Data.Find("v_card_stack", 1)["played"]));
+                }
+
+                game.Do("click " + Lineup + "/_cardSlot/_btnRemove");
+                Assert.True(game.StepUntil(() => HalftimeCard(game, 1004) == 0), game.Show());
+                Assert.True(game.StepUntil(() => game.Show().Contains(Lineup + "/_cardSlot/_btnChoose")), game.Show());
+            }
+        }
+
+        [Fact]
+        public void HalftimeCardForAMatchWithoutLineupIsRefused()
+        {
+            using (var game = GameSession.AtHome()) {
+                OpenLineup(game);
+                game.Do("click " + Lineup + "/_cardSlot/_btnChoose");
+                Assert.True(game.WaitFor("CardDeckScreen"), game.Show());
+                TapCard(game);
+                game.Do("click /GameBootstrap/PopupView/_btnSelect");
+
+                // The server refuses; the game shows no popup for it, and the slot holds no card.
+                Assert.True(game.StepUntil(() => { lock (game.Server.Sync) return game.Server.CallLog.Any(c => c.StartsWith("processData \"setHalftimeCard\"")); }), game.Show());
+                game.Wait(1);
+                Assert.DoesNotContain(Lineup + "/_cardSlot/_btnRemove", game.Show());
+                lock (game.Server.Sync) {
+                    Assert.Equal(0, GameData.Num(game.Server.Data.Find("v_card_stack", 1)["played"]));
+                }
+            }
+        }
+
+        // ---- helpers ----
+
+        private static void OpenPlayer(GameSession game, int row, string name)
+        {
+            game.Do("click " + Home + row);
+            Assert.True(game.WaitFor("PlayerDetailView"), game.Show());
+            Assert.True(game.StepUntil(() => game.Show().Contains(Detail + "/_txtName: ") && game.Show().Contains(name)), game.Show());
+        }
+
+        /// <summary>Menu, then its Lineup entry.</summary>
+        private static void OpenLineup(GameSession game)
+        {
+            game.OpenMenuEntry("_btnLineup");
+            Assert.True(game.WaitFor("LineupView"), game.Show());
+            Assert.True(game.StepUntil(() => game.Show().Contains(Lineup + "/_txtFormationLabel: ")), game.Show());
+        }
+
+        /// <summary>Taps the first card shown in the open deck.</summary>
+        private static void TapCard(GameSession game)
+        {
+            string card = game.ViewPath("BoosterCard", "/GameBootstrap/CardDeckScreen/_cardsList/m_Content");
+            Assert.True(card != null, "no card in the deck\n" + game.Show());
+            game.Do("click " + card);
+            Assert.True(game.WaitFor("PopupView"), game.Show());
+        }
+
+        /// <summary>Taps the button of the list entry that shows the label (entries of one prefab share a name).</summary>
+        private static void TapLabelled(GameSession game, string parentPath, string label)
+        {
+            string text = game.TextPath(parentPath, label);
+            Assert.True(text != null, "nothing labelled " + label + " under " + parentPath + "\n" + game.Show());
+            game.Do("click " + parentPath + "/" + text.Substring(parentPath.Length + 1).Split('/')[0] + "/_button");
+        }
+
+        private static ASObject Row(GameSession game, string type, long id)
+        {
+            lock (game.Server.Sync) {
+                return game.Server.Data.Find(type, id);
+            }
+        }
+
+        /// <summary>The halftime card row id on the own club's lineup for the match (0: none).</summary>
+        private static long HalftimeCard(GameSession game, long matchId)
+        {
+            lock (game.Server.Sync) {
+                ASObject match = game.Server.Data.Find("match", matchId);
+                ASObject formation = game.Server.Data.Find("formation_base", GameData.Num(match["formation_base_id2"]));
+                return GameData.Num(formation.GetValueOrDefault("card_id"));
+            }
+        }
+
+        /// <summary>A lineup already set for the match (the own club plays away), as after a saved lineup.</summary>
+        private static void GiveMatchALineup(GameSession game, long matchId)
+        {
+            lock (game.Server.Sync) {
+                var formation = (ASObject) GameData.Clone(game.Server.Data.Find("formation_base", 2005));
+                formation["formation_base_id"] = 2100;
+                formation["match_id"] = (int) matchId;
+                game.Server.Data.Rows("formation_base").Add(formation);
+                game.Server.Data.Find("match", matchId)["formation_base_id2"] = 2100;
+            }
+        }
+    }
+}

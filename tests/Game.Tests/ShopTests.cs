@@ -1,0 +1,274 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The shops: offers, booster packs, stars, premium, building upgrades; global offers; the daily login bonus.</summary>
+    public class ShopTests
+    {
+        private const string Shop = "/GameBootstrap/MainScreen/ShopView";
+        private const string Hud = "/GameBootstrap/MainHud";
+        private const string Popup = "/GameBootstrap/PopupView";
+
+        /// <summary>
+        /// An "offer_general" event in the inbox carrying a global offer that is not yet active. Added
+        /// here, not to the seed, so the other areas' event counts stay as seeded.
+        /// </summary>
+        private static void AddOfferEvent(GameServer.GameData data)
+        {
+            double now = GameServer.GameData.NowStamp();
+            var offer = new FluorineFx.ASObject {
+                { "global_shop_offer_id", 2 }, { "account_id", 1 }, { "v_package_name", "Gold" }, { "v_package_price", 150 },
+                { "v_max_buy", 1 }, { "bought", 0 }, { "expired_stamp", now + 86400 }, { "status", "inactive" },
+                { "v_package_items", new object[] { new FluorineFx.ASObject { { "type", "money" }, { "amount", 100000 } } } }
+            };
+            var kind = new FluorineFx.ASObject {
+                { "data_user_event_id", 9 }, { "name", "offer_general" }, { "category", "offer" }, { "event_list_icon", "i__icon_offer__x" },
+                { "go_to", "shops_offers" }, { "go_to_label", "label_goshop_caps" }, { "sticky", 0 }, { "trivial", 0 }
+            };
+            data.Rows("global_shop_offer").Add(offer);
+            data.Rows("club_user_event").Insert(0, new FluorineFx.ASObject {
+                { "club_user_event_id", 90 }, { "data_user_event", kind }, { "locas", new FluorineFx.ASObject() }, { "v_employee_portrait", null },
+                { "title", "Gold offer" }, { "text", "" }, { "active_stamp", now - 60 }, { "change_stamp", now - 60 }, { "param", 0 },
+                { "v_is_new", 1 }, { "v_rewards", new object[0] }, { "ent", offer }
+            });
+        }
+
+        private static void Sees(GameSession game, string text)
+        {
+            Assert.True(game.StepUntil(() => game.Show().Contains(text)), "missing \"" + text + "\" in:\n" + game.Show());
+        }
+
+        private static void Settled(GameSession game)
+        {
+            game.Wait(0.5f);
+            Assert.True(game.StepUntil(() => !game.Shows("LoadingOverlay")), game.Show());
+        }
+
+        private static int Calls(GameSession game, string start)
+        {
+            lock (game.Server.Sync) {
+                return game.Server.CallLog.Count(call => call.StartsWith(start, StringComparison.Ordinal));
+            }
+        }
+
+        private static void OpenShop(GameSession game)
+        {
+            game.OpenMenuEntry("_btnShop");
+            Sees(game, Shop + "/_priceLabel/_txtCurrentPrice: ");
+            Settled(game);
+        }
+
+        /// <summary>Steps the offer slideshow right until the slide with this price is shown.</summary>
+        private static void SlideTo(GameSession game, string price)
+        {
+            string label = Shop + "/_priceLabel/_txtCurrentPrice: " + price + "\n";
+            for (int i = 0; i < 8 && !game.Show().Contains(label); i++) {
+                game.Do("click " + Shop + "/_btnSlideRight");
+            }
+            Sees(game, label);
+        }
+
+        /// <summary>A sub-shop from the shop's own buttons, once its offers have arrived.</summary>
+        private static void OpenSubShop(GameSession game, string button, string view)
+        {
+            OpenShop(game);
+            game.Do("click " + Shop + "/" + button);
+            Assert.True(game.WaitFor(view), game.Show());
+            Settled(game);
+        }
+
+        // ---- 35: the shop overview ----
+
+        [Fact]
+        public void ShopOverviewBuysTheGlobalOfferAndTheUserOfferForStars()
+        {
+            using (var game = GameSession.AtHome()) {
+                OpenShop(game);
+                SlideTo(game, "100");
+                Sees(game, "_txtName: label_user_offer_starter package");
+                game.Do("click " + Shop + "/_btnBuy");
+                // 100 stars paid, the package's 50,000 credited; bought once of once, so sold out.
+                Sees(game, Hud + "/_txtBubbleStars: 400");
+                Sees(game, Hud + "/_txtCash: 1,051,000");
+                Sees(game, Shop + "/_btnBuy (disabled)");
+                Assert.Equal(1, Calls(game, "setElement \"global_shop_offer\" 1 \"buy\""));
+
+                SlideTo(game, "30");
+                game.Do("click " + Shop + "/_btnBuy");
+                Sees(game, Hud + "/_txtBubbleStars: 370");
+                lock (game.Server.Sync) {
+                    Assert.Empty(game.Server.Data.Rows("v_user_offer"));
+                }
+            }
+        }
+
+        [Fact]
+        public void TooFewStarsLeaveTheBuyButtonDisabled()
+        {
+            using (var game = GameSession.AtHome(data => data.Stars = 60)) {
+                OpenShop(game);
+                SlideTo(game, "100");
+                Sees(game, Shop + "/_btnBuy (disabled)");
+                game.Do("click " + Shop + "/_btnBuy");
+                game.Wait(1f);
+                Assert.Equal(0, Calls(game, "setElement \"global_shop_offer\""));
+                Sees(game, Hud + "/_txtBubbleStars: 60");
+            }
+        }
+
+        [Fact]
+        public void AnOfferSoldOutMeanwhileShowsTheServersErrorAndCostsNothing()
+        {
+            using (var game = GameSession.AtHome()) {
+                OpenShop(game);
+                SlideTo(game, "100");
+                lock (game.Server.Sync) {
+                    game.Server.Data.Find("global_shop_offer", 1)["bought"] = 1;
+                }
+                game.Do("click " + Shop + "/_btnBuy");
+                Assert.True(game.WaitFor("PopupView"), game.Show());
+                Sees(game, Popup + "/_txtMessage: Sold out.");
+                Sees(game, Hud + "/_txtBubbleStars: 500");
+            }
+        }
+
+        // ---- 36: booster packs ----
+
+        [Fact]
+        public void BoosterShopBuysThePromotedPacksIntoTheCardDeck()
+        {
+            using (var game = GameSession.AtHome()) {
+                Sees(game, Hud + "/_boosterDecksBubble/_txtCount: 2");
+                OpenSubShop(game, "_btnBoosterShop", "BoosterPacksShopView");
+                // The rare slide with its bonus pack is selected first.
+                Sees(game, "BoosterPacksShopView/_txtShopTitle: label_booster_rare");
+                Sees(game, "BoosterPacksShopView/_priceLabel/_txtCurrentPrice: 120");
+                game.Do("click /GameBootstrap/MainScreen/BoosterPacksShopView/_btnBuy");
+                Sees(game, Hud + "/_txtBubbleStars: 380");
+                // 3+1 packs; the deck reloads on the server's hint and the badge counts them.
+                Sees(game, Hud + "/_boosterDecksBubble/_txtCount: 6");
+                lock (game.Server.Sync) {
+                    Assert.Equal(6, game.Server.Data.Rows("v_card_deck_booster").Count);
+                }
+            }
+        }
+
+        // ---- 37: stars for real money (the store stand-in: unpaid) ----
+
+        [Fact]
+        public void BuyingStarsFailsAsUnpaidAndAPaidOneWithoutReceiptShowsTheShopError()
+        {
+            using (var game = GameSession.AtHome()) {
+                OpenSubShop(game, "_btnStarsShop", "StarsShopView");
+                Sees(game, "StarsShopView/_itemsSlideShow/_content/_prefabStarsSlide(Clone)/_txtName: 100 stars");
+                game.Do("click /GameBootstrap/MainScreen/StarsShopView/_btnBuy");
+                Settled(game);
+                game.Wait(1f);
+                // Not paid: the store reports it cancelled, which shows nothing.
+                Assert.False(game.Shows("PopupView"), game.Show());
+
+                // The test's word that the player paid; the store gives no receipt, so the game
+                // refuses it and asks the server nothing.
+                UnityEngine.Purchasing.StandIn.Store.PayNextPurchase("stars_100");
+                game.Do("click /GameBootstrap/MainScreen/StarsShopView/_btnBuy");
+                Assert.True(game.WaitFor("PopupView"), game.Show());
+                Sees(game, Popup + "/_txtMessage: The shop is not available right now.");
+                Assert.Equal(0, Calls(game, "processData \"SaiBookProduct\""));
+                Sees(game, Hud + "/_txtBubbleStars: 500");
+            }
+        }
+
+        // ---- 38: premium ----
+
+        [Fact]
+        public void PremiumTrialIsBookedAndTheHudCountsItsDays()
+        {
+            using (var game = GameSession.AtHome()) {
+                OpenSubShop(game, "_btnPremiumShop", "PremiumShopView");
+                Sees(game, "PremiumShopView/_txtStarsPrice: OFFER FREE");
+                Sees(game, "PremiumShopView/_txtPremiumState: No premium");
+                game.Do("click /GameBootstrap/MainScreen/PremiumShopView/_btnBuy");
+                Sees(game, "PremiumShopView/_txtPremiumState: Premium active: 7 days left");
+                Sees(game, Hud + "/_txtBubbleDays: 7 Days");
+                lock (game.Server.Sync) {
+                    Assert.Equal(1, GameServer.GameData.Num(game.Server.Data.Account["v_is_premium"]));
+                }
+            }
+        }
+
+        // ---- 39: building upgrades ----
+
+        [Fact]
+        public void BuildingUpgradeIsBoughtAndAnActiveOneExtended()
+        {
+            using (var game = GameSession.AtHome()) {
+                OpenSubShop(game, "_btnUpgradesShop", "UpgradesShopView");
+                const string list = "/GameBootstrap/MainScreen/UpgradesShopView/_upgradesList/m_Content";
+                Sees(game, "UpgradesShopView/_btnBuy (disabled)");
+                // The arena upgrade, not yet booked.
+                game.Do("click " + list + "/_prefabPremiumSlide(Clone)");
+                Sees(game, "UpgradesShopView/_priceLabel/_txtCurrentPrice: 80");
+                game.Do("click /GameBootstrap/MainScreen/UpgradesShopView/_btnBuy");
+                Sees(game, "_txtContractDuration: <b>Duration:</b>\tActive for 30 days");
+                Sees(game, Hud + "/_txtBubbleStars: 420");
+                Settled(game);
+
+                // The training camp, active for 5 more days: extended by its 30.
+                game.Do("click " + list + "/_prefabPremiumSlide(Clone)#1");
+                Sees(game, "UpgradesShopView/_priceLabel/_txtCurrentPrice: 100");
+                game.Do("click /GameBootstrap/MainScreen/UpgradesShopView/_btnBuy");
+                Sees(game, "_txtContractDuration: <b>Duration:</b>\tActive for 35 days");
+                Sees(game, Hud + "/_txtBubbleStars: 320");
+                Assert.Equal(1, Calls(game, "setElement \"club_building_upgrades\" 1 \"extend\""));
+            }
+        }
+
+        // ---- 40: a global offer from an event ----
+
+        [Fact]
+        public void AnEventsGlobalOfferIsActivatedAndThenSoldInTheShop()
+        {
+            using (var game = GameSession.AtHome(data => AddOfferEvent(data))) {
+                game.Do("click " + Hud + "/_btnEvents");
+                Assert.True(game.WaitFor("GameEventNotificationsView"), game.Show());
+                const string card = "/GameBootstrap/MainScreen/GameEventNotificationsView/_userEventWidget/_scrollRect/m_Content/UserEventGlobalOffer(Clone)";
+                Sees(game, card + "/_txtName: Gold");
+                Sees(game, card + "/_txtPrice: 150");
+                game.Do("click " + card + "/_btnActivate");
+                // The event's destination: the shop, which now sells the offer.
+                Assert.True(game.WaitFor("ShopView"), game.Show());
+                Sees(game, "_txtName: label_user_offer_gold");
+                Assert.Equal(1, Calls(game, "setElement \"global_shop_offer\" 2 \"activate\""));
+                lock (game.Server.Sync) {
+                    Assert.Equal("active", game.Server.Data.Find("global_shop_offer", 2)["status"]);
+                }
+            }
+        }
+
+        // ---- 41: the daily login bonus ----
+
+        [Fact]
+        public void DailyLoginBonusIsShownAndPaidOncePerDay()
+        {
+            using (var game = new GameSession()) {
+                Assert.True(game.LogIn(), game.Show());
+                Assert.True(game.WaitFor("PopupView"), game.Show());
+                Sees(game, Popup + "/_txtHeader: Bonus");
+                Sees(game, Popup + "/_txtMessage: You received your daily login bonus.");
+                Sees(game, Hud + "/_txtCash: 1,001,000");
+                game.Do("click " + Popup + "/_btnClose");
+
+                // Logged out and in again the same day: no second bonus.
+                game.Do("click " + Hud + "/_btnMain");
+                game.Do("click /GameBootstrap/MenuScreen/_btnLogout");
+                Assert.True(game.LogIn(), game.Show());
+                game.Wait(3f);
+                Assert.False(game.Shows("PopupView"), game.Show());
+                Assert.Equal(1, Calls(game, "processData \"rewardLoginBonus\""));
+                Sees(game, Hud + "/_txtCash: 1,001,000");
+            }
+        }
+    }
+}

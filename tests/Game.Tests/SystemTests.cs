@@ -1,0 +1,292 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ELVABEX.MVCS.View;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The event inbox and its log, push notifications, and the flows the system starts: tick, resume, version, maintenance, errors, debug logout.</summary>
+    public class SystemTests
+    {
+        private const string Events = "/GameBootstrap/MainScreen/GameEventNotificationsView";
+        private const string Collect = Events + "/_userEventWidget/_scrollRect/m_Content/UserEventMatchResult(Clone)/_btnCollect";
+
+        private static GameSession LoggedIn()
+        {
+            var game = new GameSession();
+            Assert.True(game.LogIn(), game.Show());
+            // The daily login bonus popup comes first.
+            Assert.True(game.WaitFor("PopupView"), game.Show());
+            game.Do("click /GameBootstrap/PopupView/_btnClose");
+            return game;
+        }
+
+        /// <summary>The text shows, at once or after the server's reply.</summary>
+        private static void Sees(GameSession game, string text)
+        {
+            Assert.True(game.StepUntil(() => game.Show().Contains(text), 10f), "not shown: " + text + "\n" + game.Show());
+        }
+
+        private static int Calls(GameSession game, string start)
+        {
+            lock (game.Server.Sync) {
+                return game.Server.CallLog.Count(c => c.StartsWith(start, StringComparison.Ordinal));
+            }
+        }
+
+        private const string Badge = "_eventsNotificationBubble/_txtCount: ";
+
+        /// <summary>The engine's OnApplicationPause message to every component (the stand-in's internal broadcast).</summary>
+        private static void Pause(bool paused)
+        {
+            UnityEngine.Engine.Broadcast("OnApplicationPause", paused);
+        }
+
+        // ---- 42 / 43: the event inbox and its log ----
+
+        /// <summary>Taps through the event queue to the seeded match-won card.</summary>
+        private static void OpenMatchWon(GameSession game)
+        {
+            for (int i = 0; i < 5 && !game.Show().Contains("_txtTitle: label_match_won"); i++) {
+                game.Do("click " + Events + "/_queueButtons" + i);
+            }
+            Sees(game, "_txtAmount: 50.000 €");
+        }
+
+        [Fact]
+        public void CheckingAnEventMarksItViewedAndTheBadgeDrops()
+        {
+            using (var game = LoggedIn()) {
+                Sees(game, Badge + "4");
+                game.Do("click /GameBootstrap/MainHud/_btnEvents");
+                Assert.True(game.WaitFor("GameEventNotificationsView"), game.Show());
+                Sees(game, "_txtTitle: Welcome");
+                game.Do("click " + Events + "/_queueButtons0/_btnChecked");
+                Assert.True(game.StepUntil(() => game.Show().Contains(Badge + "3")), game.Show());
+                Sees(game, "_txtTitle: Match day");
+                lock (game.Server.Sync) {
+                    Assert.DoesNotContain(game.Server.Data.Rows("club_user_event"), e => (int)e["club_user_event_id"] == 1);
+                }
+            }
+        }
+
+        [Fact]
+        public void CollectingAMatchRewardAddsTheMoneyAndMovesTheEventToTheLog()
+        {
+            using (var game = LoggedIn()) {
+                game.Do("click /GameBootstrap/MainHud/_btnEvents");
+                OpenMatchWon(game);
+                game.Do("click " + Collect);
+                Assert.True(game.StepUntil(() => game.Show().Contains("_txtCash: 1,051,000") && game.Show().Contains(Badge + "3")), game.Show());
+                Assert.Equal(1, Calls(game, "processData \"userEvents\" \"collect\""));
+
+                // 43: the log lists it first; its row pages through the past events.
+                game.Wait(1f);
+                game.Do("click " + Events + "/_btnLog");
+                Assert.True(game.WaitFor("UserEventLogView"), game.Show());
+                Assert.True(game.StepUntil(() => game.Show().Contains("_txtName: label_match_won")), game.Show());
+                game.Do("click /GameBootstrap/MainScreen/UserEventLogView/_scrollRect/m_Content/UserEventLogRowItem(Clone)");
+                Assert.True(game.WaitFor("UserEventHistoryView"), game.Show());
+                Sees(game, "_txtPosition: 1/2");
+                game.Do("click /GameBootstrap/MainScreen/UserEventHistoryView/_btnNext");
+                Sees(game, "_txtTitle: Season start");
+                Sees(game, "_txtPosition: 2/2");
+            }
+        }
+
+        [Fact]
+        public void AnEventIsCollectedOnlyOnce()
+        {
+            using (var game = LoggedIn()) {
+                game.Do("click /GameBootstrap/MainHud/_btnEvents");
+                OpenMatchWon(game);
+                game.Do("click " + Collect);
+                game.Do("click " + Collect);
+                Assert.True(game.StepUntil(() => game.Show().Contains("_txtCash: 1,051,000")), game.Show());
+                game.Wait(2f);
+                Assert.Equal(1, Calls(game, "processData \"userEvents\" \"collect\""));
+                Sees(game, "_txtCash: 1,051,000");
+            }
+        }
+
+        // ---- 44 / 45 / 46: push notifications ----
+
+        [Fact]
+        public void SavingPushSettingsStoresTheFilterAndDisablesSave()
+        {
+            using (var game = LoggedIn()) {
+                game.Do("click /GameBootstrap/MainHud/_btnMain");
+                Assert.True(game.WaitFor("MenuScreen"), game.Show());
+                game.Do("click /GameBootstrap/MenuScreen/_btnSettings");
+                Assert.True(game.WaitFor("SettingsView"), game.Show());
+                string view = game.Show().Split('\n').First(l => l.StartsWith("view SettingsView ")).Split(' ')[2].Trim();
+                Sees(game, view + "/_tglPushClub: on");
+                Sees(game, view + "/_btnSave (disabled)");
+                game.Do("click " + view + "/_tglPushClub");
+                Sees(game, view + "/_btnSave\n");
+                game.Do("click " + view + "/_btnSave");
+                Assert.True(game.StepUntil(() => Calls(game, "setElement \"account_setting_pushnotification\"") == 1), game.Show());
+                lock (game.Server.Sync) {
+                    Assert.Equal(false, game.Server.Data.Rows("account_setting_pushnotification")[0]["filter_group_club"]);
+                }
+                Sees(game, view + "/_tglPushClub: off");
+                Sees(game, view + "/_btnSave (disabled)");
+            }
+        }
+
+        [Fact]
+        public void ADeviceWithoutPushRegistersNoDeviceAndTheGameGoesOn()
+        {
+            var log = new List<string>();
+            Application.LogCallback hook = (m, s, t) => log.Add(m);
+            Application.logMessageReceived += hook;
+            try {
+                using (var game = LoggedIn()) {
+                    game.Wait(0.5f);
+                    Assert.Contains(log, m => m.StartsWith("PushNotification registration failed"));
+                    Assert.Equal(0, Calls(game, "processData \"pushNotification\" \"register_device\""));
+                    Assert.True(game.Shows("HomeView"), game.Show());
+                }
+            } finally {
+                Application.logMessageReceived -= hook;
+            }
+        }
+
+        [Fact]
+        public void PauseAndResumeListenForANotificationAndStayOnTheOpenView()
+        {
+            var log = new List<string>();
+            Application.LogCallback hook = (m, s, t) => log.Add(m);
+            Application.logMessageReceived += hook;
+            try {
+                using (var game = LoggedIn()) {
+                    Pause(true);
+                    game.Wait(0.5f);
+                    Assert.Contains("### Application paused. Listening for notifications!", log);
+                    Pause(false);
+                    game.Wait(1.5f);
+                    Assert.Contains("### Application active. Stop listening for notifications!", log);
+                    Assert.True(game.Shows("HomeView"), game.Show());
+                }
+            } finally {
+                Application.logMessageReceived -= hook;
+            }
+        }
+
+        // ---- 47: tick and resume ----
+
+        [Fact]
+        public void TheTickBringsTheServersMoneyToTheHud()
+        {
+            using (var game = LoggedIn()) {
+                int ticks = Calls(game, "processData \"tick\"");
+                lock (game.Server.Sync) {
+                    game.Server.Data.Money += 9000;
+                }
+                Assert.True(game.StepUntil(() => game.Show().Contains("_txtCash: 1,010,000"), 65f), game.Show());
+                Assert.Equal(ticks + 1, Calls(game, "processData \"tick\""));
+            }
+        }
+
+        [Fact]
+        public void AResumeTicksAndShowsWhatChangedWhilePaused()
+        {
+            using (var game = LoggedIn()) {
+                Pause(true);
+                game.Wait(0.2f);
+                lock (game.Server.Sync) {
+                    game.Server.Data.Money += 9000;
+                }
+                Pause(false);
+                // Well before the next regular tick (60 s).
+                Assert.True(game.StepUntil(() => game.Show().Contains("_txtCash: 1,010,000"), 20f), game.Show());
+            }
+        }
+
+        // ---- 48 / 49 / 50: version, maintenance, errors ----
+
+        [Fact]
+        public void AVersionMismatchShowsTheUpdateView()
+        {
+            using (var game = LoggedIn()) {
+                game.Server.VersionMismatch = true;
+                Assert.True(game.WaitFor("VersionUpdateView", 70f), game.Show());
+                Assert.False(game.Shows("HomeView"), game.Show());
+            }
+        }
+
+        [Fact]
+        public void MaintenanceShowsItsViewAndLeavesItWhenItEnds()
+        {
+            using (var game = LoggedIn()) {
+                game.Server.Maintenance = true;
+                // The next call (at the latest the 60 s tick) logs out; the relogin meets maintenance too.
+                Assert.True(game.WaitFor("MaintenanceView", 70f), game.Show());
+                Assert.False(game.Shows("HomeView"), game.Show());
+                // The view shows the server's maintenance info file.
+                Assert.True(game.PlayUntil(() => game.Show().Contains("_txtInfo: Scheduled maintenance: we are back soon.")), game.Show());
+                // Maintenance lasts a while: the calls already queued meet it too.
+                game.PlayUntil(() => false, 1f);
+                game.Server.Maintenance = false;
+                // The halved tick (30 s) finds the server back and starts the game again; the stored
+                // token logs in by itself.
+                Assert.True(game.StepUntil(() => !game.Shows("MaintenanceView"), 40f), game.Show());
+                Assert.True(game.WaitFor("HomeView"), game.Show());
+                Assert.Equal(2, Calls(game, "getData \"main\""));
+                // The home view's calls are answered before the session ends.
+                game.PlayUntil(() => false, 1f);
+                Assert.True(game.Shows("HomeView"), game.Show());
+            }
+        }
+
+        [Fact]
+        public void ALostConnectionShowsTheErrorPopupAndItsCloseLogsInAgain()
+        {
+            using (var game = LoggedIn()) {
+                game.Server.Stop();
+                Assert.True(game.WaitFor("PopupView", 70f), game.Show());
+                Sees(game, "_txtHeader: Connection error");
+                game.Do("click /GameBootstrap/PopupView/_btnClose");
+                // Logged out and the relogin tried: it fails the same way, and that error is shown too.
+                Assert.True(game.StepUntil(() => game.Shows("StartScreen") && game.Shows("PopupView")), game.Show());
+                Assert.False(game.Shows("HomeView"), game.Show());
+            }
+        }
+
+        // ---- 51 / 52: error reporting, debug logout ----
+
+        [Fact]
+        public void AnErrorIsReportedToTheServerOnce()
+        {
+            using (var game = LoggedIn()) {
+                Debug.LogError("Something broke");
+                Debug.LogError("Something broke");
+                Assert.True(game.StepUntil(() => Calls(game, "processData \"log\"") > 0), game.Show());
+                game.Wait(1f);
+                lock (game.Server.Sync) {
+                    Assert.Single(game.Server.CallLog, c => c.StartsWith("processData \"log\"") && c.Contains("Something broke"));
+                }
+            }
+        }
+
+        [Fact]
+        public void TheDebugLogoutReturnsToLoginAndReloginComesBackHome()
+        {
+            using (var game = LoggedIn()) {
+                var debug = GameObject.Find("/GameBootstrap/DebugSystemInfo(Clone)").GetComponent<DebugSystemInfo>();
+                debug.ToggleStats();
+                game.Wait(0.2f);
+                debug.OnLogoutButtonClicked(GameObject.Find("/GameBootstrap/DebugSystemInfo(Clone)/_btnRelogin").GetComponent<Button>());
+                Assert.True(game.StepUntil(() => !game.Shows("HomeView")), game.Show());
+                Assert.True(game.WaitFor("HomeView"), game.Show());
+                debug.OnLogoutButtonClicked(GameObject.Find("/GameBootstrap/DebugSystemInfo(Clone)/_btnLogout").GetComponent<Button>());
+                Assert.True(game.WaitFor("LoginView"), game.Show());
+                game.Wait(3f);
+                Assert.True(game.Shows("LoginView"), game.Show());
+            }
+        }
+    }
+}
