@@ -130,6 +130,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PlayerPutOnTheBenchInPlaceOfAnotherIsSavedForTheMatch()
+        {
+            using (var game = GameSession.AtHome()) {
+                OpenLineup(game);
+                game.Do("click " + Lineup + "/_btnChange");
+                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+                game.Do("click " + Change + "/_lineupBench/_benchStriker");
+                Assert.True(game.WaitFor("PlayerSelectionView"), game.Show());
+                string card = game.TextPath("/GameBootstrap/MainScreen/PlayerSelectionView/_scrollRectPlayerCards/m_Content", "Felix Lang");
+                Assert.True(card != null, game.Show());
+                game.Do("click " + card.Substring(0, card.LastIndexOf('/')) + "/_btnCard");
+                game.Do("click /GameBootstrap/MainScreen/PlayerSelectionView/_btnChoose");
+                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+                Assert.Contains(Change + "/_lineupBench/_jerseyStriker/_txtNumber: 8", game.Show());
+                game.Do("click " + Change + "/_btnSave");
+
+                Assert.True(game.StepUntil(() => { lock (game.Server.Sync) return GameData.Num(game.Server.Data.Find("formation_base", GameData.Num(game.Server.Data.Find("match", 1004)["formation_base_id2"]))?.GetValueOrDefault("player16_id")) == 107; }), game.Show());
+                Assert.True(game.WaitFor("LineupView"), game.Show());
+                game.Do("click " + Lineup + "/_btnChange");
+                Assert.True(game.StepUntil(() => game.Show().Contains(Change + "/_lineupBench/_jerseyStriker/_txtNumber: 8")), game.Show());
+            }
+        }
+
+        [Fact]
         public void FormationAboveTheClubsCareerLevelIsLocked()
         {
             using (var game = GameSession.AtHome()) {

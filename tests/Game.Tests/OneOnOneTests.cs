@@ -20,13 +20,8 @@ namespace Game.Tests
         /// <summary>Logs in and opens 1on1 from the menu.</summary>
         private static void Open(GameSession game)
         {
-            Assert.True(game.LogIn(), game.Show());
-            if (game.WaitFor("PopupView", 3f)) {
-                game.Do("click /GameBootstrap/PopupView/_btnClose");
-            }
-            game.Do("click /GameBootstrap/MainHud/_btnMain");
-            Assert.True(game.WaitFor("MenuScreen"), game.Show());
-            game.Do("click /GameBootstrap/MenuScreen/_btnOneOnOne");
+            game.LogInToHome();
+            game.OpenMenuEntry("_btnOneOnOne");
             Assert.True(game.WaitFor("OneOnOneView"), game.Show());
         }
 
@@ -114,7 +109,7 @@ namespace Game.Tests
         /// <summary>Logs in and opens the seeded challenge card in the events.</summary>
         private static void OpenChallenge(GameSession game)
         {
-            Assert.True(game.LogIn(), game.Show());
+            game.LogInToHome();
             game.Do("click /GameBootstrap/MainHud/_btnEvents");
             Assert.True(game.WaitFor("GameEventNotificationsView"), game.Show());
             game.Do("click /GameBootstrap/MainScreen/GameEventNotificationsView/_queueButtons3");
@@ -145,7 +140,7 @@ namespace Game.Tests
                 Assert.True(game.StepUntil(() => United(game, "running_united_1on1") != null), string.Join("\n", game.Server.CallLog));
                 Assert.Equal(9, game.Server.Data.Singletons["v_club_resources"]["matchpoints"]);
                 Assert.Equal(500, game.Server.Data.Stars);
-                Assert.True(game.StepUntil(() => !game.Show().Contains("_queueButtons3")), game.Show());
+                Assert.True(game.StepUntil(() => !game.Show().Contains("_queueButtons4")), game.Show());
             }
         }
 
@@ -159,7 +154,7 @@ namespace Game.Tests
                 Assert.True(game.StepUntil(() => Equals(game.Server.Data.Find("united_1on1", 7)["status"], "denied")), string.Join("\n", game.Server.CallLog));
                 Assert.Null(United(game, "running_united_1on1"));
                 Assert.Equal(matches, game.Server.Data.Rows("match").Count);
-                Assert.True(game.StepUntil(() => !game.Show().Contains("_queueButtons3")), game.Show());
+                Assert.True(game.StepUntil(() => !game.Show().Contains("_queueButtons4")), game.Show());
             }
         }
 

@@ -11,30 +11,6 @@ namespace Game.Tests
         private const string Hud = "/GameBootstrap/MainHud";
         private const string Popup = "/GameBootstrap/PopupView";
 
-        /// <summary>
-        /// An "offer_general" event in the inbox carrying a global offer that is not yet active. Added
-        /// here, not to the seed, so the other areas' event counts stay as seeded.
-        /// </summary>
-        private static void AddOfferEvent(GameServer.GameData data)
-        {
-            double now = GameServer.GameData.NowStamp();
-            var offer = new FluorineFx.ASObject {
-                { "global_shop_offer_id", 2 }, { "account_id", 1 }, { "v_package_name", "Gold" }, { "v_package_price", 150 },
-                { "v_max_buy", 1 }, { "bought", 0 }, { "expired_stamp", now + 86400 }, { "status", "inactive" },
-                { "v_package_items", new object[] { new FluorineFx.ASObject { { "type", "money" }, { "amount", 100000 } } } }
-            };
-            var kind = new FluorineFx.ASObject {
-                { "data_user_event_id", 9 }, { "name", "offer_general" }, { "category", "offer" }, { "event_list_icon", "i__icon_offer__x" },
-                { "go_to", "shops_offers" }, { "go_to_label", "label_goshop_caps" }, { "sticky", 0 }, { "trivial", 0 }
-            };
-            data.Rows("global_shop_offer").Add(offer);
-            data.Rows("club_user_event").Insert(0, new FluorineFx.ASObject {
-                { "club_user_event_id", 90 }, { "data_user_event", kind }, { "locas", new FluorineFx.ASObject() }, { "v_employee_portrait", null },
-                { "title", "Gold offer" }, { "text", "" }, { "active_stamp", now - 60 }, { "change_stamp", now - 60 }, { "param", 0 },
-                { "v_is_new", 1 }, { "v_rewards", new object[0] }, { "ent", offer }
-            });
-        }
-
         private static void Sees(GameSession game, string text)
         {
             Assert.True(game.StepUntil(() => game.Show().Contains(text)), "missing \"" + text + "\" in:\n" + game.Show());
@@ -143,7 +119,7 @@ namespace Game.Tests
                 Sees(game, Hud + "/_boosterDecksBubble/_txtCount: 2");
                 OpenSubShop(game, "_btnBoosterShop", "BoosterPacksShopView");
                 // The rare slide with its bonus pack is selected first.
-                Sees(game, "BoosterPacksShopView/_txtShopTitle: label_booster_rare");
+                Sees(game, "BoosterPacksShopView/_txtShopTitle: Rare booster");
                 Sees(game, "BoosterPacksShopView/_priceLabel/_txtCurrentPrice: 120");
                 game.Do("click /GameBootstrap/MainScreen/BoosterPacksShopView/_btnBuy");
                 Sees(game, Hud + "/_txtBubbleStars: 380");
@@ -230,9 +206,11 @@ namespace Game.Tests
         [Fact]
         public void AnEventsGlobalOfferIsActivatedAndThenSoldInTheShop()
         {
-            using (var game = GameSession.AtHome(data => AddOfferEvent(data))) {
+            using (var game = GameSession.AtHome()) {
                 game.Do("click " + Hud + "/_btnEvents");
                 Assert.True(game.WaitFor("GameEventNotificationsView"), game.Show());
+                // The seeded "offer_general" event, last in the queue, carries the inactive offer.
+                game.Do("click /GameBootstrap/MainScreen/GameEventNotificationsView/_queueButtons4");
                 const string card = "/GameBootstrap/MainScreen/GameEventNotificationsView/_userEventWidget/_scrollRect/m_Content/UserEventGlobalOffer(Clone)";
                 Sees(game, card + "/_txtName: Gold");
                 Sees(game, card + "/_txtPrice: 150");

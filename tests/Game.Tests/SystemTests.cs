@@ -14,16 +14,6 @@ namespace Game.Tests
         private const string Events = "/GameBootstrap/MainScreen/GameEventNotificationsView";
         private const string Collect = Events + "/_userEventWidget/_scrollRect/m_Content/UserEventMatchResult(Clone)/_btnCollect";
 
-        private static GameSession LoggedIn()
-        {
-            var game = new GameSession();
-            Assert.True(game.LogIn(), game.Show());
-            // The daily login bonus popup comes first.
-            Assert.True(game.WaitFor("PopupView"), game.Show());
-            game.Do("click /GameBootstrap/PopupView/_btnClose");
-            return game;
-        }
-
         /// <summary>The text shows, at once or after the server's reply.</summary>
         private static void Sees(GameSession game, string text)
         {
@@ -59,13 +49,13 @@ namespace Game.Tests
         [Fact]
         public void CheckingAnEventMarksItViewedAndTheBadgeDrops()
         {
-            using (var game = LoggedIn()) {
-                Sees(game, Badge + "4");
+            using (var game = GameSession.AtHome()) {
+                Sees(game, Badge + "5");
                 game.Do("click /GameBootstrap/MainHud/_btnEvents");
                 Assert.True(game.WaitFor("GameEventNotificationsView"), game.Show());
                 Sees(game, "_txtTitle: Welcome");
                 game.Do("click " + Events + "/_queueButtons0/_btnChecked");
-                Assert.True(game.StepUntil(() => game.Show().Contains(Badge + "3")), game.Show());
+                Assert.True(game.StepUntil(() => game.Show().Contains(Badge + "4")), game.Show());
                 Sees(game, "_txtTitle: Match day");
                 lock (game.Server.Sync) {
                     Assert.DoesNotContain(game.Server.Data.Rows("club_user_event"), e => (int)e["club_user_event_id"] == 1);
@@ -76,11 +66,11 @@ namespace Game.Tests
         [Fact]
         public void CollectingAMatchRewardAddsTheMoneyAndMovesTheEventToTheLog()
         {
-            using (var game = LoggedIn()) {
+            using (var game = GameSession.AtHome()) {
                 game.Do("click /GameBootstrap/MainHud/_btnEvents");
                 OpenMatchWon(game);
                 game.Do("click " + Collect);
-                Assert.True(game.StepUntil(() => game.Show().Contains("_txtCash: 1,051,000") && game.Show().Contains(Badge + "3")), game.Show());
+                Assert.True(game.StepUntil(() => game.Show().Contains("_txtCash: 1,051,000") && game.Show().Contains(Badge + "4")), game.Show());
                 Assert.Equal(1, Calls(game, "processData \"userEvents\" \"collect\""));
 
                 // 43: the log lists it first; its row pages through the past events.
@@ -100,7 +90,7 @@ namespace Game.Tests
         [Fact]
         public void AnEventIsCollectedOnlyOnce()
         {
-            using (var game = LoggedIn()) {
+            using (var game = GameSession.AtHome()) {
                 game.Do("click /GameBootstrap/MainHud/_btnEvents");
                 OpenMatchWon(game);
                 game.Do("click " + Collect);
@@ -117,10 +107,8 @@ namespace Game.Tests
         [Fact]
         public void SavingPushSettingsStoresTheFilterAndDisablesSave()
         {
-            using (var game = LoggedIn()) {
-                game.Do("click /GameBootstrap/MainHud/_btnMain");
-                Assert.True(game.WaitFor("MenuScreen"), game.Show());
-                game.Do("click /GameBootstrap/MenuScreen/_btnSettings");
+            using (var game = GameSession.AtHome()) {
+                game.OpenMenuEntry("_btnSettings");
                 Assert.True(game.WaitFor("SettingsView"), game.Show());
                 string view = game.Show().Split('\n').First(l => l.StartsWith("view SettingsView ")).Split(' ')[2].Trim();
                 Sees(game, view + "/_tglPushClub: on");
@@ -144,7 +132,7 @@ namespace Game.Tests
             Application.LogCallback hook = (m, s, t) => log.Add(m);
             Application.logMessageReceived += hook;
             try {
-                using (var game = LoggedIn()) {
+                using (var game = GameSession.AtHome()) {
                     game.Wait(0.5f);
                     Assert.Contains(log, m => m.StartsWith("PushNotification registration failed"));
                     Assert.Equal(0, Calls(game, "processData \"pushNotification\" \"register_device\""));
@@ -162,7 +150,7 @@ namespace Game.Tests
             Application.LogCallback hook = (m, s, t) => log.Add(m);
             Application.logMessageReceived += hook;
             try {
-                using (var game = LoggedIn()) {
+                using (var game = GameSession.AtHome()) {
                     Pause(true);
                     game.Wait(0.5f);
                     Assert.Contains("### Application paused. Listening for notifications!", log);
@@ -181,7 +169,7 @@ namespace Game.Tests
         [Fact]
         public void TheTickBringsTheServersMoneyToTheHud()
         {
-            using (var game = LoggedIn()) {
+            using (var game = GameSession.AtHome()) {
                 int ticks = Calls(game, "processData \"tick\"");
                 lock (game.Server.Sync) {
                     game.Server.Data.Money += 9000;
@@ -194,7 +182,7 @@ namespace Game.Tests
         [Fact]
         public void AResumeTicksAndShowsWhatChangedWhilePaused()
         {
-            using (var game = LoggedIn()) {
+            using (var game = GameSession.AtHome()) {
                 Pause(true);
                 game.Wait(0.2f);
                 lock (game.Server.Sync) {
@@ -211,7 +199,7 @@ namespace Game.Tests
         [Fact]
         public void AVersionMismatchShowsTheUpdateView()
         {
-            using (var game = LoggedIn()) {
+            using (var game = GameSession.AtHome()) {
                 game.Server.VersionMismatch = true;
                 Assert.True(game.WaitFor("VersionUpdateView", 70f), game.Show());
                 Assert.False(game.Shows("HomeView"), game.Show());
@@ -221,7 +209,7 @@ namespace Game.Tests
         [Fact]
         public void MaintenanceShowsItsViewAndLeavesItWhenItEnds()
         {
-            using (var game = LoggedIn()) {
+            using (var game = GameSession.AtHome()) {
                 game.Server.Maintenance = true;
                 // The next call (at the latest the 60 s tick) logs out; the relogin meets maintenance too.
                 Assert.True(game.WaitFor("MaintenanceView", 70f), game.Show());
@@ -245,7 +233,7 @@ namespace Game.Tests
         [Fact]
         public void ALostConnectionShowsTheErrorPopupAndItsCloseLogsInAgain()
         {
-            using (var game = LoggedIn()) {
+            using (var game = GameSession.AtHome()) {
                 game.Server.Stop();
                 Assert.True(game.WaitFor("PopupView", 70f), game.Show());
                 Sees(game, "_txtHeader: Connection error");
@@ -261,7 +249,7 @@ namespace Game.Tests
         [Fact]
         public void AnErrorIsReportedToTheServerOnce()
         {
-            using (var game = LoggedIn()) {
+            using (var game = GameSession.AtHome()) {
                 Debug.LogError("Something broke");
                 Debug.LogError("Something broke");
                 Assert.True(game.StepUntil(() => Calls(game, "processData \"log\"") > 0), game.Show());
@@ -275,7 +263,7 @@ namespace Game.Tests
         [Fact]
         public void TheDebugLogoutReturnsToLoginAndReloginComesBackHome()
         {
-            using (var game = LoggedIn()) {
+            using (var game = GameSession.AtHome()) {
                 var debug = GameObject.Find("/GameBootstrap/DebugSystemInfo(Clone)").GetComponent<DebugSystemInfo>();
                 debug.ToggleStats();
                 game.Wait(0.2f);

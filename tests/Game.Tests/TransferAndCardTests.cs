@@ -125,11 +125,11 @@ namespace Game.Tests
                 game.Do("click " + Deck + "/_btnTrainingCards");
                 Assert.Contains(Deck + "/_btnTrainingCards (disabled)", game.Show());
                 string card = game.ViewPath("BoosterCard", Deck + "/_cardsList");
-                Assert.Contains(card + "/_txtCardInfo: label_card_fitness_short\n", game.Show().Replace("\r", ""));
+                Assert.Contains(card + "/_txtCardInfo: Fitness\n", game.Show().Replace("\r", ""));
                 Assert.Contains(card + "/_txtCardAmount: 3\n", game.Show().Replace("\r", ""));
 
                 game.Do("click " + card);
-                Assert.True(game.StepUntil(() => game.Show().Contains("PopupView/_txtHeader: label_card_fitness_short")), game.Show());
+                Assert.True(game.StepUntil(() => game.Show().Contains("PopupView/_txtHeader: Fitness")), game.Show());
                 game.Do("click /GameBootstrap/PopupView/_btnClose");
 
                 // The deck button closes the deck (a slide that ends its command) and opens it again.

@@ -161,7 +161,7 @@ namespace FluorineFx.Net
 			else
 			{
 				// Status 430 or 405 counts as maintenance. Only the first registered callback is
-				// told; then all callbacks fail as usual.
+				// told; then the callbacks of this reply fail as usual.
 				// Calls placed while maintenance is handled (a relogin) are not part of this reply.
 				List<string> answered = _registeredCallbacks.Keys.ToList();
 				if (response != null && (response.StatusCode == 430 || response.StatusCode == 405) )
@@ -211,8 +211,8 @@ namespace FluorineFx.Net
 			if (request.Response == null || request.Response.StatusCode != 430)
 				_netConnection.RaiseNetStatus(info);
 
-			// Every pending callback receives the failure info, with -1 as the status when there
-			// was no reply. The dictionary ends empty.
+			// Every callback of the failed reply receives the failure info, with -1 as the status
+			// when there was no reply.
 			while (_registeredCallbacks.Any(c => answered == null || answered.Contains(c.Key)))
 			{
 				var item = _registeredCallbacks.First(c => answered == null || answered.Contains(c.Key));
