@@ -154,6 +154,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PlayerPutOnAPitchPositionIsSavedForTheMatch()
+        {
+            using (var game = GameSession.AtHome()) {
+                OpenLineup(game);
+                game.Do("click " + Lineup + "/_btnChange");
+                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+                game.Do("click " + Change + "/_playingFieldWidget/_positionOverlays/Pos11");
+                Assert.True(game.WaitFor("PlayerSelectionView"), game.Show());
+                string card = game.TextPath("/GameBootstrap/MainScreen/PlayerSelectionView/_scrollRectPlayerCards/m_Content", "Felix Lang");
+                Assert.True(card != null, game.Show());
+                game.Do("click " + card.Substring(0, card.LastIndexOf('/')) + "/_btnCard");
+                game.Do("click /GameBootstrap/MainScreen/PlayerSelectionView/_btnChoose");
+                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+                game.Do("click " + Change + "/_btnSave");
+
+                Assert.True(game.StepUntil(() => { lock (game.Server.Sync) return GameData.Num(game.Server.Data.Find("formation_base", GameData.Num(game.Server.Data.Find("match", 1004)["formation_base_id2"]))?.GetValueOrDefault("player11_id")) == 107; }), game.Show());
+                Assert.True(game.StepUntil(() => game.Show().Contains(Lineup + "/_playingFieldWidget/_positionOverlays/Pos11/Jersey/_txtNumber: 8")), game.Show());
+            }
+        }
+
+        [Fact]
         public void FormationAboveTheClubsCareerLevelIsLocked()
         {
             using (var game = GameSession.AtHome()) {
