@@ -129,24 +129,38 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>From the lineup's change view: the slot, then Felix Lang (#8) in the player selection.</summary>
+        private static void PutFelixLangOn(GameSession game, string slot)
+        {
+            OpenLineup(game);
+            game.Do("click " + Lineup + "/_btnChange");
+            Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+            game.Do("click " + Change + slot);
+            Assert.True(game.WaitFor("PlayerSelectionView"), game.Show());
+            string card = game.TextPath("/GameBootstrap/MainScreen/PlayerSelectionView/_scrollRectPlayerCards/m_Content", "Felix Lang");
+            Assert.True(card != null, game.Show());
+            game.Do("click " + card.Substring(0, card.LastIndexOf('/')) + "/_btnCard");
+            game.Do("click /GameBootstrap/MainScreen/PlayerSelectionView/_btnChoose");
+            Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+        }
+
+        /// <summary>The player the server holds in that slot of match 1004's lineup.</summary>
+        private static long SavedPlayer(GameSession game, string slot)
+        {
+            lock (game.Server.Sync) {
+                return GameData.Num(game.Server.Data.Find("formation_base", GameData.Num(game.Server.Data.Find("match", 1004)["formation_base_id2"]))?.GetValueOrDefault(slot));
+            }
+        }
+
         [Fact]
         public void PlayerPutOnTheBenchInPlaceOfAnotherIsSavedForTheMatch()
         {
             using (var game = GameSession.AtHome()) {
-                OpenLineup(game);
-                game.Do("click " + Lineup + "/_btnChange");
-                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
-                game.Do("click " + Change + "/_lineupBench/_benchStriker");
-                Assert.True(game.WaitFor("PlayerSelectionView"), game.Show());
-                string card = game.TextPath("/GameBootstrap/MainScreen/PlayerSelectionView/_scrollRectPlayerCards/m_Content", "Felix Lang");
-                Assert.True(card != null, game.Show());
-                game.Do("click " + card.Substring(0, card.LastIndexOf('/')) + "/_btnCard");
-                game.Do("click /GameBootstrap/MainScreen/PlayerSelectionView/_btnChoose");
-                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+                PutFelixLangOn(game, "/_lineupBench/_benchStriker");
                 Assert.Contains(Change + "/_lineupBench/_jerseyStriker/_txtNumber: 8", game.Show());
                 game.Do("click " + Change + "/_btnSave");
 
-                Assert.True(game.StepUntil(() => { lock (game.Server.Sync) return GameData.Num(game.Server.Data.Find("formation_base", GameData.Num(game.Server.Data.Find("match", 1004)["formation_base_id2"]))?.GetValueOrDefault("player16_id")) == 107; }), game.Show());
+                Assert.True(game.StepUntil(() => SavedPlayer(game, "player16_id") == 107), game.Show());
                 Assert.True(game.WaitFor("LineupView"), game.Show());
                 game.Do("click " + Lineup + "/_btnChange");
                 Assert.True(game.StepUntil(() => game.Show().Contains(Change + "/_lineupBench/_jerseyStriker/_txtNumber: 8")), game.Show());
@@ -157,19 +171,10 @@ namespace Game.Tests
         public void PlayerPutOnAPitchPositionIsSavedForTheMatch()
         {
             using (var game = GameSession.AtHome()) {
-                OpenLineup(game);
-                game.Do("click " + Lineup + "/_btnChange");
-                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
-                game.Do("click " + Change + "/_playingFieldWidget/_positionOverlays/Pos11");
-                Assert.True(game.WaitFor("PlayerSelectionView"), game.Show());
-                string card = game.TextPath("/GameBootstrap/MainScreen/PlayerSelectionView/_scrollRectPlayerCards/m_Content", "Felix Lang");
-                Assert.True(card != null, game.Show());
-                game.Do("click " + card.Substring(0, card.LastIndexOf('/')) + "/_btnCard");
-                game.Do("click /GameBootstrap/MainScreen/PlayerSelectionView/_btnChoose");
-                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+                PutFelixLangOn(game, "/_playingFieldWidget/_positionOverlays/Pos11");
                 game.Do("click " + Change + "/_btnSave");
 
-                Assert.True(game.StepUntil(() => { lock (game.Server.Sync) return GameData.Num(game.Server.Data.Find("formation_base", GameData.Num(game.Server.Data.Find("match", 1004)["formation_base_id2"]))?.GetValueOrDefault("player11_id")) == 107; }), game.Show());
+                Assert.True(game.StepUntil(() => SavedPlayer(game, "player11_id") == 107), game.Show());
                 Assert.True(game.StepUntil(() => game.Show().Contains(Lineup + "/_playingFieldWidget/_positionOverlays/Pos11/Jersey/_txtNumber: 8")), game.Show());
             }
         }
