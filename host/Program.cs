@@ -131,13 +131,19 @@ public static class GameHost
                 }
                 Finger.Type(typed, words.Length > 2 ? words[2] : "");
                 return "typed into " + words[1];
+            case "key" when words.Length > 1:
+                Finger.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                return "pressed " + words[1];
+            case "pause" when words.Length > 1:
+                Player.Pause(words[1] == "on");
+                return "paused " + words[1];
             case "wait" when words.Length > 1:
                 wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                 return "";
             case "quit":
                 return null;
             default:
-                return "commands: show | click <path> | type <path> <text> | wait <seconds> | quit";
+                return "commands: show | click <path> | type <path> <text> | key <KeyCode> | pause on|off | wait <seconds> | quit";
         }
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for the engine's platform services: Time (advanced by Player.Step), Application,
-// Screen (fixed 1080x1920), SystemInfo, Input (no keys pressed), Camera (no main camera),
+// Screen (fixed 1080x1920), SystemInfo, Input (a key pressed by Finger.Press is down for one frame),
+// Camera (no main camera),
 // Handheld, Profiler, Debug (console + logMessageReceived), PlayerPrefs (a file under
 // persistentDataPath), JsonUtility (System.Text.Json on fields), ColorUtility and the enums.
 using System;
@@ -200,19 +201,29 @@ namespace UnityEngine
         F5 = 286
     }
 
-    /// <summary>No keyboard or pointer: nothing is ever pressed.</summary>
+    /// <summary>No pointer; a key the player's finger presses (Finger.Press) is down for the next frame
+    /// and up the frame after.</summary>
     public static class Input
     {
+        private static readonly Dictionary<KeyCode, int> PressedInFrame = new Dictionary<KeyCode, int>();
+
         public static Vector3 mousePosition { get { return Vector3.zero; } }
+
+        internal static void Press(KeyCode key)
+        {
+            PressedInFrame[key] = Engine.Frame + 1;
+        }
 
         public static bool GetKeyDown(KeyCode key)
         {
-            return false;
+            int frame;
+            return PressedInFrame.TryGetValue(key, out frame) && frame == Engine.Frame;
         }
 
         public static bool GetKeyUp(KeyCode key)
         {
-            return false;
+            int frame;
+            return PressedInFrame.TryGetValue(key, out frame) && frame + 1 == Engine.Frame;
         }
     }
 

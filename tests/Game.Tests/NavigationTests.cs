@@ -98,8 +98,7 @@ namespace Game.Tests
         {
             using (var game = new GameSession()) {
                 Assert.True(game.WaitFor("LoginView"), game.Show());
-                // The device's back key reaches the view as its BackSignal.
-                Find<LoginView>(GameSession.LoginView).BackSignal.Dispatch();
+                game.Do("key Escape");
                 Assert.True(Player.QuitRequested);
             }
         }
@@ -237,17 +236,15 @@ namespace Game.Tests
         {
             using (var game = new GameSession()) {
                 game.LogInToHome();
-                // The device's back key (no control on a view) reaches the HUD as its BackSignal.
-                MainHud hud = Find<MainHud>(Hud);
                 game.Do("click " + Hud + "/_btnMain");
                 game.Wait(0.5f);
 
-                hud.BackSignal.Dispatch();
+                game.Do("key Escape");
                 game.Wait(0.5f);
                 Assert.False(game.Shows("MenuScreen"), game.Show());
                 Assert.False(Player.QuitRequested);
 
-                hud.BackSignal.Dispatch();
+                game.Do("key Escape");
                 Assert.True(Player.QuitRequested);
             }
         }

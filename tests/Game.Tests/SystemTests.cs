@@ -29,12 +29,6 @@ namespace Game.Tests
 
         private const string Badge = "_eventsNotificationBubble/_txtCount: ";
 
-        /// <summary>The engine's OnApplicationPause message to every component (the stand-in's internal broadcast).</summary>
-        private static void Pause(bool paused)
-        {
-            UnityEngine.Engine.Broadcast("OnApplicationPause", paused);
-        }
-
         // ---- 42 / 43: the event inbox and its log ----
 
         /// <summary>Taps through the event queue to the seeded match-won card.</summary>
@@ -151,10 +145,10 @@ namespace Game.Tests
             Application.logMessageReceived += hook;
             try {
                 using (var game = GameSession.AtHome()) {
-                    Pause(true);
+                    game.Do("pause on");
                     game.Wait(0.5f);
                     Assert.Contains("### Application paused. Listening for notifications!", log);
-                    Pause(false);
+                    game.Do("pause off");
                     game.Wait(1.5f);
                     Assert.Contains("### Application active. Stop listening for notifications!", log);
                     Assert.True(game.Shows("HomeView"), game.Show());
@@ -183,12 +177,12 @@ namespace Game.Tests
         public void AResumeTicksAndShowsWhatChangedWhilePaused()
         {
             using (var game = GameSession.AtHome()) {
-                Pause(true);
+                game.Do("pause on");
                 game.Wait(0.2f);
                 lock (game.Server.Sync) {
                     game.Server.Data.Money += 9000;
                 }
-                Pause(false);
+                game.Do("pause off");
                 // Well before the next regular tick (60 s).
                 Assert.True(game.StepUntil(() => game.Show().Contains("_txtCash: 1,010,000"), 20f), game.Show());
             }

@@ -91,6 +91,12 @@ namespace UnityEngine.StandIn
             field.onEndEdit.Invoke(field.text);
         }
 
+        /// <summary>Presses a key: Input reports it down for the next frame, as the engine does.</summary>
+        public static void Press(KeyCode key)
+        {
+            Input.Press(key);
+        }
+
         private static bool ReceivesRaycasts(GameObject target)
         {
             for (var t = target.transform; t != null; t = t.parent)

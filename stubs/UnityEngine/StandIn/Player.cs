@@ -82,6 +82,13 @@ namespace UnityEngine.StandIn
             Engine.ProcessDestroy();
         }
 
+        /// <summary>The app goes to the background (true) or comes back (false): the engine sends
+        /// OnApplicationPause to every active behaviour.</summary>
+        public static void Pause(bool paused)
+        {
+            Engine.Broadcast("OnApplicationPause", paused);
+        }
+
         /// <summary>Destroys all objects at once and clears queues and time (tests).</summary>
         public static void Reset()
         {
