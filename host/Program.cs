@@ -137,13 +137,16 @@ public static class GameHost
             case "pause" when words.Length > 1:
                 Player.Pause(words[1] == "on");
                 return "paused " + words[1];
+            case "notify" when words.Length > 1:
+                VoxelBusters.NativePlugins.NotificationService.ReceiveRemoteNotification(line.Trim().Substring(words[0].Length).Trim());
+                return "notified";
             case "wait" when words.Length > 1:
                 wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                 return "";
             case "quit":
                 return null;
             default:
-                return "commands: show | click <path> | type <path> <text> | key <KeyCode> | pause on|off | wait <seconds> | quit";
+                return "commands: show | click <path> | type <path> <text> | key <KeyCode> | pause on|off | notify <json> | wait <seconds> | quit";
         }
     }
 

@@ -81,8 +81,8 @@ namespace ELVABEX.MVCS.Controller
             // Only these two contexts open a match view; every other context, and a match not in
             // storage, falls through to the home view.
             if (context == LineupIndex || context == LivetickerContextIndex) {
-                // The stored match key is built from the "match" prefix and the pushed id.
-                string matchEntityId = Entity.CombineId("match", contextId);
+                // The stored match key is built from the "match" prefix, the club's shard and the pushed id.
+                string matchEntityId = Entity.CombineId("match", clubEntity.Ccode, contextId);
 
                 Debug.Log("### Received PN for match with id: " + matchEntityId);
 

@@ -20,6 +20,10 @@ namespace GameServer
                     // What changed since the last call: here the own club's money and stars.
                     return r.NotifyResources().Build();
                 case "pushNotification":
+                    // The device's token is kept on register_device and dropped on unregister_device.
+                    D.DeviceTokens.Remove(V(p, "device_token") as string);
+                    if (action == "register_device") D.DeviceTokens.Add(V(p, "device_token") as string);
+                    return r.Build();
                 case "clientAction":
                 case "log":
                 case "sortCards":

@@ -34,6 +34,9 @@ namespace GameServer
         /// <summary>Transferplayer ids on the watch list.</summary>
         public List<long> Watchlist { get; } = new List<long>();
 
+        /// <summary>Device tokens registered for push notifications.</summary>
+        public List<string> DeviceTokens { get; } = new List<string>();
+
         public ASObject Account => Singletons["account"];
         public long AccountId => Num(Account["account_id"]);
         public long ClubId { get; set; }

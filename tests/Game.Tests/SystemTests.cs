@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using ELVABEX.MVCS.View;
 using UnityEngine;
@@ -120,41 +119,52 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ADeviceWithoutPushRegistersNoDeviceAndTheGameGoesOn()
+        public void TheDeviceTokenIsRegisteredAfterLoginAndUnregisteredAtLogout()
         {
-            var log = new List<string>();
-            Application.LogCallback hook = (m, s, t) => log.Add(m);
-            Application.logMessageReceived += hook;
-            try {
-                using (var game = GameSession.AtHome()) {
-                    game.Wait(0.5f);
-                    Assert.Contains(log, m => m.StartsWith("PushNotification registration failed"));
-                    Assert.Equal(0, Calls(game, "processData \"pushNotification\" \"register_device\""));
-                    Assert.True(game.Shows("HomeView"), game.Show());
+            using (var game = GameSession.AtHome()) {
+                Assert.True(game.StepUntil(() => Calls(game, "processData \"pushNotification\" \"register_device\"") == 1), game.Show());
+                lock (game.Server.Sync) {
+                    Assert.Single(game.Server.Data.DeviceTokens);
                 }
-            } finally {
-                Application.logMessageReceived -= hook;
+                game.Do("click /GameBootstrap/MainHud/_btnMain");
+                game.Do("click /GameBootstrap/MenuScreen/_btnLogout");
+                Assert.True(game.StepUntil(() => Calls(game, "processData \"pushNotification\" \"unregister_device\"") == 1), game.Show());
+                lock (game.Server.Sync) {
+                    Assert.Empty(game.Server.Data.DeviceTokens);
+                }
             }
         }
 
         [Fact]
-        public void PauseAndResumeListenForANotificationAndStayOnTheOpenView()
+        public void ANotificationOpensTheLineupOfAStoredMatchAndOtherwiseHome()
         {
-            var log = new List<string>();
-            Application.LogCallback hook = (m, s, t) => log.Add(m);
-            Application.logMessageReceived += hook;
-            try {
-                using (var game = GameSession.AtHome()) {
-                    game.Do("pause on");
-                    game.Wait(0.5f);
-                    Assert.Contains("### Application paused. Listening for notifications!", log);
-                    game.Do("pause off");
-                    game.Wait(1.5f);
-                    Assert.Contains("### Application active. Stop listening for notifications!", log);
-                    Assert.True(game.Shows("HomeView"), game.Show());
-                }
-            } finally {
-                Application.logMessageReceived -= hook;
+            using (var game = GameSession.AtHome()) {
+                // A saved lineup brings match 1004 into the game's storage.
+                const string Change = "/GameBootstrap/MainScreen/LineupChangeView";
+                game.OpenMenuEntry("_btnLineup");
+                Assert.True(game.WaitFor("LineupView"), game.Show());
+                game.Do("click /GameBootstrap/MainScreen/LineupView/_btnChange");
+                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+                game.Do("click " + Change + "/_btnFieldTactic/_button");
+                Assert.True(game.WaitFor("LineupTacticSelectionView"), game.Show());
+                game.Do("click /GameBootstrap/MainScreen/LineupTacticSelectionView/_btnPressing/_button");
+                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+                game.Do("click " + Change + "/_btnSave");
+                // The server's answer brings the lineup view back.
+                Assert.True(game.StepUntil(() => !game.Shows("LineupChangeView")), game.Show());
+
+                // Match 1003 is not in storage: the home view.
+                game.Do("pause on");
+                game.Do("notify {\"context\": 4, \"context_id\": 1003}");
+                game.Do("pause off");
+                Assert.True(game.WaitFor("HomeView"), game.Show());
+                Assert.False(game.Shows("LineupView"), game.Show());
+
+                game.Do("pause on");
+                game.Do("notify {\"context\": 4, \"context_id\": 1004}");
+                game.Do("pause off");
+                Assert.True(game.WaitFor("LineupView"), game.Show());
+                Assert.False(game.Shows("HomeView"), game.Show());
             }
         }
 
