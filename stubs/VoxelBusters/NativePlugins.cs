@@ -4,7 +4,6 @@
 // notification the host delivers (its payload as JSON) raises the receive event, which reaches the
 // game only while the game listens to it.
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 
