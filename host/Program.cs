@@ -23,6 +23,8 @@ public static class GameHost
     public static GameObject Boot()
     {
         var root = new GameObject("GameBootstrap");
+        // The scene's UI is drawn on its root canvas.
+        root.AddComponent<Canvas>();
         root.AddComponent<GameBootstrap>();
         root.AddComponent<ApplicationStateMonitor>();
         root.AddComponent<ELVABEX.MVCS.Controller.Logger>();
@@ -34,17 +36,17 @@ public static class GameHost
         return root;
     }
 
-    /// <summary>The active game views and, below each, its texts and controls.</summary>
+    /// <summary>The active game views and, below each, its texts and controls: what a drawn canvas holds.</summary>
     public static string Show()
     {
         var output = new StringBuilder();
         foreach (GameObject root in Player.Roots) {
-            Describe(root.transform, "/" + Name(root.transform), output);
+            Describe(root.transform, "/" + Name(root.transform), false, output);
         }
         return output.ToString();
     }
 
-    private static void Describe(Transform node, string path, StringBuilder output)
+    private static void Describe(Transform node, string path, bool drawn, StringBuilder output)
     {
         GameObject gameObject = node.gameObject;
         // What the player can't see: inactive, faded out, or on a canvas that isn't drawn.
@@ -55,7 +57,9 @@ public static class GameHost
             || components.OfType<Canvas>().Any(canvas => !canvas.enabled)) {
             return;
         }
-        foreach (Component component in components) {
+        // Nor what lies outside every canvas (e.g. pooled objects parked at the scene root).
+        drawn = drawn || components.OfType<Canvas>().Any();
+        foreach (Component component in drawn ? components : Array.Empty<Component>()) {
             if (component is AbstractView) {
                 output.AppendLine("view " + component.GetType().Name + " " + path);
             } else if (component is Text text && text.enabled && !string.IsNullOrEmpty(text.text)) {
@@ -70,7 +74,7 @@ public static class GameHost
         }
         for (int i = 0; i < node.childCount; i++) {
             Transform child = node.GetChild(i);
-            Describe(child, path + "/" + Name(child), output);
+            Describe(child, path + "/" + Name(child), drawn, output);
         }
     }
 
@@ -131,6 +135,20 @@ public static class GameHost
                 }
                 Finger.Type(typed, words.Length > 2 ? words[2] : "");
                 return "typed into " + words[1];
+            case "scroll" when words.Length > 2:
+                GameObject scrolled = Find(words[1]);
+                if (scrolled == null) {
+                    return "no active object " + words[1];
+                }
+                Finger.Scroll(scrolled, float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture));
+                return "scrolled " + words[1];
+            case "swipe" when words.Length > 2:
+                GameObject swiped = Find(words[1]);
+                if (swiped == null) {
+                    return "no active object " + words[1];
+                }
+                Finger.Swipe(swiped, words[2] == "left" ? -1 : 1);
+                return "swiped " + words[1] + " " + words[2];
             case "key" when words.Length > 1:
                 Finger.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
                 return "pressed " + words[1];
@@ -143,7 +161,7 @@ public static class GameHost
             case "quit":
                 return null;
             default:
-                return "commands: show | click <path> | type <path> <text> | key <KeyCode> | pause on|off | wait <seconds> | quit";
+                return "commands: show | click <path> | type <path> <text> | scroll <path> <0..1> | swipe <path> left|right | key <KeyCode> | pause on|off | wait <seconds> | quit";
         }
     }
 

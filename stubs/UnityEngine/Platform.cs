@@ -214,6 +214,12 @@ namespace UnityEngine
             PressedInFrame[key] = Engine.Frame + 1;
         }
 
+        /// <summary>A new run counts frames from 0 again: no key is pressed.</summary>
+        internal static void Reset()
+        {
+            PressedInFrame.Clear();
+        }
+
         public static bool GetKeyDown(KeyCode key)
         {
             int frame;

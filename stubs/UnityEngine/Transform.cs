@@ -1,6 +1,6 @@
 // Stand-in for the engine's Transform and RectTransform: parent/children with sibling order,
 // slash-path Find, plain local/world values (no rotation or scale in world math) and rect layout
-// numbers that follow sizeDelta and anchors.
+// numbers that follow sizeDelta and anchors (a root canvas covers the screen).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -146,6 +146,12 @@ namespace UnityEngine
                 var p = ParentSize();
                 float w = p.x * (anchorMax.x - anchorMin.x) + sizeDelta.x;
                 float h = p.y * (anchorMax.y - anchorMin.y) + sizeDelta.y;
+                // The engine sizes a root canvas to the screen.
+                if (parent == null && GetComponents<Canvas>().Length > 0)
+                {
+                    w = Screen.width;
+                    h = Screen.height;
+                }
                 return new Rect(-pivot.x * w, -pivot.y * h, w, h);
             }
         }

@@ -50,6 +50,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FormCardFromTheTrainingCardsRaisesThePlayersForm()
+        {
+            using (var game = GameSession.AtHome()) {
+                OpenPlayer(game, 2, "Leon Wolf");
+                game.Do("click " + Detail + "/_pnlState/CardSelectButton");
+                Assert.True(game.WaitFor("CardDeckScreen"), game.Show());
+                game.Do("click /GameBootstrap/CardDeckScreen/_btnTrainingCards");
+                TapCard(game, "Form boost");
+                game.Do("click /GameBootstrap/PopupView/_btnSelect");
+                game.Do("click " + Detail + "/_pnlState/CardConfirmButton/_btnYes");
+
+                Assert.True(game.StepUntil(() => GameData.Dbl(Row(game, "player", 102).GetValueOrDefault("prop_form")) == 6), game.Show());
+            }
+        }
+
+        [Fact]
         public void PlayerPutOnTheTransferListLeavesTheSquad()
         {
             using (var game = GameSession.AtHome()) {
@@ -203,13 +219,13 @@ namespace Game.Tests
                 OpenLineup(game);
                 game.Do("click " + Lineup + "/_cardSlot/_btnChoose");
                 Assert.True(game.WaitFor("CardDeckScreen"), game.Show());
-                TapCard(game);
+                TapCard(game, "Defensive tactic");
                 game.Do("click /GameBootstrap/PopupView/_btnSelect");
 
-                Assert.True(game.StepUntil(() => HalftimeCard(game, 1004) == 1), game.Show());
+                Assert.True(game.StepUntil(() => HalftimeCard(game, 1004) == 2), game.Show());
                 Assert.True(game.StepUntil(() => game.Show().Contains(Lineup + "/_cardSlot/_btnRemove")), game.Show());
                 lock (game.Server.Sync) {
-                    Assert.Equal(1, GameData.Num(game.Server.Data.Find("v_card_stack", 1)["played"]));
+                    Assert.Equal(1, GameData.Num(game.Server.Data.Find("v_card_stack", 2)["played"]));
                 }
 
                 game.Do("click " + Lineup + "/_cardSlot/_btnRemove");
@@ -255,10 +271,11 @@ namespace Game.Tests
             Assert.True(game.StepUntil(() => game.Show().Contains(Lineup + "/_txtFormationLabel: ")), game.Show());
         }
 
-        /// <summary>Taps the first card shown in the open deck.</summary>
-        private static void TapCard(GameSession game)
+        /// <summary>Taps the card with that name in the open deck (null: the first card shown).</summary>
+        private static void TapCard(GameSession game, string name = null)
         {
-            string card = game.ViewPath("BoosterCard", "/GameBootstrap/CardDeckScreen/_cardsList/m_Content");
+            const string Cards = "/GameBootstrap/CardDeckScreen/_cardsList/m_Content";
+            string card = name == null ? game.ViewPath("BoosterCard", Cards) : game.TextPath(Cards, name)?.Replace("/_txtCardInfo", "");
             Assert.True(card != null, "no card in the deck\n" + game.Show());
             game.Do("click " + card);
             Assert.True(game.WaitFor("PopupView"), game.Show());

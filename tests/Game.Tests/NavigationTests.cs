@@ -28,12 +28,12 @@ namespace Game.Tests
 
         private static float X(string path) => Find<RectTransform>(path).anchoredPosition.x;
 
-        /// <summary>Searches clubs by name in the menu's search panel.</summary>
-        private static void SearchClubs(GameSession game, string name)
+        /// <summary>Searches clubs by name (or, with the manager toggle, by manager) in the menu's search panel.</summary>
+        private static void SearchClubs(GameSession game, string name, string toggle = "_toggleClub")
         {
             game.Do("click " + Hud + "/_btnMain");
             game.Do("click " + Menu + "/_btnSearch");
-            game.Do("click " + Search + "/_toggleClub");
+            game.Do("click " + Search + "/" + toggle);
             game.Do("type " + Search + "/_inputSearchTerm " + name);
             game.Do("click " + Search + "/_btnSearch");
         }
@@ -204,6 +204,20 @@ namespace Game.Tests
                 // Back (the menu button off a main view) reopens the menu with the search.
                 game.Do("click " + Hud + "/_btnMain");
                 Assert.True(game.StepUntil(() => game.Shows("MenuScreen") && game.Show().Contains("_txtClubName: SV Nordhafen")), game.Show());
+            }
+        }
+
+        [Fact]
+        public void EveryResultOfALongSearchIsListedAfterScrollingAndOpensItsClub()
+        {
+            using (var game = new GameSession()) {
+                game.LogInToHome();
+                SearchClubs(game, "player", "_toggleManager");
+                Assert.True(game.StepUntil(() => game.Show().Contains("_txtManager: player1")), game.Show());
+                game.Do("scroll " + Search + "/_resultsList 0");
+                Assert.Contains(Search + "/_resultsList/m_Content/_prefabSearchResult(Clone)#2/_txtManager: player3", game.Show());
+                game.Do("click " + Search + "/_resultsList/m_Content/_prefabSearchResult(Clone)#2");
+                Assert.True(game.StepUntil(() => game.Show().Contains("ProfileView/ClubInfoWidget/_txtClubName: UNION OSTHEIM")), game.Show());
             }
         }
 

@@ -91,11 +91,13 @@ namespace Game.Tests
                 Open(game);
                 game.Do("click " + View + "/_btnChooseMatchCup");
                 game.Do("click " + View + "/_btnCupInfoNext");
+                // The second slide of the cup selection: the cup of 6 rounds.
+                game.Do("swipe " + View + "/_slideShowCupSlection left");
                 game.Do("click " + View + "/_btnCupSelectionChoose");
                 Assert.True(game.StepUntil(() => United(game, "running_united_1on1_chain") != null), string.Join("\n", game.Server.CallLog));
-                Assert.Equal(3, United(game, "running_united_1on1_chain")["rounds"]);
+                Assert.Equal(6, United(game, "running_united_1on1_chain")["rounds"]);
 
-                Assert.True(game.StepUntil(() => game.Show().Contains("_cupPositionIndicator/_cupMarker(Clone)2")), game.Show());
+                Assert.True(game.StepUntil(() => game.Show().Contains("_cupPositionIndicator/_cupMarker(Clone)5")), game.Show());
                 game.Do("click " + View + "/_btnCupSelectionBack");
                 game.Do("click " + View + "/_oneOnOneRunningCup/_slideShowRunningCup/_content/OneOnOneCupActMatch(Clone)");
                 Assert.Contains("_options/_txtNumberStars: 250", game.Show());

@@ -128,6 +128,9 @@ namespace Game.Tests
                 lock (game.Server.Sync) {
                     Assert.Equal(6, game.Server.Data.Rows("v_card_deck_booster").Count);
                 }
+                // The other rarities are a swipe away.
+                game.Do("swipe /GameBootstrap/MainScreen/BoosterPacksShopView/_itemsSlideShow left");
+                Sees(game, "BoosterPacksShopView/_txtShopTitle: Ultra rare booster");
             }
         }
 
@@ -168,6 +171,11 @@ namespace Game.Tests
                 game.Do("click /GameBootstrap/MainScreen/PremiumShopView/_btnBuy");
                 Sees(game, "PremiumShopView/_txtPremiumState: Premium active: 7 days left");
                 Sees(game, Hud + "/_txtBubbleDays: 7 Days");
+                // The next offer, a swipe away, costs stars and adds its days.
+                game.Do("swipe /GameBootstrap/MainScreen/PremiumShopView/_itemsSlideShow left");
+                Sees(game, "PremiumShopView/_txtStarsPrice: 200");
+                game.Do("click /GameBootstrap/MainScreen/PremiumShopView/_btnBuy");
+                Sees(game, Hud + "/_txtBubbleDays: 37 Days");
                 lock (game.Server.Sync) {
                     Assert.Equal(1, GameServer.GameData.Num(game.Server.Data.Account["v_is_premium"]));
                 }

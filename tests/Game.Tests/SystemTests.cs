@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ELVABEX.MVCS.View;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -258,13 +256,12 @@ namespace Game.Tests
         public void TheDebugLogoutReturnsToLoginAndReloginComesBackHome()
         {
             using (var game = GameSession.AtHome()) {
-                var debug = GameObject.Find("/GameBootstrap/DebugSystemInfo(Clone)").GetComponent<DebugSystemInfo>();
-                debug.ToggleStats();
-                game.Wait(0.2f);
-                debug.OnLogoutButtonClicked(GameObject.Find("/GameBootstrap/DebugSystemInfo(Clone)/_btnRelogin").GetComponent<Button>());
+                // A tap on the overlay shows its buttons; F5 logs out at any time.
+                game.Do("click /GameBootstrap/DebugSystemInfo(Clone)");
+                game.Do("click /GameBootstrap/DebugSystemInfo(Clone)/_btnRelogin");
                 Assert.True(game.StepUntil(() => !game.Shows("HomeView")), game.Show());
                 Assert.True(game.WaitFor("HomeView"), game.Show());
-                debug.OnLogoutButtonClicked(GameObject.Find("/GameBootstrap/DebugSystemInfo(Clone)/_btnLogout").GetComponent<Button>());
+                game.Do("key F5");
                 Assert.True(game.WaitFor("LoginView"), game.Show());
                 game.Wait(3f);
                 Assert.True(game.Shows("LoginView"), game.Show());

@@ -124,6 +124,8 @@ namespace Game.Tests
                 OpenDeck(game);
                 game.Do("click " + Deck + "/_btnTrainingCards");
                 Assert.Contains(Deck + "/_btnTrainingCards (disabled)", game.Show());
+                // Each of the category's three cards is listed.
+                Assert.Equal(3, game.Show().Split('\n').Count(line => line.StartsWith("view BoosterCard " + Deck)));
                 string card = game.ViewPath("BoosterCard", Deck + "/_cardsList");
                 Assert.Contains(card + "/_txtCardInfo: Fitness\n", game.Show().Replace("\r", ""));
                 Assert.Contains(card + "/_txtCardAmount: 3\n", game.Show().Replace("\r", ""));

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using strange.extensions.signal.impl;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace ELVABEX.Components
@@ -9,9 +10,10 @@ namespace ELVABEX.Components
     /// <summary>
     /// A horizontally paged carousel. The slides are the children of the content panel, laid out
     /// side by side one slide width apart; selecting a slide moves the content so that slide is in
-    /// view, and a row of stepper dots marks the selected one.
+    /// view, and a row of stepper dots marks the selected one. A swipe drags the content and moves
+    /// to the next slide in its direction.
     /// </summary>
-    public class SlideShow : MonoBehaviour
+    public class SlideShow : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         /// <summary>
         /// Seconds of the animated move to another slide.
@@ -40,6 +42,8 @@ namespace ELVABEX.Components
         private readonly List<Image> _steppers = new List<Image>();
 
         private int _selectedIndex = -1;
+
+        private float _dragStartX;
 
         public int Count
         {
@@ -175,6 +179,29 @@ namespace ELVABEX.Components
             {
                 OnSlideIndexChanged.Dispatch(index, previousIndex);
             }
+        }
+
+        public void OnBeginDrag(PointerEventData eventData)
+        {
+            _content.DOKill();
+            _dragStartX = eventData.position.x;
+        }
+
+        public void OnDrag(PointerEventData eventData)
+        {
+            _content.anchoredPosition += new Vector2(eventData.delta.x, 0f);
+        }
+
+        /// <summary>
+        /// A swipe longer than a fifth of the slide width goes to the neighbouring slide (leftwards
+        /// to the next one); a shorter one moves back to the shown slide (the first while none is
+        /// selected).
+        /// </summary>
+        public void OnEndDrag(PointerEventData eventData)
+        {
+            float distance = eventData.position.x - _dragStartX;
+            int step = Mathf.Abs(distance) < SlideWidth * 0.2f ? 0 : (distance < 0 ? 1 : -1);
+            SelectSlideAt(Mathf.Max(_selectedIndex, 0) + step);
         }
 
         private void Relayout()

@@ -91,6 +91,59 @@ namespace UnityEngine.StandIn
             field.onEndEdit.Invoke(field.text);
         }
 
+        /// <summary>
+        /// Drags the scroll list on the object to a position (0..1 along its scrolled axis; for a
+        /// vertical list 1 is the top, 0 the bottom): the drag begins on it, the list moves there
+        /// (raising its onValueChanged), the drag ends.
+        /// </summary>
+        public static void Scroll(GameObject target, float position)
+        {
+            if (target == null)
+                throw new ArgumentNullException(nameof(target));
+            var lists = target.GetComponents<ScrollRect>();
+            if (lists.Length == 0)
+                throw new ArgumentException("Finger: " + target.name + " has no ScrollRect.", nameof(target));
+            var list = lists[0];
+            var eventData = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerDrag = target };
+            Execute<IBeginDragHandler>(target, h => h.OnBeginDrag(eventData));
+            if (list.vertical)
+                list.verticalNormalizedPosition = position;
+            else
+                list.normalizedPosition = new Vector2(position, list.normalizedPosition.y);
+            Execute<IEndDragHandler>(target, h => h.OnEndDrag(eventData));
+        }
+
+        /// <summary>
+        /// A swipe across the object, half the screen wide, to the left (-1) or right (+1): as the
+        /// event system delivers a drag, the first object from the target up its parents with an
+        /// enabled IDragHandler gets the begin, one drag by the whole distance, and the end.
+        /// </summary>
+        public static void Swipe(GameObject target, int direction)
+        {
+            if (target == null)
+                throw new ArgumentNullException(nameof(target));
+            var dragged = FindHandler<IDragHandler>(target);
+            if (!target.activeInHierarchy || dragged == null)
+            {
+                Debug.LogWarning("Finger: nothing active at or above " + target.name + " handles a drag.");
+                return;
+            }
+
+            var start = target.transform.position;
+            var distance = new Vector2(direction * Screen.width * 0.5f, 0f);
+            var eventData = new PointerEventData(EventSystem.current)
+            {
+                button = PointerEventData.InputButton.Left,
+                position = new Vector2(start.x, start.y),
+                pointerDrag = dragged
+            };
+            Execute<IBeginDragHandler>(dragged, h => h.OnBeginDrag(eventData));
+            eventData.position += distance;
+            eventData.delta = distance;
+            Execute<IDragHandler>(dragged, h => h.OnDrag(eventData));
+            Execute<IEndDragHandler>(dragged, h => h.OnEndDrag(eventData));
+        }
+
         /// <summary>Presses a key: Input reports it down for the next frame, as the engine does.</summary>
         public static void Press(KeyCode key)
         {

@@ -104,6 +104,7 @@ namespace UnityEngine.StandIn
             _run++;
             Time.ResetClock();
             Resources.ClearCache();
+            Input.Reset();
             QuitRequested = false;
         }
 

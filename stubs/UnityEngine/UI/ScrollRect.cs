@@ -1,5 +1,6 @@
 // Stand-in for the engine's UnityEngine.UI.ScrollRect: holds its content, scroll position and
-// velocity as plain state (no layout, no inertia). Setting the position raises onValueChanged.
+// velocity as plain state (no inertia). Setting the position moves the content as the engine does
+// and raises onValueChanged.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -88,6 +89,15 @@ namespace UnityEngine.UI
             if (value.x == m_NormalizedPosition.x && value.y == m_NormalizedPosition.y)
                 return;
             m_NormalizedPosition = value;
+            if (m_Content != null)
+            {
+                // The part of the content that doesn't fit the view lies off its left and top edges
+                // in the position's share (x: 0 = left; y: 1 = top).
+                Rect view = (viewport != null ? viewport : (RectTransform)transform).rect;
+                Rect content = m_Content.rect;
+                m_Content.anchoredPosition = new Vector2(-value.x * Mathf.Max(0f, content.width - view.width),
+                    (1f - value.y) * Mathf.Max(0f, content.height - view.height));
+            }
             m_OnValueChanged.Invoke(m_NormalizedPosition);
         }
     }
