@@ -9,6 +9,8 @@ namespace GameServer
 {
     public sealed partial class Server
     {
+        private static readonly Random Draw = new Random();
+
         private static readonly string[] FormationKeys = { "club_id", "match_id", "card_id", "formation_type_id", "marking", "engagement", "tactic", "offside_trap", "captain", "corner", "penalty", "freekick" };
 
         private ASObject ProcessData(string context, string action, IDictionary<string, object> p)
@@ -73,7 +75,7 @@ namespace GameServer
                     foreach (ASObject deck in decks)
                     {
                         D.Rows("v_card_deck_booster").Remove(deck);
-                        var cards = ((object[])D.Extra["booster_cards"]).Select(GameData.Clone).ToArray();
+                        var cards = DrawCards((ASObject)deck["boosterpack"]);
                         foreach (ASObject c in cards) changed.Add(AddCards(GameData.Num(c["id"]), (int)GameData.Num(c["cnt"])));
                         r.Add("v_unpacked_booster", new ASObject { { "cards", cards } });
                     }
@@ -113,13 +115,14 @@ namespace GameServer
                 }
                 case "rewardLoginBonus":
                 {
-                    var config = (ASObject)D.Singletons["v_config_club"]["club_config"];
+                    ASObject clubConfig = D.Find("v_config_club", D.ClubId);
+                    var config = (ASObject)clubConfig["club_config"];
                     bool grant = !GameData.Truth(config.GetValueOrDefault("login_bonus_rewarded"));
                     if (grant)
                     {
                         config["login_bonus_rewarded"] = 1;
                         D.Money += (int)GameData.Num(D.Extra["login_bonus_money"]);
-                        r.Notify("v_config_club", D.Singletons["v_config_club"]).NotifyResources();
+                        r.Notify("v_config_club", clubConfig).NotifyResources();
                     }
                     return r.Add("result", Result(grant)).Build();
                 }
@@ -275,7 +278,7 @@ namespace GameServer
         {
             if (paymentType == "mp")
             {
-                var res = D.Singletons["v_club_resources"];
+                var res = D.Resources;
                 if (GameData.Num(res["matchpoints"]) < price) return "text_error_not_enough_matchpoints";
                 res["matchpoints"] = (int)(GameData.Num(res["matchpoints"]) - price);
                 return null;
@@ -332,12 +335,15 @@ namespace GameServer
                     ASObject stack = UseCard(cardId);
                     if (card == null || stack == null) return r.Fail("label_error", "Card not available");
                     if (V(p, "nickname") is string nick) pl["nickname"] = nick;
-                    switch (card["subcategory"] as string)
+                    // The card's value (trigger_threshold): points on a 0-100 condition, or days of injury healed.
+                    double value = GameData.Dbl(card["trigger_threshold"]);
+                    string sub = card["subcategory"] as string;
+                    switch (sub)
                     {
-                        case "form": pl["prop_form"] = Math.Min(10, GameData.Dbl(pl.GetValueOrDefault("prop_form")) + 1); break;
-                        case "stamina": pl["prop_stamina"] = Math.Min(10, GameData.Dbl(pl.GetValueOrDefault("prop_stamina")) + 1); break;
-                        case "freshness": pl["prop_freshness"] = 10.0; break;
-                        case "injury": pl["injury_days"] = 0; pl["bruise_days"] = 0; pl["v_bruised"] = 0; break;
+                        case "form":
+                        case "stamina":
+                        case "freshness": pl["prop_" + sub] = Math.Min(100, GameData.Dbl(pl.GetValueOrDefault("prop_" + sub)) + value); break;
+                        case "injury": pl["injury_days"] = (int)Math.Max(0, GameData.Num(pl.GetValueOrDefault("injury_days")) - value); pl["bruise_days"] = 0; pl["v_bruised"] = 0; break;
                     }
                     return r.Notify("player", pl).Notify("v_card_stack", stack).Build();
                 }
@@ -494,11 +500,26 @@ namespace GameServer
                     double until = Math.Max(GameData.NowStamp(), GameData.Dbl(D.Account.GetValueOrDefault("package_duration"))) + GameData.Num(o["days"]) * 86400.0;
                     D.Account["package_duration"] = until;
                     D.Account["v_is_premium"] = 1;
-                    D.Singletons["v_club_resources"]["premiumDuration"] = until;
+                    foreach (ASObject res in D.Rows("v_club_resources")) res["premiumDuration"] = until;
                     return r.NotifyResources().Build();
                 }
             }
             return r.Fail("label_error", "Unknown action " + type + "/" + action);
+        }
+
+        /// <summary>A pack's cards drawn at random from the card table: its offer's count per rarity
+        /// (v_rand_content), the rest of v_cards_in_pack of the pack's own rarity; as [{id, cnt}].</summary>
+        private object[] DrawCards(ASObject pack)
+        {
+            ASObject offer = D.Rows("boosterpack_offers").First(o => Equals(o["v_boosterpack_name"], pack["boosterpack_name"]));
+            var rarities = (offer["v_rand_content"] as ASObject ?? new ASObject()).SelectMany(e => Enumerable.Repeat(e.Key, (int)GameData.Num(e.Value))).ToList();
+            rarities.AddRange(Enumerable.Repeat((string)offer["v_boosterpack_rarity"], (int)GameData.Num(offer["v_cards_in_pack"]) - rarities.Count));
+            var ids = rarities.Select(rarity =>
+            {
+                var pool = D.Rows("card").Where(c => Equals(c["rarity"], rarity)).ToList();
+                return GameData.Num(pool[Draw.Next(pool.Count)]["card_id"]);
+            });
+            return ids.GroupBy(id => id).Select(g => (object)new ASObject { { "id", (int)g.Key }, { "cnt", g.Count() } }).ToArray();
         }
 
         private ASObject OwnPlayer(long id) => OwnPlayers().FirstOrDefault(x => GameData.Num(x["player_id"]) == id);

@@ -61,12 +61,14 @@ namespace GameServer
             }
 
             r.Meta("token", D.Token);
-            foreach (string t in new[] { "account", "v_config_general", "v_config_game", "v_config_club", "v_config_player", "v_config_transfer", "v_config_match" })
+            foreach (string t in new[] { "account", "v_config_general", "v_config_game", "v_config_player", "v_config_transfer", "v_config_match" })
             {
                 r.Notify(t, D.Singletons[t]);
             }
+            r.Notify("v_config_club", D.Find("v_config_club", D.ClubId));
             r.Notify("club", D.Club);
-            foreach (string t in new[] { "v_club_resources", "v_shop_offer_states", "v_united1on1", "v_tick_interval" })
+            r.Notify("v_club_resources", D.Resources);
+            foreach (string t in new[] { "v_shop_offer_states", "v_united1on1", "v_tick_interval" })
             {
                 r.Notify(t, D.Singletons[t]);
             }
@@ -99,13 +101,13 @@ namespace GameServer
             }
         }
 
-        /// <summary>The game sends md5(password) followed by a login id; the plain password is also accepted.</summary>
+        /// <summary>The game sends md5(password) followed by a login id.</summary>
         private bool PasswordMatches(string pass)
         {
             if (pass == null) return false;
             byte[] hash = MD5.HashData(Encoding.Latin1.GetBytes(D.Password));
             string md5 = Convert.ToHexString(hash).ToLowerInvariant();
-            return pass == D.Password || pass.StartsWith(md5, StringComparison.OrdinalIgnoreCase);
+            return pass.StartsWith(md5, StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>The texts of the asked language from the seed's "translations" (under "extra"), if it
@@ -145,9 +147,8 @@ namespace GameServer
                 {
                     int offset = (int)GameData.Num(V(p, "offset"));
                     int limit = V(p, "limit") == null ? 25 : (int)GameData.Num(V(p, "limit"));
-                    var filter = V(p, "filter") as IDictionary<string, object>;
-                    string type = V(filter, "type") as string;
-                    foreach (ASObject t in D.Rows("transferplayer").Where(t => !GameData.Truth(t.GetValueOrDefault("finished")) && (string.IsNullOrEmpty(type) || Equals(t["position"], type))).Skip(offset).Take(limit > 0 ? limit : int.MaxValue))
+                    var filter = V(p, "filter") as IDictionary<string, object> ?? new Dictionary<string, object>();
+                    foreach (ASObject t in D.Rows("transferplayer").Where(t => !GameData.Truth(t.GetValueOrDefault("finished")) && filter.All(f => Passes(t, f.Key == "type" ? "position" : f.Key, f.Value))).Skip(offset).Take(limit > 0 ? limit : int.MaxValue))
                     {
                         r.Add("transferplayer", t);
                     }
@@ -206,9 +207,15 @@ namespace GameServer
                     int limit = V(p, "limit") == null ? 25 : (int)GameData.Num(V(p, "limit"));
                     // type "club" looks at club names, "account" at manager names, "all" at both.
                     string kind = V(p, "type") as string ?? "all";
-                    foreach (ASObject s in D.Rows("search_result").Where(s => kind != "account" && (s["club_name"] as string ?? "").ToLowerInvariant().Contains(name) || kind != "club" && (s["account_alias"] as string ?? "").ToLowerInvariant().Contains(name)).Take(limit))
+                    foreach (ASObject c in D.Rows("club").Where(c => kind != "account" && ((string)c["name"]).ToLowerInvariant().Contains(name) || kind != "club" && (Manager(c)?["alias"] as string ?? "").ToLowerInvariant().Contains(name)).Take(limit))
                     {
-                        r.Add("search_result", s);
+                        ASObject league = D.Rows("league").FirstOrDefault(l => GameData.Num(l["club_id"]) == GameData.Num(c["club_id"]));
+                        r.Add("search_result", new ASObject
+                        {
+                            { "search_result_id", c["club_id"] }, { "club_id", c["club_id"] }, { "club_db", c["club_db"] }, { "club_name", c["name"] }, { "account_alias", Manager(c)?["alias"] ?? "" },
+                            { "lcode", Manager(c)?["lcode"] }, { "strength11", c["strength11"] }, { "career_level", c.GetValueOrDefault("v_career_level") },
+                            { "league_layer", league?["layer"] }, { "league_pos", league?["position"] }, { "league_flag", league?["ccode"] }, { "league_name", league == null ? null : "League " + league["layer"] + "." + league["division"] }
+                        });
                     }
                     return r.Build();
                 }
@@ -251,6 +258,30 @@ namespace GameServer
         }
 
         private static ASObject Result(object value) => new ASObject { { "value", value } };
+
+        /// <summary>Whether a transfer player passes one filter: a {min, max} range or an equal value.</summary>
+        private static bool Passes(ASObject t, string key, object want)
+        {
+            if (!(want is IDictionary<string, object> range)) return Equals(t.GetValueOrDefault(key), want);
+            double v = GameData.Dbl(t.GetValueOrDefault(key));
+            return v >= GameData.Dbl(V(range, "min")) && v <= GameData.Dbl(V(range, "max"));
+        }
+
+        /// <summary>The club's manager account; null for a computer club.</summary>
+        private ASObject Manager(ASObject club) => GameData.Num(club["account_id"]) == D.AccountId ? D.Account : D.Find("account", GameData.Num(club["account_id"]));
+
+        /// <summary>The club's figures that follow from its players: count, team value, youngest and oldest.</summary>
+        private void ClubStats(ASObject s)
+        {
+            var players = D.Rows("player").Where(x => GameData.Num(x["club_id"]) == GameData.Num(s["club_id"])).OrderBy(x => GameData.Num(x["age"])).ToList();
+            s["cs_player_num"] = players.Count;
+            s["cs_team_value"] = GameData.Int(players.Sum(x => GameData.Dbl(x["sv"])));
+            if (players.Count == 0) return;
+            s["cs_player_youngest"] = players[0]["age"];
+            s["cs_player_youngest_id"] = players[0]["player_id"];
+            s["cs_player_oldest"] = players[^1]["age"];
+            s["cs_player_oldest_id"] = players[^1]["player_id"];
+        }
 
         private IEnumerable<ASObject> OwnPlayers() => D.Rows("player").Where(x => GameData.Num(x["club_id"]) == D.ClubId);
 
@@ -324,6 +355,7 @@ namespace GameServer
         private ASObject GetElements(string type, IDictionary<string, object> p, int from, int count, string orderBy, string orderDir)
         {
             var r = new Reply(D);
+            if (type == "stats_club") D.Rows(type).ForEach(ClubStats);
             IEnumerable<ASObject> rows = D.Rows(type);
             foreach (var e in p)
             {

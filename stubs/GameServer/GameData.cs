@@ -39,6 +39,9 @@ namespace GameServer
         public long ClubId { get; set; }
         public ASObject Club => Find("club", ClubId);
 
+        /// <summary>The own club's money, stars, tickets and career (one row per club).</summary>
+        public ASObject Resources => Find("v_club_resources", ClubId);
+
         public static GameData Load(string path, string baseUrl)
         {
             var data = new GameData { SeedPath = Path.GetFullPath(path) };
@@ -172,17 +175,17 @@ namespace GameServer
             return rows.Count == 0 ? 1 : rows.Where(r => r.ContainsKey(key)).Select(r => Num(r[key])).DefaultIfEmpty(0).Max() + 1;
         }
 
-        /// <summary>Stars live on the account (coins) and the club resources (stars).</summary>
+        /// <summary>Stars live on the account (coins) and every club's resources (stars).</summary>
         public int Stars
         {
-            get => (int)Num(Singletons["v_club_resources"]["stars"]);
-            set { Singletons["v_club_resources"]["stars"] = value; Account["coins"] = value; }
+            get => (int)Num(Account["coins"]);
+            set { Account["coins"] = value; foreach (ASObject r in Rows("v_club_resources")) r["stars"] = value; }
         }
 
         public int Money
         {
-            get => (int)Num(Singletons["v_club_resources"]["money"]);
-            set { Singletons["v_club_resources"]["money"] = value; Club["money"] = value; }
+            get => (int)Num(Resources["money"]);
+            set { Resources["money"] = value; Club["money"] = value; }
         }
 
         public static double NowStamp() => Math.Floor((DateTime.UtcNow - DateTime.UnixEpoch).TotalSeconds);

@@ -43,7 +43,7 @@ namespace GameServer
         {
             Notify("account", _data.Account);
             Notify("club", _data.Club);
-            return Notify("v_club_resources", _data.Singletons["v_club_resources"]);
+            return Notify("v_club_resources", _data.Resources);
         }
 
         public Reply Meta(string key, object value)

@@ -74,13 +74,13 @@ namespace Game.Tests
                 Assert.True(game.StepUntil(() => United(game, "running_united_1on1") != null), string.Join("\n", game.Server.CallLog));
                 ASObject running = United(game, "running_united_1on1");
                 Assert.Equal("pending", running["status"]);
-                Assert.Equal(9, game.Server.Data.Singletons["v_club_resources"]["matchpoints"]);
+                Assert.Equal(9, game.Server.Data.Resources["matchpoints"]);
                 Assert.True(game.StepUntil(() => game.Show().Contains("_matchContainer/_txtStatus: Challenge pending")), game.Show());
                 Assert.Contains(game.Server.Data.Rows("match"), m => Equals(m["match_type"], "united-1on1") && Equals(m["club_2_id"], 11));
 
                 game.Do("click " + View + "/_matchContainer/_btnWithdraw");
                 Assert.True(game.PlayUntil(() => United(game, "running_united_1on1") == null), string.Join("\n", game.Server.CallLog));
-                Assert.Equal(10, game.Server.Data.Singletons["v_club_resources"]["matchpoints"]);
+                Assert.Equal(10, game.Server.Data.Resources["matchpoints"]);
             }
         }
 
@@ -138,7 +138,7 @@ namespace Game.Tests
                 OpenChallenge(game);
                 game.Do("click " + Card + "/_btnPayMatchPoints");
                 Assert.True(game.StepUntil(() => United(game, "running_united_1on1") != null), string.Join("\n", game.Server.CallLog));
-                Assert.Equal(9, game.Server.Data.Singletons["v_club_resources"]["matchpoints"]);
+                Assert.Equal(9, game.Server.Data.Resources["matchpoints"]);
                 Assert.Equal(500, game.Server.Data.Stars);
                 Assert.True(game.StepUntil(() => !game.Show().Contains("_queueButtons4")), game.Show());
             }

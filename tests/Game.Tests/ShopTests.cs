@@ -63,7 +63,7 @@ namespace Game.Tests
             using (var game = GameSession.AtHome()) {
                 OpenShop(game);
                 SlideTo(game, "100");
-                Sees(game, "_txtName: label_user_offer_starter package");
+                Sees(game, "_txtName: Starter package");
                 game.Do("click " + Shop + "/_btnBuy");
                 // 100 stars paid, the package's 50,000 credited; bought once of once, so sold out.
                 Sees(game, Hud + "/_txtBubbleStars: 400");
@@ -217,7 +217,7 @@ namespace Game.Tests
                 game.Do("click " + card + "/_btnActivate");
                 // The event's destination: the shop, which now sells the offer.
                 Assert.True(game.WaitFor("ShopView"), game.Show());
-                Sees(game, "_txtName: label_user_offer_gold");
+                Sees(game, "_txtName: Gold");
                 Assert.Equal(1, Calls(game, "setElement \"global_shop_offer\" 2 \"activate\""));
                 lock (game.Server.Sync) {
                     Assert.Equal("active", game.Server.Data.Find("global_shop_offer", 2)["status"]);

@@ -40,7 +40,7 @@ namespace Game.Tests
         /// <summary>Taps through the event queue to the seeded match-won card.</summary>
         private static void OpenMatchWon(GameSession game)
         {
-            for (int i = 0; i < 5 && !game.Show().Contains("_txtTitle: label_match_won"); i++) {
+            for (int i = 0; i < 5 && !game.Show().Contains("_txtTitle: Match won"); i++) {
                 game.Do("click " + Events + "/_queueButtons" + i);
             }
             Sees(game, "_txtAmount: 50.000 €");
@@ -77,7 +77,7 @@ namespace Game.Tests
                 game.Wait(1f);
                 game.Do("click " + Events + "/_btnLog");
                 Assert.True(game.WaitFor("UserEventLogView"), game.Show());
-                Assert.True(game.StepUntil(() => game.Show().Contains("_txtName: label_match_won")), game.Show());
+                Assert.True(game.StepUntil(() => game.Show().Contains("_txtName: Match won")), game.Show());
                 game.Do("click /GameBootstrap/MainScreen/UserEventLogView/_scrollRect/m_Content/UserEventLogRowItem(Clone)");
                 Assert.True(game.WaitFor("UserEventHistoryView"), game.Show());
                 Sees(game, "_txtPosition: 1/2");

@@ -156,7 +156,8 @@ namespace Game.Tests
                 Assert.True(game.StepUntil(() => game.Server.CallLog.Exists(call => call.StartsWith("processData \"sortCards\""))), game.Show());
                 Assert.True(game.StepUntil(() => game.Show().Contains("/MainHud/_boosterDecksBubble/_txtCount: 1")), game.Show());
                 Assert.Single(game.Server.Data.Rows("v_card_deck_booster"));
-                Assert.Equal(5, GameData.Num(game.Server.Data.Rows("v_card_stack").First(s => GameData.Num(s["card_id"]) == 6)["amount"]));
+                // The pack's 5 cards, drawn at random, are added to the 30 the stacks held.
+                Assert.Equal(35, game.Server.Data.Rows("v_card_stack").Sum(s => GameData.Num(s["amount"])));
             }
         }
 
