@@ -73,7 +73,7 @@ namespace ELVABEX.MVCS.Controller
             {
                 ShowPopupSignal.Dispatch(new ShowPopupVo
                 {
-                    Header    = Loca.GetText("\tlabel_info").ToUpper(),
+                    Header    = Loca.GetText("label_info").ToUpper(),
                     IsWarning = true,
                     Message   = Loca.GetText("text_errortransfer7")
                 });

@@ -61,7 +61,7 @@ namespace Game.Tests
                 game.Do("click /GameBootstrap/PopupView/_btnSelect");
                 game.Do("click " + Detail + "/_pnlState/CardConfirmButton/_btnYes");
 
-                Assert.True(game.StepUntil(() => GameData.Dbl(Row(game, "player", 102).GetValueOrDefault("prop_form")) == 6), game.Show());
+                Assert.True(game.StepUntil(() => GameData.Dbl(Row(game, "player", 102).GetValueOrDefault("prop_form")) == 25), game.Show());
             }
         }
 
@@ -96,6 +96,7 @@ namespace Game.Tests
                 game.Do("click " + Detail + "/_pnlTransferSheet/_confirmButton/_btnYes");
 
                 Assert.True(game.StepUntil(() => game.Shows("PopupView")), game.Show());
+                Assert.Contains("/GameBootstrap/PopupView/_txtHeader: INFO", game.Show());
                 lock (game.Server.Sync) {
                     Assert.DoesNotContain(game.Server.CallLog, c => c.Contains("on_transfer"));
                     Assert.Equal(10, GameData.Num(game.Server.Data.Find("player", 102)["club_id"]));
