@@ -12,33 +12,19 @@ namespace Game.Tests
         private const string LeagueRow = "/GameBootstrap/MainScreen/LeagueView/_scrollRectLeagueItems/m_Content/LeagueViewRowItem(Clone)";
         private const string Ticker = "/GameBootstrap/MainScreen/LivetickerView";
 
-        /// <summary>Waits (in real time, bounded) until the shown screen contains the text.</summary>
-        private static bool WaitForText(GameSession game, string text, float gameSeconds = 600f)
-        {
-            return game.StepUntil(() => game.Show().Contains(text), gameSeconds);
-        }
-
-        /// <summary>Whether the server was called with a call starting so (its log is written on its thread).</summary>
-        private static bool Called(GameSession game, string start)
-        {
-            lock (game.Server.Sync) {
-                return game.Server.CallLog.Exists(call => call.StartsWith(start));
-            }
-        }
-
         [Fact]
         public void LeagueTableShowsTheTwelveClubsOfTheOwnLeague()
         {
             using (var game = new GameSession()) {
                 game.LogInToHome();
                 game.OpenMenuEntry("_btnLeague");
-                Assert.True(WaitForText(game, LeagueRow + "11/_txtClub: SV Hochberg"), game.Show());
+                Assert.True(game.WaitForText(LeagueRow + "11/_txtClub: SV Hochberg"), game.Show());
                 string shown = game.Show();
                 Assert.Contains(LeagueRow + "0/_txtClub: TSV Bergtal", shown);
                 Assert.Contains(LeagueRow + "2/_txtClub: FC Manager", shown);
                 Assert.Contains(LeagueRow + "2/_txtPoints: 7", shown);
                 Assert.Contains(LeagueRow + "2/_txtGoals: 7:4", shown);
-                Assert.True(Called(game, "getElements \"league\" \"de\" {season:1,layer:1,division:1}"));
+                Assert.True(game.Called("getElements \"league\" \"de\" {season:1,layer:1,division:1}"));
                 // Tapping another club opens its profile.
                 game.Do("click " + LeagueRow + "0");
                 Assert.True(game.WaitFor("ProfileView"), game.Show());
@@ -54,7 +40,7 @@ namespace Game.Tests
                 }
                 game.LogInToHome();
                 game.OpenMenuEntry("_btnLeague");
-                Assert.True(game.StepUntil(() => Called(game, "getElements \"league\""), 600), game.Show());
+                Assert.True(game.StepUntil(() => game.Called("getElements \"league\""), 600), game.Show());
                 var noLeague = GameObject.Find("/GameBootstrap/MainScreen/LeagueView/_txtNoLeague").GetComponent<Text>();
                 Assert.True(game.StepUntil(() => noLeague.enabled, 600), game.Show());
                 Assert.DoesNotContain(LeagueRow, game.Show());
@@ -67,7 +53,7 @@ namespace Game.Tests
             using (var game = new GameSession()) {
                 game.LogInToHome();
                 game.OpenMenuEntry("_btnMatches");
-                Assert.True(WaitForText(game, MatchRow + "4/_txtOpponent: Union Ostheim"), game.Show());
+                Assert.True(game.WaitForText(MatchRow + "4/_txtOpponent: Union Ostheim"), game.Show());
                 string shown = game.Show();
                 Assert.Contains(MatchRow + "0/_txtOpponent: SV Nordhafen", shown);
                 Assert.Contains(MatchRow + "0/_txtGoals: 2:1", shown);
@@ -83,11 +69,11 @@ namespace Game.Tests
             using (var game = new GameSession()) {
                 game.LogInToHome();
                 game.OpenMenuEntry("_btnMatches");
-                Assert.True(WaitForText(game, MatchRow + "4/_txtOpponent"), game.Show());
+                Assert.True(game.WaitForText(MatchRow + "4/_txtOpponent"), game.Show());
                 game.Do("click " + MatchRow + "4");
                 Assert.True(game.WaitFor("LineupView"), game.Show());
                 game.OpenMenuEntry("_btnMatches");
-                Assert.True(WaitForText(game, MatchRow + "4/_txtOpponent"), game.Show());
+                Assert.True(game.WaitForText(MatchRow + "4/_txtOpponent"), game.Show());
                 // The filter button opens the filter panel; closing it applies the toggles.
                 game.Do("click " + Matches + "/_btnFilter");
                 game.Do("click " + Matches + "/_pnlFilter/_tglLeagueFilter");
@@ -102,9 +88,9 @@ namespace Game.Tests
             using (var game = new GameSession()) {
                 game.LogInToHome();
                 game.OpenMenuEntry("_btnMatches");
-                Assert.True(WaitForText(game, MatchRow + "0/_txtGoals: 2:1"), game.Show());
+                Assert.True(game.WaitForText(MatchRow + "0/_txtGoals: 2:1"), game.Show());
                 game.Do("click " + MatchRow + "0");
-                Assert.True(WaitForText(game, "_txtActorHome: Moritz Peters"), game.Show());
+                Assert.True(game.WaitForText("_txtActorHome: Moritz Peters"), game.Show());
                 string shown = game.Show();
                 Assert.Contains("/MatchReportView/_matchOverview/_txtResult: 2:1", shown);
                 Assert.Contains("_txtActorAway: Jan Wolf", shown);
@@ -112,7 +98,7 @@ namespace Game.Tests
                 Assert.Contains("/_matchReportStatsSheet/_txtShotsHome: 11", shown);
                 // Played two weeks ago: older than the liveticker lifetime, so no replay.
                 Assert.DoesNotContain("/MatchReportView/_btnLiveticker", shown);
-                Assert.True(Called(game, "getData \"matchReport\" {matchId:1001}"));
+                Assert.True(game.Called("getData \"matchReport\" {matchId:1001}"));
             }
         }
 
@@ -125,12 +111,12 @@ namespace Game.Tests
                 }
                 game.LogInToHome();
                 game.OpenMenuEntry("_btnMatches");
-                Assert.True(WaitForText(game, MatchRow + "1/_txtGoals: 1:1"), game.Show());
+                Assert.True(game.WaitForText(MatchRow + "1/_txtGoals: 1:1"), game.Show());
                 game.Do("click " + MatchRow + "1");
-                Assert.True(WaitForText(game, "button /GameBootstrap/MainScreen/MatchReportView/_btnLiveticker"), game.Show());
+                Assert.True(game.WaitForText("button /GameBootstrap/MainScreen/MatchReportView/_btnLiveticker"), game.Show());
                 game.Do("click /GameBootstrap/MainScreen/MatchReportView/_btnLiveticker");
                 Assert.True(game.WaitFor("LivetickerView"), game.Show());
-                Assert.True(WaitForText(game, Ticker + "/_scoreBoard/_txtGoalsHome: 1"), game.Show());
+                Assert.True(game.WaitForText(Ticker + "/_scoreBoard/_txtGoalsHome: 1"), game.Show());
             }
         }
 
@@ -140,11 +126,11 @@ namespace Game.Tests
             using (var game = new GameSession()) {
                 game.LogInToHome();
                 game.OpenMenuEntry("_btnMatches");
-                Assert.True(WaitForText(game, MatchRow + "2/_txtOpponent: TSV Bergtal"), game.Show());
+                Assert.True(game.WaitForText(MatchRow + "2/_txtOpponent: TSV Bergtal"), game.Show());
                 game.Do("click " + MatchRow + "2");
                 Assert.True(game.WaitFor("LivetickerView"), game.Show());
                 // Second half at six times speed: 1:1 after the goals of minute 17 and 50.
-                Assert.True(WaitForText(game, "_txtMessage: Hahn rises above Hahn and heads in: 1:1."), game.Show());
+                Assert.True(game.WaitForText("_txtMessage: Hahn rises above Hahn and heads in: 1:1."), game.Show());
                 string shown = game.Show();
                 Assert.Contains(Ticker + "/_scoreBoard/_txtGoalsHome: 1", shown);
                 Assert.Contains(Ticker + "/_scoreBoard/_txtGoalsAway: 1", shown);
@@ -152,9 +138,9 @@ namespace Game.Tests
                 Assert.Contains("_txtMessage: Roth dribbles past Peters and shoots just wide.", shown);
                 Assert.Contains("_txtCaption: label_halftime", shown);
                 // The goal of minute 57 comes while watching; the board counts it.
-                Assert.True(WaitForText(game, Ticker + "/_scoreBoard/_txtGoalsHome: 2", 5000f), game.Show());
+                Assert.True(game.WaitForText(Ticker + "/_scoreBoard/_txtGoalsHome: 2", 5000f), game.Show());
                 Assert.Contains("Peters slots it in: 2:1!", game.Show());
-                Assert.True(Called(game, "getData \"ticker\" {action:\"get_matchevents\",match_id:1003"));
+                Assert.True(game.Called("getData \"ticker\" {action:\"get_matchevents\",match_id:1003"));
             }
         }
     }

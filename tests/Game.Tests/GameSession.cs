@@ -166,6 +166,25 @@ namespace Game.Tests
             return line?.Substring(5, line.Length - 5 - (": " + text).Length);
         }
 
+        /// <summary>Waits (bounded) until the shown screen contains the text.</summary>
+        public bool WaitForText(string text, float gameSeconds = 600f) => StepUntil(() => Show().Contains(text), gameSeconds);
+
+        /// <summary>The text shows, at once or after the server's reply.</summary>
+        public void Sees(string text)
+        {
+            Assert.True(StepUntil(() => Show().Contains(text)), "not shown: " + text + "\n" + Show());
+        }
+
+        /// <summary>How often the server was called with a call starting so (its log is written on its thread).</summary>
+        public int Calls(string start)
+        {
+            lock (Server.Sync) {
+                return Server.CallLog.Count(call => call.StartsWith(start, StringComparison.Ordinal));
+            }
+        }
+
+        public bool Called(string start) => Calls(start) > 0;
+
         /// <summary>
         /// A new start of the app: the flags and request lists the game's classes keep in static
         /// fields (open error popups, running exclusive requests) start empty again, as in a new process.

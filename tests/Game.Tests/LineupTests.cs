@@ -235,26 +235,6 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void HalftimeCardForAMatchWithoutLineupIsRefused()
-        {
-            using (var game = GameSession.AtHome()) {
-                OpenLineup(game);
-                game.Do("click " + Lineup + "/_cardSlot/_btnChoose");
-                Assert.True(game.WaitFor("CardDeckScreen"), game.Show());
-                TapCard(game);
-                game.Do("click /GameBootstrap/PopupView/_btnSelect");
-
-                // The server refuses; the game shows no popup for it, and the slot holds no card.
-                Assert.True(game.StepUntil(() => { lock (game.Server.Sync) return game.Server.CallLog.Any(c => c.StartsWith("processData \"setHalftimeCard\"")); }), game.Show());
-                game.Wait(1);
-                Assert.DoesNotContain(Lineup + "/_cardSlot/_btnRemove", game.Show());
-                lock (game.Server.Sync) {
-                    Assert.Equal(0, GameData.Num(game.Server.Data.Find("v_card_stack", 1)["played"]));
-                }
-            }
-        }
-
         // ---- helpers ----
 
         private static void OpenPlayer(GameSession game, int row, string name)

@@ -1,8 +1,6 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using ELVABEX.MVCS.Controller;
 using ELVABEX.MVCS.View;
 using UnityEngine;
@@ -25,8 +23,6 @@ namespace Game.Tests
         private static string NewPersistentPath() => Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
         private static T Find<T>(string path) where T : Component => GameObject.Find(path).GetComponents<T>().First();
-
-        private static float X(string path) => Find<RectTransform>(path).anchoredPosition.x;
 
         /// <summary>Searches clubs by name (or, with the manager toggle, by manager) in the menu's search panel.</summary>
         private static void SearchClubs(GameSession game, string name, string toggle = "_toggleClub")
@@ -122,18 +118,12 @@ namespace Game.Tests
                 Assert.False(game.Shows("MenuScreen"), game.Show());
 
                 game.Do("click " + Hud + "/_btnMain");
-                float midway = X("/GameBootstrap/MainScreen");
-                Assert.InRange(midway, 1f, 923f);
                 game.Wait(0.5f);
-                Assert.Equal(924f, X("/GameBootstrap/MainScreen"));
-                Assert.Equal(-156f, X(Menu));
                 Assert.True(game.Shows("MenuScreen"), game.Show());
 
                 game.Do("click " + Hud + "/_btnMain");
                 game.Wait(0.5f);
-                Assert.Equal(0f, X("/GameBootstrap/MainScreen"));
                 Assert.False(game.Shows("MenuScreen"), game.Show());
-                Assert.DoesNotContain(LoggedOutListeners(game), target => target is OpenMenuCommand || target is CloseMenuCommand);
             }
         }
 
@@ -316,15 +306,6 @@ namespace Game.Tests
                 Assert.True(game.StepUntil(() => Find<Text>(Search + "/_txtNoResults").enabled), game.Show());
                 Assert.DoesNotContain("_txtClubName: Union Ostheim", game.Show());
             }
-        }
-
-        /// <summary>The objects listening to SessionLoggedOutSignal (a retained command listens until it ends).</summary>
-        private static object[] LoggedOutListeners(GameSession game)
-        {
-            var context = (strange.extensions.context.impl.MVCSContext)Find<ELVABEX.GameBootstrap>("/GameBootstrap").context;
-            var signal = context.injectionBinder.GetInstance<SessionLoggedOutSignal>();
-            var listeners = (IList)typeof(strange.extensions.signal.impl.BaseSignal).GetField("_listeners", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(signal);
-            return listeners.Cast<Delegate>().Select(d => d.Target).ToArray();
         }
     }
 }

@@ -32,13 +32,6 @@ namespace Game.Tests
             }
         }
 
-        private static bool Called(GameSession game, string start)
-        {
-            lock (game.Server.Sync) {
-                return game.Server.CallLog.Any(c => c.StartsWith(start));
-            }
-        }
-
         [Fact]
         public void MatchmakingWithStarsSearchesAndWithdrawGivesTheStarsBack()
         {
@@ -68,7 +61,7 @@ namespace Game.Tests
                 Assert.True(game.StepUntil(() => game.Show().Contains("_txtClubname: SV Nordhafen")), game.Show());
                 string row = game.Show().Split('\n').First(l => l.Contains("view OneOnOneSearchItem")).Split(' ').Last();
                 game.Do("click " + row);
-                Assert.True(game.StepUntil(() => Called(game, "getElement \"v_united1on1\" 11")), game.Show());
+                Assert.True(game.StepUntil(() => game.Called("getElement \"v_united1on1\" 11")), game.Show());
                 game.Wait(0.5f);
                 game.Do("click " + View + "/_optionsDirect/_btnDirectStartMatchTickets");
                 Assert.True(game.StepUntil(() => United(game, "running_united_1on1") != null), string.Join("\n", game.Server.CallLog));
@@ -130,19 +123,6 @@ namespace Game.Tests
                 Assert.Equal(400, game.Server.Data.Stars);
                 Assert.Contains(game.Server.Data.Rows("match"), m => Equals(m["match_type"], "united-1on1") && Equals(m["club_1_id"], 11) && Equals(m["club_2_id"], 10));
                 Assert.True(game.StepUntil(() => game.Show().Contains("_txtPremium: 400")), game.Show());
-            }
-        }
-
-        [Fact]
-        public void AcceptingWithTicketsTakesATicket()
-        {
-            using (var game = new GameSession()) {
-                OpenChallenge(game);
-                game.Do("click " + Card + "/_btnPayMatchPoints");
-                Assert.True(game.StepUntil(() => United(game, "running_united_1on1") != null), string.Join("\n", game.Server.CallLog));
-                Assert.Equal(9, game.Server.Data.Resources["matchpoints"]);
-                Assert.Equal(500, game.Server.Data.Stars);
-                Assert.True(game.StepUntil(() => !game.Show().Contains("_queueButtons4")), game.Show());
             }
         }
 

@@ -11,28 +11,16 @@ namespace Game.Tests
         private const string Hud = "/GameBootstrap/MainHud";
         private const string Popup = "/GameBootstrap/PopupView";
 
-        private static void Sees(GameSession game, string text)
-        {
-            Assert.True(game.StepUntil(() => game.Show().Contains(text)), "missing \"" + text + "\" in:\n" + game.Show());
-        }
-
         private static void Settled(GameSession game)
         {
             game.Wait(0.5f);
             Assert.True(game.StepUntil(() => !game.Shows("LoadingOverlay")), game.Show());
         }
 
-        private static int Calls(GameSession game, string start)
-        {
-            lock (game.Server.Sync) {
-                return game.Server.CallLog.Count(call => call.StartsWith(start, StringComparison.Ordinal));
-            }
-        }
-
         private static void OpenShop(GameSession game)
         {
             game.OpenMenuEntry("_btnShop");
-            Sees(game, Shop + "/_priceLabel/_txtCurrentPrice: ");
+            game.Sees(Shop + "/_priceLabel/_txtCurrentPrice: ");
             Settled(game);
         }
 
@@ -43,7 +31,7 @@ namespace Game.Tests
             for (int i = 0; i < 8 && !game.Show().Contains(label); i++) {
                 game.Do("click " + Shop + "/_btnSlideRight");
             }
-            Sees(game, label);
+            game.Sees(label);
         }
 
         /// <summary>A sub-shop from the shop's own buttons, once its offers have arrived.</summary>
@@ -63,17 +51,17 @@ namespace Game.Tests
             using (var game = GameSession.AtHome()) {
                 OpenShop(game);
                 SlideTo(game, "100");
-                Sees(game, "_txtName: Starter package");
+                game.Sees("_txtName: Starter package");
                 game.Do("click " + Shop + "/_btnBuy");
                 // 100 stars paid, the package's 50,000 credited; bought once of once, so sold out.
-                Sees(game, Hud + "/_txtBubbleStars: 400");
-                Sees(game, Hud + "/_txtCash: 1,051,000");
-                Sees(game, Shop + "/_btnBuy (disabled)");
-                Assert.Equal(1, Calls(game, "setElement \"global_shop_offer\" 1 \"buy\""));
+                game.Sees(Hud + "/_txtBubbleStars: 400");
+                game.Sees(Hud + "/_txtCash: 1,051,000");
+                game.Sees(Shop + "/_btnBuy (disabled)");
+                Assert.Equal(1, game.Calls("setElement \"global_shop_offer\" 1 \"buy\""));
 
                 SlideTo(game, "30");
                 game.Do("click " + Shop + "/_btnBuy");
-                Sees(game, Hud + "/_txtBubbleStars: 370");
+                game.Sees(Hud + "/_txtBubbleStars: 370");
                 lock (game.Server.Sync) {
                     Assert.Empty(game.Server.Data.Rows("v_user_offer"));
                 }
@@ -86,11 +74,11 @@ namespace Game.Tests
             using (var game = GameSession.AtHome(data => data.Stars = 60)) {
                 OpenShop(game);
                 SlideTo(game, "100");
-                Sees(game, Shop + "/_btnBuy (disabled)");
+                game.Sees(Shop + "/_btnBuy (disabled)");
                 game.Do("click " + Shop + "/_btnBuy");
                 game.Wait(1f);
-                Assert.Equal(0, Calls(game, "setElement \"global_shop_offer\""));
-                Sees(game, Hud + "/_txtBubbleStars: 60");
+                Assert.Equal(0, game.Calls("setElement \"global_shop_offer\""));
+                game.Sees(Hud + "/_txtBubbleStars: 60");
             }
         }
 
@@ -105,8 +93,8 @@ namespace Game.Tests
                 }
                 game.Do("click " + Shop + "/_btnBuy");
                 Assert.True(game.WaitFor("PopupView"), game.Show());
-                Sees(game, Popup + "/_txtMessage: Sold out.");
-                Sees(game, Hud + "/_txtBubbleStars: 500");
+                game.Sees(Popup + "/_txtMessage: Sold out.");
+                game.Sees(Hud + "/_txtBubbleStars: 500");
             }
         }
 
@@ -116,21 +104,21 @@ namespace Game.Tests
         public void BoosterShopBuysThePromotedPacksIntoTheCardDeck()
         {
             using (var game = GameSession.AtHome()) {
-                Sees(game, Hud + "/_boosterDecksBubble/_txtCount: 2");
+                game.Sees(Hud + "/_boosterDecksBubble/_txtCount: 2");
                 OpenSubShop(game, "_btnBoosterShop", "BoosterPacksShopView");
                 // The rare slide with its bonus pack is selected first.
-                Sees(game, "BoosterPacksShopView/_txtShopTitle: Rare booster");
-                Sees(game, "BoosterPacksShopView/_priceLabel/_txtCurrentPrice: 120");
+                game.Sees("BoosterPacksShopView/_txtShopTitle: Rare booster");
+                game.Sees("BoosterPacksShopView/_priceLabel/_txtCurrentPrice: 120");
                 game.Do("click /GameBootstrap/MainScreen/BoosterPacksShopView/_btnBuy");
-                Sees(game, Hud + "/_txtBubbleStars: 380");
+                game.Sees(Hud + "/_txtBubbleStars: 380");
                 // 3+1 packs; the deck reloads on the server's hint and the badge counts them.
-                Sees(game, Hud + "/_boosterDecksBubble/_txtCount: 6");
+                game.Sees(Hud + "/_boosterDecksBubble/_txtCount: 6");
                 lock (game.Server.Sync) {
                     Assert.Equal(6, game.Server.Data.Rows("v_card_deck_booster").Count);
                 }
                 // The other rarities are a swipe away.
                 game.Do("swipe /GameBootstrap/MainScreen/BoosterPacksShopView/_itemsSlideShow left");
-                Sees(game, "BoosterPacksShopView/_txtShopTitle: Ultra rare booster");
+                game.Sees("BoosterPacksShopView/_txtShopTitle: Ultra rare booster");
             }
         }
 
@@ -141,7 +129,7 @@ namespace Game.Tests
         {
             using (var game = GameSession.AtHome()) {
                 OpenSubShop(game, "_btnStarsShop", "StarsShopView");
-                Sees(game, "StarsShopView/_itemsSlideShow/_content/_prefabStarsSlide(Clone)/_txtName: 100 stars");
+                game.Sees("StarsShopView/_itemsSlideShow/_content/_prefabStarsSlide(Clone)/_txtName: 100 stars");
                 game.Do("click /GameBootstrap/MainScreen/StarsShopView/_btnBuy");
                 Settled(game);
                 game.Wait(1f);
@@ -153,9 +141,9 @@ namespace Game.Tests
                 UnityEngine.Purchasing.StandIn.Store.PayNextPurchase("stars_100");
                 game.Do("click /GameBootstrap/MainScreen/StarsShopView/_btnBuy");
                 Assert.True(game.WaitFor("PopupView"), game.Show());
-                Sees(game, Popup + "/_txtMessage: The shop is not available right now.");
-                Assert.Equal(0, Calls(game, "processData \"SaiBookProduct\""));
-                Sees(game, Hud + "/_txtBubbleStars: 500");
+                game.Sees(Popup + "/_txtMessage: The shop is not available right now.");
+                Assert.Equal(0, game.Calls("processData \"SaiBookProduct\""));
+                game.Sees(Hud + "/_txtBubbleStars: 500");
             }
         }
 
@@ -166,16 +154,16 @@ namespace Game.Tests
         {
             using (var game = GameSession.AtHome()) {
                 OpenSubShop(game, "_btnPremiumShop", "PremiumShopView");
-                Sees(game, "PremiumShopView/_txtStarsPrice: OFFER FREE");
-                Sees(game, "PremiumShopView/_txtPremiumState: No premium");
+                game.Sees("PremiumShopView/_txtStarsPrice: OFFER FREE");
+                game.Sees("PremiumShopView/_txtPremiumState: No premium");
                 game.Do("click /GameBootstrap/MainScreen/PremiumShopView/_btnBuy");
-                Sees(game, "PremiumShopView/_txtPremiumState: Premium active: 7 days left");
-                Sees(game, Hud + "/_txtBubbleDays: 7 Days");
+                game.Sees("PremiumShopView/_txtPremiumState: Premium active: 7 days left");
+                game.Sees(Hud + "/_txtBubbleDays: 7 Days");
                 // The next offer, a swipe away, costs stars and adds its days.
                 game.Do("swipe /GameBootstrap/MainScreen/PremiumShopView/_itemsSlideShow left");
-                Sees(game, "PremiumShopView/_txtStarsPrice: 200");
+                game.Sees("PremiumShopView/_txtStarsPrice: 200");
                 game.Do("click /GameBootstrap/MainScreen/PremiumShopView/_btnBuy");
-                Sees(game, Hud + "/_txtBubbleDays: 37 Days");
+                game.Sees(Hud + "/_txtBubbleDays: 37 Days");
                 lock (game.Server.Sync) {
                     Assert.Equal(1, GameServer.GameData.Num(game.Server.Data.Account["v_is_premium"]));
                 }
@@ -190,22 +178,22 @@ namespace Game.Tests
             using (var game = GameSession.AtHome()) {
                 OpenSubShop(game, "_btnUpgradesShop", "UpgradesShopView");
                 const string list = "/GameBootstrap/MainScreen/UpgradesShopView/_upgradesList/m_Content";
-                Sees(game, "UpgradesShopView/_btnBuy (disabled)");
+                game.Sees("UpgradesShopView/_btnBuy (disabled)");
                 // The arena upgrade, not yet booked.
                 game.Do("click " + list + "/_prefabPremiumSlide(Clone)");
-                Sees(game, "UpgradesShopView/_priceLabel/_txtCurrentPrice: 80");
+                game.Sees("UpgradesShopView/_priceLabel/_txtCurrentPrice: 80");
                 game.Do("click /GameBootstrap/MainScreen/UpgradesShopView/_btnBuy");
-                Sees(game, "_txtContractDuration: <b>Duration:</b>\tActive for 30 days");
-                Sees(game, Hud + "/_txtBubbleStars: 420");
+                game.Sees("_txtContractDuration: <b>Duration:</b>\tActive for 30 days");
+                game.Sees(Hud + "/_txtBubbleStars: 420");
                 Settled(game);
 
                 // The training camp, active for 5 more days: extended by its 30.
                 game.Do("click " + list + "/_prefabPremiumSlide(Clone)#1");
-                Sees(game, "UpgradesShopView/_priceLabel/_txtCurrentPrice: 100");
+                game.Sees("UpgradesShopView/_priceLabel/_txtCurrentPrice: 100");
                 game.Do("click /GameBootstrap/MainScreen/UpgradesShopView/_btnBuy");
-                Sees(game, "_txtContractDuration: <b>Duration:</b>\tActive for 35 days");
-                Sees(game, Hud + "/_txtBubbleStars: 320");
-                Assert.Equal(1, Calls(game, "setElement \"club_building_upgrades\" 1 \"extend\""));
+                game.Sees("_txtContractDuration: <b>Duration:</b>\tActive for 35 days");
+                game.Sees(Hud + "/_txtBubbleStars: 320");
+                Assert.Equal(1, game.Calls("setElement \"club_building_upgrades\" 1 \"extend\""));
             }
         }
 
@@ -220,13 +208,13 @@ namespace Game.Tests
                 // The seeded "offer_general" event, last in the queue, carries the inactive offer.
                 game.Do("click /GameBootstrap/MainScreen/GameEventNotificationsView/_queueButtons4");
                 const string card = "/GameBootstrap/MainScreen/GameEventNotificationsView/_userEventWidget/_scrollRect/m_Content/UserEventGlobalOffer(Clone)";
-                Sees(game, card + "/_txtName: Gold");
-                Sees(game, card + "/_txtPrice: 150");
+                game.Sees(card + "/_txtName: Gold");
+                game.Sees(card + "/_txtPrice: 150");
                 game.Do("click " + card + "/_btnActivate");
                 // The event's destination: the shop, which now sells the offer.
                 Assert.True(game.WaitFor("ShopView"), game.Show());
-                Sees(game, "_txtName: Gold");
-                Assert.Equal(1, Calls(game, "setElement \"global_shop_offer\" 2 \"activate\""));
+                game.Sees("_txtName: Gold");
+                Assert.Equal(1, game.Calls("setElement \"global_shop_offer\" 2 \"activate\""));
                 lock (game.Server.Sync) {
                     Assert.Equal("active", game.Server.Data.Find("global_shop_offer", 2)["status"]);
                 }
@@ -241,9 +229,9 @@ namespace Game.Tests
             using (var game = new GameSession()) {
                 Assert.True(game.LogIn(), game.Show());
                 Assert.True(game.WaitFor("PopupView"), game.Show());
-                Sees(game, Popup + "/_txtHeader: Bonus");
-                Sees(game, Popup + "/_txtMessage: You received your daily login bonus.");
-                Sees(game, Hud + "/_txtCash: 1,001,000");
+                game.Sees(Popup + "/_txtHeader: Bonus");
+                game.Sees(Popup + "/_txtMessage: You received your daily login bonus.");
+                game.Sees(Hud + "/_txtCash: 1,001,000");
                 game.Do("click " + Popup + "/_btnClose");
 
                 // Logged out and in again the same day: no second bonus.
@@ -252,8 +240,8 @@ namespace Game.Tests
                 Assert.True(game.LogIn(), game.Show());
                 game.Wait(3f);
                 Assert.False(game.Shows("PopupView"), game.Show());
-                Assert.Equal(1, Calls(game, "processData \"rewardLoginBonus\""));
-                Sees(game, Hud + "/_txtCash: 1,001,000");
+                Assert.Equal(1, game.Calls("processData \"rewardLoginBonus\""));
+                game.Sees(Hud + "/_txtCash: 1,001,000");
             }
         }
     }

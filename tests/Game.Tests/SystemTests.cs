@@ -11,19 +11,6 @@ namespace Game.Tests
         private const string Events = "/GameBootstrap/MainScreen/GameEventNotificationsView";
         private const string Collect = Events + "/_userEventWidget/_scrollRect/m_Content/UserEventMatchResult(Clone)/_btnCollect";
 
-        /// <summary>The text shows, at once or after the server's reply.</summary>
-        private static void Sees(GameSession game, string text)
-        {
-            Assert.True(game.StepUntil(() => game.Show().Contains(text), 10f), "not shown: " + text + "\n" + game.Show());
-        }
-
-        private static int Calls(GameSession game, string start)
-        {
-            lock (game.Server.Sync) {
-                return game.Server.CallLog.Count(c => c.StartsWith(start, StringComparison.Ordinal));
-            }
-        }
-
         private const string Badge = "_eventsNotificationBubble/_txtCount: ";
 
         // ---- 42 / 43: the event inbox and its log ----
@@ -34,20 +21,20 @@ namespace Game.Tests
             for (int i = 0; i < 5 && !game.Show().Contains("_txtTitle: Match won"); i++) {
                 game.Do("click " + Events + "/_queueButtons" + i);
             }
-            Sees(game, "_txtAmount: 50.000 €");
+            game.Sees("_txtAmount: 50.000 €");
         }
 
         [Fact]
         public void CheckingAnEventMarksItViewedAndTheBadgeDrops()
         {
             using (var game = GameSession.AtHome()) {
-                Sees(game, Badge + "5");
+                game.Sees(Badge + "5");
                 game.Do("click /GameBootstrap/MainHud/_btnEvents");
                 Assert.True(game.WaitFor("GameEventNotificationsView"), game.Show());
-                Sees(game, "_txtTitle: Welcome");
+                game.Sees("_txtTitle: Welcome");
                 game.Do("click " + Events + "/_queueButtons0/_btnChecked");
                 Assert.True(game.StepUntil(() => game.Show().Contains(Badge + "4")), game.Show());
-                Sees(game, "_txtTitle: Match day");
+                game.Sees("_txtTitle: Match day");
                 lock (game.Server.Sync) {
                     Assert.DoesNotContain(game.Server.Data.Rows("club_user_event"), e => (int)e["club_user_event_id"] == 1);
                 }
@@ -62,7 +49,7 @@ namespace Game.Tests
                 OpenMatchWon(game);
                 game.Do("click " + Collect);
                 Assert.True(game.StepUntil(() => game.Show().Contains("_txtCash: 1,051,000") && game.Show().Contains(Badge + "4")), game.Show());
-                Assert.Equal(1, Calls(game, "processData \"userEvents\" \"collect\""));
+                Assert.Equal(1, game.Calls("processData \"userEvents\" \"collect\""));
 
                 // 43: the log lists it first; its row pages through the past events.
                 game.Wait(1f);
@@ -71,10 +58,10 @@ namespace Game.Tests
                 Assert.True(game.StepUntil(() => game.Show().Contains("_txtName: Match won")), game.Show());
                 game.Do("click /GameBootstrap/MainScreen/UserEventLogView/_scrollRect/m_Content/UserEventLogRowItem(Clone)");
                 Assert.True(game.WaitFor("UserEventHistoryView"), game.Show());
-                Sees(game, "_txtPosition: 1/2");
+                game.Sees("_txtPosition: 1/2");
                 game.Do("click /GameBootstrap/MainScreen/UserEventHistoryView/_btnNext");
-                Sees(game, "_txtTitle: Season start");
-                Sees(game, "_txtPosition: 2/2");
+                game.Sees("_txtTitle: Season start");
+                game.Sees("_txtPosition: 2/2");
             }
         }
 
@@ -88,8 +75,8 @@ namespace Game.Tests
                 game.Do("click " + Collect);
                 Assert.True(game.StepUntil(() => game.Show().Contains("_txtCash: 1,051,000")), game.Show());
                 game.Wait(2f);
-                Assert.Equal(1, Calls(game, "processData \"userEvents\" \"collect\""));
-                Sees(game, "_txtCash: 1,051,000");
+                Assert.Equal(1, game.Calls("processData \"userEvents\" \"collect\""));
+                game.Sees("_txtCash: 1,051,000");
             }
         }
 
@@ -102,17 +89,17 @@ namespace Game.Tests
                 game.OpenMenuEntry("_btnSettings");
                 Assert.True(game.WaitFor("SettingsView"), game.Show());
                 string view = game.Show().Split('\n').First(l => l.StartsWith("view SettingsView ")).Split(' ')[2].Trim();
-                Sees(game, view + "/_tglPushClub: on");
-                Sees(game, view + "/_btnSave (disabled)");
+                game.Sees(view + "/_tglPushClub: on");
+                game.Sees(view + "/_btnSave (disabled)");
                 game.Do("click " + view + "/_tglPushClub");
-                Sees(game, view + "/_btnSave\n");
+                game.Sees(view + "/_btnSave\n");
                 game.Do("click " + view + "/_btnSave");
-                Assert.True(game.StepUntil(() => Calls(game, "setElement \"account_setting_pushnotification\"") == 1), game.Show());
+                Assert.True(game.StepUntil(() => game.Calls("setElement \"account_setting_pushnotification\"") == 1), game.Show());
                 lock (game.Server.Sync) {
                     Assert.Equal(false, game.Server.Data.Rows("account_setting_pushnotification")[0]["filter_group_club"]);
                 }
-                Sees(game, view + "/_tglPushClub: off");
-                Sees(game, view + "/_btnSave (disabled)");
+                game.Sees(view + "/_tglPushClub: off");
+                game.Sees(view + "/_btnSave (disabled)");
             }
         }
 
@@ -120,13 +107,13 @@ namespace Game.Tests
         public void TheDeviceTokenIsRegisteredAfterLoginAndUnregisteredAtLogout()
         {
             using (var game = GameSession.AtHome()) {
-                Assert.True(game.StepUntil(() => Calls(game, "processData \"pushNotification\" \"register_device\"") == 1), game.Show());
+                Assert.True(game.StepUntil(() => game.Calls("processData \"pushNotification\" \"register_device\"") == 1), game.Show());
                 lock (game.Server.Sync) {
                     Assert.Single(game.Server.Data.DeviceTokens);
                 }
                 game.Do("click /GameBootstrap/MainHud/_btnMain");
                 game.Do("click /GameBootstrap/MenuScreen/_btnLogout");
-                Assert.True(game.StepUntil(() => Calls(game, "processData \"pushNotification\" \"unregister_device\"") == 1), game.Show());
+                Assert.True(game.StepUntil(() => game.Calls("processData \"pushNotification\" \"unregister_device\"") == 1), game.Show());
                 lock (game.Server.Sync) {
                     Assert.Empty(game.Server.Data.DeviceTokens);
                 }
@@ -172,12 +159,12 @@ namespace Game.Tests
         public void TheTickBringsTheServersMoneyToTheHud()
         {
             using (var game = GameSession.AtHome()) {
-                int ticks = Calls(game, "processData \"tick\"");
+                int ticks = game.Calls("processData \"tick\"");
                 lock (game.Server.Sync) {
                     game.Server.Data.Money += 9000;
                 }
                 Assert.True(game.StepUntil(() => game.Show().Contains("_txtCash: 1,010,000"), 65f), game.Show());
-                Assert.Equal(ticks + 1, Calls(game, "processData \"tick\""));
+                Assert.Equal(ticks + 1, game.Calls("processData \"tick\""));
             }
         }
 
@@ -225,7 +212,7 @@ namespace Game.Tests
                 // token logs in by itself.
                 Assert.True(game.StepUntil(() => !game.Shows("MaintenanceView"), 40f), game.Show());
                 Assert.True(game.WaitFor("HomeView"), game.Show());
-                Assert.Equal(2, Calls(game, "getData \"main\""));
+                Assert.Equal(2, game.Calls("getData \"main\""));
                 // The home view's calls are answered before the session ends.
                 game.PlayUntil(() => false, 1f);
                 Assert.True(game.Shows("HomeView"), game.Show());
@@ -238,7 +225,7 @@ namespace Game.Tests
             using (var game = GameSession.AtHome()) {
                 game.Server.Stop();
                 Assert.True(game.WaitFor("PopupView", 70f), game.Show());
-                Sees(game, "_txtHeader: Connection error");
+                game.Sees("_txtHeader: Connection error");
                 game.Do("click /GameBootstrap/PopupView/_btnClose");
                 // Logged out and the relogin tried: it fails the same way, and that error is shown too.
                 Assert.True(game.StepUntil(() => game.Shows("StartScreen") && game.Shows("PopupView")), game.Show());
@@ -254,7 +241,7 @@ namespace Game.Tests
             using (var game = GameSession.AtHome()) {
                 Debug.LogError("Something broke");
                 Debug.LogError("Something broke");
-                Assert.True(game.StepUntil(() => Calls(game, "processData \"log\"") > 0), game.Show());
+                Assert.True(game.StepUntil(() => game.Calls("processData \"log\"") > 0), game.Show());
                 game.Wait(1f);
                 lock (game.Server.Sync) {
                     Assert.Single(game.Server.CallLog, c => c.StartsWith("processData \"log\"") && c.Contains("Something broke"));
