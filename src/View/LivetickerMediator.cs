@@ -419,9 +419,9 @@ namespace ELVABEX.MVCS.View
 			var progress = LivetickerController.GetProgress(_currentMatch.Id);
 			var currentState = LivetickerController.GetCurrentState(_currentMatch.Id);
 
-			// The score is set only after the first half has started; a finished match uses the
+			// The score is set once the first half has started; a finished match uses the
 			// stored final result and a running one uses the controller's current result.
-			if (currentState > LivetickerState.FirstHalf)
+			if (currentState >= LivetickerState.FirstHalf)
 			{
 				View.ScoreBoard.UpdateResult(currentState == LivetickerState.End ? vo.LivetickerAggregate.Match.Result : LivetickerController.GetCurrentResult(_currentMatch.Id));
 			}

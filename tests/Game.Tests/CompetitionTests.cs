@@ -135,6 +135,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LivetickerOpenedInTheFirstHalfShowsTheScoreSoFar()
+        {
+            using (var game = new GameSession()) {
+                // Five minutes earlier in the match: about minute 40, after the goal of minute 17.
+                lock (game.Server.Sync) {
+                    game.Server.Data.Find("match", 1003)["gmt_time"] = (double)game.Server.Data.Find("match", 1003)["gmt_time"] + 300;
+                    foreach (var e in game.Server.Data.Rows("matchevent").FindAll(e => (int)e["match_id"] == 1003)) {
+                        e["gmt_time"] = (double)e["gmt_time"] + 300;
+                    }
+                }
+                game.LogInToHome();
+                game.OpenMenuEntry("_btnMatches");
+                Assert.True(WaitForText(game, MatchRow + "2/_txtOpponent: TSV Bergtal"), game.Show());
+                game.Do("click " + MatchRow + "2");
+                Assert.True(game.WaitFor("LivetickerView"), game.Show());
+                Assert.True(WaitForText(game, Ticker + "/_scoreBoard/_txtGoalsHome: 1", 5f), game.Show());
+                Assert.Contains(Ticker + "/_scoreBoard/_txtGoalsAway: 0", game.Show());
+            }
+        }
+
+        [Fact]
         public void LivetickerShowsClockSnippetsScoreAndTheNextGoalLive()
         {
             using (var game = new GameSession()) {

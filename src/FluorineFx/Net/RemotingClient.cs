@@ -71,6 +71,7 @@ namespace FluorineFx.Net
 		private readonly NetConnection _netConnection;
 
 		private readonly System.Timers.Timer _timerSend;
+		private readonly object _batchLock = new object();
 
 		public RemotingClient(NetConnection netConnection)
 		{
@@ -78,7 +79,7 @@ namespace FluorineFx.Net
 			_timerSend = new System.Timers.Timer();
 			// With AutoReset off, the timer fires once per batch.
 			_timerSend.AutoReset = false;
-			_timerSend.Elapsed += (sender, e) => UnityEngine.StandIn.Player.Post(() => OnSend(sender, e)); // send from the engine loop, not the timer thread
+			_timerSend.Elapsed += OnSend;
 
 		}
 
@@ -161,19 +162,17 @@ namespace FluorineFx.Net
 			else
 			{
 				// Status 430 or 405 counts as maintenance. Only the first registered callback is
-				// told; then the callbacks of this reply fail as usual.
-				// Calls placed while maintenance is handled (a relogin) are not part of this reply.
-				List<string> answered = _registeredCallbacks.Keys.ToList();
+				// told; then all callbacks fail as usual.
 				if (response != null && (response.StatusCode == 430 || response.StatusCode == 405) )
 				{
 					if (_registeredCallbacks.Any())
 						_registeredCallbacks.First().Value.TriggerMaintenance();
 				}
-				HandleServiceFailure(request, answered);
+				HandleServiceFailure(request);
 			}
 		}
 
-		private void HandleServiceFailure(HTTPRequest request, List<string> answered = null)
+		private void HandleServiceFailure(HTTPRequest request)
 		{
 			string message;
 			string code;
@@ -211,11 +210,10 @@ namespace FluorineFx.Net
 			if (request.Response == null || request.Response.StatusCode != 430)
 				_netConnection.RaiseNetStatus(info);
 
-			// Every callback of the failed reply receives the failure info, with -1 as the status
-			// when there was no reply.
-			while (_registeredCallbacks.Any(c => answered == null || answered.Contains(c.Key)))
+			// Every pending callback receives the failure info, with -1 as the status when there
+			// was no reply. A call placed by a callback meanwhile (a relogin) waits for its own reply.
+			foreach (var item in _registeredCallbacks.ToList())
 			{
-				var item = _registeredCallbacks.First(c => answered == null || answered.Contains(c.Key));
 				item.Value.ResultReceived(info, (request.Response != null ? request.Response.StatusCode : -1));
 				_registeredCallbacks.Remove(item.Key);
 			}
@@ -228,78 +226,86 @@ namespace FluorineFx.Net
 
 		public void AddCall(string command, HttpResponse callback, params object[] arguments)
 		{
-			// A new message starts with the first call after each send. Later calls join it.
-			if (_amfMessage == null)
-				_amfMessage = new AMFMessage((ushort)_netConnection.ObjectEncoding);
-
-			// The callback's hash code is both its id and the body's response URI. Adding the same
-			// callback again before its reply throws on the duplicate key.
-			string id = callback.GetHashCode().ToString();
-			_registeredCallbacks.Add(id, callback);
-			AMFBody body = new AMFBody(command, id, arguments);
-			_amfMessage.AddBody(body);
-			// The first call waits 100 ms. Each further call before sending raises the interval by
-			// 100 ms, so a third call sets it to 300 ms.
-			if (!_timerSend.Enabled)
+			// The timer thread builds and clears the batch in OnSend; the lock keeps a call from joining
+			// a batch that is already written and then cleared.
+			lock (_batchLock)
 			{
-				_timerSend.Interval = 100; // 0.1 sec
-				_timerSend.Start();
+				// A new message starts with the first call after each send. Later calls join it.
+				if (_amfMessage == null)
+					_amfMessage = new AMFMessage((ushort)_netConnection.ObjectEncoding);
+
+				// The callback's hash code is both its id and the body's response URI. Adding the same
+				// callback again before its reply throws on the duplicate key.
+				string id = callback.GetHashCode().ToString();
+				_registeredCallbacks.Add(id, callback);
+				AMFBody body = new AMFBody(command, id, arguments);
+				_amfMessage.AddBody(body);
+				// The first call waits 100 ms. Each further call before sending raises the interval by
+				// 100 ms, so a third call sets it to 300 ms.
+				if (!_timerSend.Enabled)
+				{
+					_timerSend.Interval = 100; // 0.1 sec
+					_timerSend.Start();
+				}
+				else _timerSend.Interval += 100;
 			}
-			else _timerSend.Interval += 100;
 		}
 
 		private void OnSend(object sender, System.Timers.ElapsedEventArgs e)
 		{
-			_timerSend.Stop();
-			_timerSend.Close();
-			try
+			lock (_batchLock)
 			{
-				TypeHelper._Init();
-				Uri uri = new Uri(_gatewayUrl);
-
-				var request = new HTTPRequest(uri, HTTPMethods.Post, OnRemoteResponse)
+				_timerSend.Stop();
+				_timerSend.Close();
+				try
 				{
-					DisableRetry = false,
-					ConnectTimeout = TimeSpan.FromSeconds(20),
-					Timeout = TimeSpan.FromSeconds(60)
-				};
+					TypeHelper._Init();
+					Uri uri = new Uri(_gatewayUrl);
 
-				request.OnProgress += OnDownloadProgress;
-				request.AddHeader("Content-Type", "application/x-amf");
+					var request = new HTTPRequest(uri, HTTPMethods.Post, OnRemoteResponse)
+					{
+						DisableRetry = false,
+						ConnectTimeout = TimeSpan.FromSeconds(20),
+						Timeout = TimeSpan.FromSeconds(60)
+					};
 
-				if (_gatewayUrl.Contains("alpha"))
-				{
-					request.AddHeader("Authorization", "Basic " + Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("USERNAME:PASSWORD")));
+					request.OnProgress += OnDownloadProgress;
+					request.AddHeader("Content-Type", "application/x-amf");
+
+					if (_gatewayUrl.Contains("alpha"))
+					{
+						request.AddHeader("Authorization", "Basic " + Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("USERNAME:PASSWORD")));
+					}
+
+					// Headers queued on the connection are moved into this message and then cleared,
+					// so each is sent once.
+					foreach (var item in _netConnection.Headers)
+					{
+						_amfMessage.AddHeader(item.Value);
+					}
+					_netConnection.Headers.Clear();
+
+					System.IO.MemoryStream stream = new System.IO.MemoryStream();
+					AMFSerializer writer = new AMFSerializer(stream);
+
+					writer.WriteMessage(_amfMessage);
+
+					writer.Flush();
+					writer.Close();
+
+					request.RawData = stream.ToArray();
+
+					request.Send();
+					// The message is cleared only after Send returns. If anything above throws, it is
+					// kept and the next AddCall adds to it.
+					_amfMessage = null;
 				}
-
-				// Headers queued on the connection are moved into this message and then cleared,
-				// so each is sent once.
-				foreach (var item in _netConnection.Headers)
+				catch (Exception ex)
 				{
-					_amfMessage.AddHeader(item.Value);
+					// Failures while building or sending raise a net status, but registered callbacks
+					// are left waiting.
+					_netConnection.RaiseNetStatus(ex);
 				}
-				_netConnection.Headers.Clear();
-
-				System.IO.MemoryStream stream = new System.IO.MemoryStream();
-				AMFSerializer writer = new AMFSerializer(stream);
-
-				writer.WriteMessage(_amfMessage);
-
-				writer.Flush();
-				writer.Close();
-
-				request.RawData = stream.ToArray();
-
-				request.Send();
-				// The message is cleared only after Send returns. If anything above throws, it is
-				// kept and the next AddCall adds to it.
-				_amfMessage = null;
-			}
-			catch (Exception ex)
-			{
-				// Failures while building or sending raise a net status, but registered callbacks
-				// are left waiting.
-				_netConnection.RaiseNetStatus(ex);
 			}
 		}
 

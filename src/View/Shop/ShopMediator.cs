@@ -33,6 +33,9 @@ namespace ELVABEX.MVCS.View.Shop
         #region IWantToKnow
 
         [Inject]
+        public BookBoosterPackOfferRequestSignal BookBoosterPackOfferRequestSignal { get; set; }
+
+        [Inject]
         public BookGlobalOfferRequestSignal BookGlobalOfferRequestSignal { get; set; }
 
         [Inject]
@@ -279,10 +282,13 @@ namespace ELVABEX.MVCS.View.Shop
             
             Entity slide = _shopOffers[View.ItemsSlideShow.SelectedIndex];
 
-            // Booster and card offers have no case here, so buying them does nothing except
-            // disable the button.
+            // Card offers have no case here, so buying them does nothing except disable the button.
             switch (slide.Type)
             {
+                case "boosterpack_offers":
+                    BoosterpackOfferEntity boosterOffer = (BoosterpackOfferEntity) slide;
+                    BookBoosterPackOfferRequestSignal.Dispatch(boosterOffer);
+                    break;
                 case "global_shop_offer":
                     GlobalOfferEntity globalOffer = (GlobalOfferEntity) slide;
                     BookGlobalOfferRequestSignal.Dispatch(globalOffer);
