@@ -133,10 +133,10 @@ namespace Game.Tests
                 }
                 game.LogInToHome();
                 game.OpenMenuEntry("_btnMatches");
-                Assert.True(WaitForText(game, MatchRow + "2/_txtOpponent: TSV Bergtal"), game.Show());
+                Assert.True(game.WaitForText(MatchRow + "2/_txtOpponent: TSV Bergtal"), game.Show());
                 game.Do("click " + MatchRow + "2");
                 Assert.True(game.WaitFor("LivetickerView"), game.Show());
-                Assert.True(WaitForText(game, Ticker + "/_scoreBoard/_txtGoalsHome: 1", 5f), game.Show());
+                Assert.True(game.WaitForText(Ticker + "/_scoreBoard/_txtGoalsHome: 1", 5f), game.Show());
                 Assert.Contains(Ticker + "/_scoreBoard/_txtGoalsAway: 0", game.Show());
             }
         }

@@ -234,8 +234,9 @@ namespace Game.Tests
 
         public void Dispose()
         {
-            // A call still on its way would be sent and answered on the next session's frames (the
-            // timer and the HTTP reply post to the engine loop), reaching this session's stale objects.
+            // A call still on its way would be sent and answered on the next session's frames (the send
+            // timer sends on its own thread, the HTTP reply posts to the engine loop), reaching this
+            // session's stale objects.
             PlayUntil(() => !ServerCallPending());
             DOTween.KillAll();
             Player.Reset();

@@ -72,13 +72,13 @@ namespace Game.Tests
         public void ShopOverviewBuysABoosterPackIntoTheCardDeck()
         {
             using (var game = GameSession.AtHome()) {
-                Sees(game, Hud + "/_boosterDecksBubble/_txtCount: 2");
+                game.Sees(Hud + "/_boosterDecksBubble/_txtCount: 2");
                 OpenShop(game);
                 SlideTo(game, "50");
                 game.Do("click " + Shop + "/_btnBuy");
-                Sees(game, Hud + "/_txtBubbleStars: 450");
-                Sees(game, Hud + "/_boosterDecksBubble/_txtCount: 3");
-                Assert.Equal(1, Calls(game, "processData \"buyBoosterPackOffer\""));
+                game.Sees(Hud + "/_txtBubbleStars: 450");
+                game.Sees(Hud + "/_boosterDecksBubble/_txtCount: 3");
+                Assert.Equal(1, game.Calls("processData \"buyBoosterPackOffer\""));
                 lock (game.Server.Sync) {
                     Assert.Equal(3, game.Server.Data.Rows("v_card_deck_booster").Count);
                 }
