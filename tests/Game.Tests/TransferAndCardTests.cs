@@ -30,7 +30,7 @@ namespace Game.Tests
         /// <summary>The deck opened from the HUD once the booster decks have come in.</summary>
         private static void OpenDeck(GameSession game)
         {
-            Assert.True(game.StepUntil(() => game.Server.CallLog.Exists(call => call.StartsWith("getData \"cardDeckBooster\""))), game.Show());
+            Assert.True(game.StepUntil(() => game.Called("getData \"cardDeckBooster\"")), game.Show());
             game.Wait(1);
             game.Do("click /GameBootstrap/MainHud/_btnCardDeck");
             Assert.True(game.WaitFor("CardDeckScreen"), game.Show());
@@ -155,7 +155,7 @@ namespace Game.Tests
                 Assert.True(game.StepUntil(() => game.Show().Contains("_boosterDeckUnpackWidget/_btnShelve: SORT CARDS")), game.Show());
                 game.Do("click " + Deck + "/_boosterDeckUnpackWidget/_btnShelve");
 
-                Assert.True(game.StepUntil(() => game.Server.CallLog.Exists(call => call.StartsWith("processData \"sortCards\""))), game.Show());
+                Assert.True(game.StepUntil(() => game.Called("processData \"sortCards\"")), game.Show());
                 Assert.True(game.StepUntil(() => game.Show().Contains("/MainHud/_boosterDecksBubble/_txtCount: 1")), game.Show());
                 Assert.Single(game.Server.Data.Rows("v_card_deck_booster"));
                 // The pack's 5 cards, drawn at random, are added to the 30 the stacks held.
