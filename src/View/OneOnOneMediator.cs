@@ -330,12 +330,11 @@ namespace ELVABEX.MVCS.View
         }
 
         /// <summary>
-        /// The handlers below read _match.Id, so a liveticker event arriving before a match is
-        /// loaded throws on null.
+        /// The handlers below do nothing while no 1on1 match is loaded.
         /// </summary>
         private void OnLivetickerKeyevent(string matchId, LivetickerKeyevent keyEvent)
         {
-            if (matchId == _match.Id) {
+            if (_match != null && matchId == _match.Id) {
                 if (keyEvent.Type == KeyeventType.Goal) {
                     View.SetResult(_match, LivetickerController.GetCurrentResult(matchId));
                 }
@@ -344,7 +343,7 @@ namespace ELVABEX.MVCS.View
 
         private void OnLivetickerStateChanged(string matchId, LivetickerState state)
         {
-            if (matchId == _match.Id) {
+            if (_match != null && matchId == _match.Id) {
                 // Only the kick-off state changes the shown status; later states are ignored here.
                 if (state == LivetickerState.FirstHalf) {
                     View.ChangeMatchStatus(MatchStatusType.MatchRunning, _match);
@@ -355,7 +354,7 @@ namespace ELVABEX.MVCS.View
 
         private void OnLivetickerResultUpdate(string matchId)
         {
-            if (matchId == _match.Id) {
+            if (_match != null && matchId == _match.Id) {
                 View.SetResult(_match, LivetickerController.GetCurrentResult(matchId));
             }
         }

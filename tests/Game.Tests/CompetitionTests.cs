@@ -164,5 +164,22 @@ namespace Game.Tests
                 Assert.True(game.Called("getData \"ticker\" {action:\"get_matchevents\",match_id:1003"));
             }
         }
+
+        [Fact]
+        public void TheOneOnOneScreenWithoutAMatchLetsTheRunningLeagueMatchGoOn()
+        {
+            using (var game = new GameSession()) {
+                game.LogInToHome();
+                game.OpenMenuEntry("_btnOneOnOne");
+                Assert.True(game.WaitFor("OneOnOneView"), game.Show());
+                // The league match scores its goal of minute 57 while the 1on1 screen is open.
+                game.Wait(60f);
+                game.OpenMenuEntry("_btnMatches");
+                Assert.True(game.WaitForText(MatchRow + "2/_txtOpponent: TSV Bergtal"), game.Show());
+                game.Do("click " + MatchRow + "2");
+                Assert.True(game.WaitFor("LivetickerView"), game.Show());
+                Assert.True(game.WaitForText(Ticker + "/_scoreBoard/_txtGoalsHome: 2", 5000f), game.Show());
+            }
+        }
     }
 }
