@@ -336,11 +336,16 @@ namespace GameServer
                     long cardId = GameData.Num(V(p, "cardId"));
                     if (cardId == 0) return r.Build();
                     ASObject card = D.Find("card", cardId);
+                    // The card's value (trigger_threshold): points on a 0-100 condition, days of injury healed,
+                    // the weeks of the offer a contract card signs, or the talent points that fill a talent slot.
+                    double value = card == null ? 0 : GameData.Dbl(card["trigger_threshold"]);
+                    bool contract = card != null && Equals(card["context"], "contract");
+                    ASObject offer = contract ? ContractOffer(pl, (long)value) : null;
+                    if (contract && offer == null) return r.Fail("label_error", "This contract is not offered.");
                     ASObject stack = UseCard(cardId);
                     if (card == null || stack == null) return r.Fail("label_error", "Card not available");
                     if (V(p, "nickname") is string nick) pl["nickname"] = nick;
-                    // The card's value (trigger_threshold): points on a 0-100 condition, or days of injury healed.
-                    double value = GameData.Dbl(card["trigger_threshold"]);
+                    if (offer != null) SignContract(pl, offer);
                     string sub = card["subcategory"] as string;
                     switch (sub)
                     {
@@ -348,6 +353,15 @@ namespace GameServer
                         case "stamina":
                         case "freshness": pl["prop_" + sub] = Math.Min(100, GameData.Dbl(pl.GetValueOrDefault("prop_" + sub)) + value); break;
                         case "injury": pl["injury_days"] = (int)Math.Max(0, GameData.Num(pl.GetValueOrDefault("injury_days")) - value); pl["bruise_days"] = 0; pl["v_bruised"] = 0; break;
+                        case "train_talent":
+                        {
+                            // One point on the next slot; a full slot is activated and its progress starts again.
+                            int progress = (int)GameData.Num(pl.GetValueOrDefault("talent_progress")) + 1;
+                            bool full = progress >= value;
+                            pl["talent_progress"] = full ? 0 : progress;
+                            pl["talent_activated"] = (int)GameData.Num(pl.GetValueOrDefault("talent_activated")) + (full ? 1 : 0);
+                            break;
+                        }
                     }
                     return r.Notify("player", pl).Notify("v_card_stack", stack).Build();
                 }
@@ -356,13 +370,9 @@ namespace GameServer
                     ASObject pl = OwnPlayer(id);
                     if (pl == null) return r.Fail("label_error", "No such player");
                     int weeks = (int)GameData.Num(V(p, "v_contract_duration"));
-                    var offer = (pl.GetValueOrDefault("v_available_contracts") as object[] ?? new object[0]).OfType<ASObject>().FirstOrDefault(c => GameData.Num(c["duration"]) == weeks);
+                    ASObject offer = ContractOffer(pl, weeks);
                     if (offer == null || !GameData.Truth(offer.GetValueOrDefault("valid"))) return r.Fail("label_error", "This contract is not offered.");
-                    pl["v_contract_duration"] = weeks;
-                    pl["contract_runtime"] = weeks;
-                    pl["v_contract_remaining_weeks"] = weeks;
-                    pl["wage"] = offer["wage"];
-                    pl["contract_end"] = GameData.NowStamp() + weeks * 7 * 86400.0;
+                    SignContract(pl, offer);
                     return r.Notify("player", pl).NotifyResources().Build();
                 }
                 case "player/change_type":
@@ -527,6 +537,20 @@ namespace GameServer
         }
 
         private ASObject OwnPlayer(long id) => OwnPlayers().FirstOrDefault(x => GameData.Num(x["player_id"]) == id);
+
+        /// <summary>The player's offered contract of that many weeks (v_available_contracts); null when none.</summary>
+        private static ASObject ContractOffer(ASObject pl, long weeks) => (pl.GetValueOrDefault("v_available_contracts") as object[] ?? new object[0]).OfType<ASObject>().FirstOrDefault(c => GameData.Num(c["duration"]) == weeks);
+
+        /// <summary>The player's new contract: the offer's weeks from now, at its wage.</summary>
+        private static void SignContract(ASObject pl, ASObject offer)
+        {
+            int weeks = (int)GameData.Num(offer["duration"]);
+            pl["v_contract_duration"] = weeks;
+            pl["contract_runtime"] = weeks;
+            pl["v_contract_remaining_weeks"] = weeks;
+            pl["wage"] = offer["wage"];
+            pl["contract_end"] = GameData.NowStamp() + weeks * 7 * 86400.0;
+        }
 
         /// <summary>Plays one card of the stack; null when none is left.</summary>
         private ASObject UseCard(long cardId)

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using ELVABEX.MVCS.View;
 using GameServer;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -11,6 +13,8 @@ namespace Game.Tests
         private const string Market = "/GameBootstrap/MainScreen/TransfermarketView";
         private const string BidSheet = "/GameBootstrap/MainScreen/TransferBidView/_pnlBid";
         private const string Deck = "/GameBootstrap/CardDeckScreen";
+        private const string HomeRow = "/GameBootstrap/MainScreen/HomeView/PlayerListWidget/_pnlRows/PlayerListRow";
+        private const string Detail = "/GameBootstrap/MainScreen/PlayerDetailView";
 
         /// <summary>Menu, Transfers, then the first results.</summary>
         private static void OpenMarket(GameSession game)
@@ -180,6 +184,49 @@ namespace Game.Tests
 
                 game.Do("click " + Deck + "/_btnOpenAllDecks");
                 Assert.True(game.WaitFor("BoosterPacksShopView"), game.Show());
+            }
+        }
+
+        [Fact]
+        public void ContractCardSignsTheContractItsPreviewShows()
+        {
+            using (var game = GameSession.AtHome()) {
+                game.Do("click " + HomeRow + "3");
+                Assert.True(game.WaitFor("PlayerDetailView"), game.Show());
+                game.Do("click " + Detail + "/_pnlContract/CardSelectButton");
+                Assert.True(game.WaitFor("CardDeckScreen"), game.Show());
+                game.Do("click " + game.TextPath(Deck + "/_cardsList", "Contract extension").Replace("/_txtCardInfo", ""));
+                Assert.True(game.WaitFor("PopupView"), game.Show());
+                game.Do("click /GameBootstrap/PopupView/_btnSelect");
+                game.Sees(Detail + "/_pnlContract/_dropdownContract/TxtSelected: 40 weeks");
+                Assert.Contains(Detail + "/_pnlContract/_txtNewWageValue: 4.900 €", game.Show());
+
+                game.Do("click " + Detail + "/_pnlContract/CardConfirmButton/_btnYes");
+                game.Sees(Detail + "/_pnlContract/_txtContTypeValue: 40 weeks");
+                Assert.Contains(Detail + "/_pnlContract/_txtWageValue: 4.900 €", game.Show());
+                Assert.Equal(4900, game.Server.Data.Find("player", 103)["wage"]);
+            }
+        }
+
+        [Fact]
+        public void TalentTrainingCardFillsThePlayersNextTalentSlot()
+        {
+            using (var game = GameSession.AtHome()) {
+                game.Do("click " + HomeRow + "17");
+                Assert.True(game.WaitFor("PlayerDetailView"), game.Show());
+                // The talent bar shows the slot of the player's talent level full.
+                TalentIcon[] slots = GameObject.Find(Detail + "/_pnlSkills/_pnlTalent").GetComponentsInChildren<TalentIcon>();
+                Assert.Equal(1, slots.Count(slot => slot.ImgForeground.enabled));
+                game.Do("click " + Detail + "/_pnlSkills/CardSelectButton");
+                Assert.True(game.WaitFor("CardDeckScreen"), game.Show());
+                game.Do("click " + Deck + "/_btnTrainingCards");
+                game.Do("click " + game.TextPath(Deck + "/_cardsList", "Talent training").Replace("/_txtCardInfo", ""));
+                Assert.True(game.WaitFor("PopupView"), game.Show());
+                game.Do("click /GameBootstrap/PopupView/_btnSelect");
+
+                game.Do("click " + Detail + "/_pnlSkills/CardConfirmButton/_btnYes");
+                Assert.True(game.StepUntil(() => slots.Count(slot => slot.ImgForeground.enabled) == 2), game.Show());
+                Assert.Equal(1, game.Server.Data.Find("player", 117)["talent_activated"]);
             }
         }
     }
