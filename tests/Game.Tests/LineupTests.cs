@@ -50,6 +50,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DecliningAPreviewedCardLeavesThePlayerUnchangedAndSendsNothing()
+        {
+            using (var game = GameSession.AtHome()) {
+                OpenPlayer(game, 6, "Lukas Berger");
+                game.Do("click " + Detail + "/_pnlState/CardSelectButton");
+                Assert.True(game.WaitFor("CardDeckScreen"), game.Show());
+                TapCard(game);
+                game.Do("click /GameBootstrap/PopupView/_btnSelect");
+                game.Sees(Detail + "/_pnlState/_txtInjury: <color=\"#909C2D\">Healthy</color>");
+                game.Do("click " + Detail + "/_pnlState/CardConfirmButton/_btnCancel");
+
+                game.Sees(Detail + "/_pnlState/_txtInjury: Bruised for 3 days");
+                Assert.Contains("button " + Detail + "/_pnlState/CardSelectButton", game.Show());
+                game.Wait(2f);
+                Assert.False(game.Called("setElement"));
+                Assert.Equal(3, GameData.Num(Row(game, "player", 106)["injury_days"]));
+            }
+        }
+
+        [Fact]
         public void FormCardFromTheTrainingCardsRaisesThePlayersForm()
         {
             using (var game = GameSession.AtHome()) {

@@ -24,12 +24,11 @@ namespace Game.Tests
 
         private static T Find<T>(string path) where T : Component => GameObject.Find(path).GetComponents<T>().First();
 
-        /// <summary>Searches clubs by name (or, with the manager toggle, by manager) in the menu's search panel.</summary>
-        private static void SearchClubs(GameSession game, string name, string toggle = "_toggleClub")
+        /// <summary>Searches clubs in the menu's search panel, its toggles as they start (club and manager names).</summary>
+        private static void SearchClubs(GameSession game, string name)
         {
             game.Do("click " + Hud + "/_btnMain");
             game.Do("click " + Menu + "/_btnSearch");
-            game.Do("click " + Search + "/" + toggle);
             game.Do("type " + Search + "/_inputSearchTerm " + name);
             game.Do("click " + Search + "/_btnSearch");
         }
@@ -202,7 +201,7 @@ namespace Game.Tests
         {
             using (var game = new GameSession()) {
                 game.LogInToHome();
-                SearchClubs(game, "player", "_toggleManager");
+                SearchClubs(game, "player");
                 Assert.True(game.StepUntil(() => game.Show().Contains("_txtManager: player1")), game.Show());
                 game.Do("scroll " + Search + "/_resultsList 0");
                 Assert.Contains(Search + "/_resultsList/m_Content/_prefabSearchResult(Clone)#2/_txtManager: player3", game.Show());
@@ -295,7 +294,7 @@ namespace Game.Tests
                 game.LogInToHome();
                 game.Do("click " + Hud + "/_btnMain");
                 game.Do("click " + Menu + "/_btnSearch");
-                game.Do("click " + Search + "/_toggleManager");
+                game.Do("click " + Search + "/_toggleClub");
                 game.Do("type " + Search + "/_inputSearchTerm player3");
                 game.Do("click " + Search + "/_btnSearch");
                 Assert.True(game.StepUntil(() => game.Show().Contains("_txtClubName: Union Ostheim")), game.Show());

@@ -64,6 +64,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASwipeOnThePlayerStripSelectsAnotherPlayer()
+        {
+            using (var game = Details(2)) {
+                Assert.Equal("3 Leon Wolf", Text(game, Detail + "/_txtName"));
+                game.Do("swipe " + Detail + "/_pnlPlayerCards left");
+                Assert.True(game.StepUntil(() => Text(game, Detail + "/_txtName") != "3 Leon Wolf"), game.Show());
+                // The player now shown is one of the strip's cards ("<number> <name>").
+                string shown = Text(game, Detail + "/_txtName");
+                Assert.NotNull(game.TextPath(Detail + "/_pnlSlideshow", shown.Substring(shown.IndexOf(' ') + 1)));
+            }
+        }
+
+        [Fact]
         public void NicknameCardGivesThePlayerTheTypedNickname()
         {
             using (var game = Details(3)) {
