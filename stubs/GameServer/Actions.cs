@@ -11,6 +11,9 @@ namespace GameServer
     {
         private static readonly Random Draw = new Random();
 
+        /// <summary>The booster count the game was last told by a login or a tick.</summary>
+        private int _boostersTold;
+
         private static readonly string[] FormationKeys = { "club_id", "match_id", "card_id", "formation_type_id", "marking", "engagement", "tactic", "offside_trap", "captain", "corner", "penalty", "freekick" };
 
         private ASObject ProcessData(string context, string action, IDictionary<string, object> p)
@@ -19,8 +22,18 @@ namespace GameServer
             switch (context)
             {
                 case "tick":
-                    // What changed since the last call: here the own club's money and stars.
+                {
+                    // What changed since the last call: here the own club's money and stars, and its
+                    // booster count when it changed (the deck reloads its boosters on the cache notice).
+                    int boosters = D.Rows("v_card_deck_booster").Count;
+                    if (boosters != _boostersTold)
+                    {
+                        _boostersTold = boosters;
+                        D.Club["v_num_boosterpack"] = boosters;
+                        r.Notify("v_cache_control", new ASObject { { "action", "remove" }, { "call", "getData" }, { "context", "cardDeckBooster" } });
+                    }
                     return r.NotifyResources().Build();
+                }
                 case "pushNotification":
                     // The device's token is kept on register_device and dropped on unregister_device.
                     D.DeviceTokens.Remove(V(p, "device_token") as string);
@@ -95,7 +108,8 @@ namespace GameServer
                     if (D.Stars < price) return r.Fail("text_error_not_enough_stars", "Not enough stars.");
                     D.Stars -= price;
                     D.Rows("v_user_offer").Remove(offer);
-                    return r.Add("result", Result(true)).NotifyResources().Build();
+                    // The game reads false as "sold out": an offer is bought once.
+                    return r.Add("result", Result(false)).NotifyResources().Build();
                 }
                 case "userEvents":
                 {

@@ -76,6 +76,7 @@ namespace GameServer
             foreach (ASObject p in OwnPlayers()) r.Notify("player", p);
             foreach (ASObject s in D.Rows("v_card_stack")) r.Notify("v_card_stack", s);
             r.Notify("v_user_event_list", D.Rows("club_user_event").Cast<object>().ToArray());
+            _boostersTold = D.Rows("v_card_deck_booster").Count;
             r.Add("v_config_lang", D.Singletons["v_config_lang"]);
             return r.Build();
         }
@@ -180,6 +181,9 @@ namespace GameServer
                     }
                     if (string.Equals(V(p, "order") as string, "DESC", StringComparison.OrdinalIgnoreCase)) mine.Reverse();
                     foreach (ASObject m in mine) r.Add("match", m);
+                    // The own club's matches also as notifications: the game keeps a match only from
+                    // those (a push notification opens the lineup or liveticker of a kept one).
+                    if (club == D.ClubId) foreach (ASObject m in mine) r.Notify("match", m);
                     return r.Build();
                 }
                 case "matchReport":
@@ -343,13 +347,31 @@ namespace GameServer
                 foreach (ASObject pl in D.Rows("player").Where(x => GameData.Num(x["club_id"]) == club)) players["player" + (i++).ToString("D2")] = pl;
                 var part = new ASObject();
                 part[side == 1 ? "club_home" : "club_away"] = D.Find("club", club);
-                ASObject f = D.Find("formation_base", GameData.Num(m["formation_base_id" + side]));
+                ASObject f = Lineup(m, side);
                 if (f != null) part["formation_base"] = f;
                 part["players"] = players;
                 ticker[side == 1 ? "home" : "away"] = part;
             }
             ticker["match"] = new ASObject { { "match", m } };
             return r.Add("v_liveticker_match", ticker).Build();
+        }
+
+        /// <summary>A side's lineup for the match: the one saved for it, else the club's current one
+        /// (its standard or first preset, as the lineup view takes it, else its last saved lineup).</summary>
+        private ASObject Lineup(ASObject m, int side)
+        {
+            ASObject saved = D.Find("formation_base", GameData.Num(m["formation_base_id" + side]));
+            if (saved != null) return saved;
+            long club = GameData.Num(m["club_" + side + "_id"]);
+            ASObject current = D.Rows("formation_preset").Where(x => GameData.Num(x["club_id"]) == club).OrderBy(x => Equals(x.GetValueOrDefault("label"), "standard") ? 0 : 1).ThenBy(x => GameData.Num(x.GetValueOrDefault("slot"))).FirstOrDefault()
+                               ?? D.Rows("formation_base").LastOrDefault(x => GameData.Num(x["club_id"]) == club);
+            if (current == null) return null;
+            var f = new ASObject();
+            foreach (string k in FormationKeys.Concat(Enumerable.Range(1, 16).Select(n => "player" + n + "_id")).Where(current.ContainsKey)) f[k] = current[k];
+            f["club_id"] = (int)club;
+            f["match_id"] = m["match_id"];
+            D.Normalize("formation_base", f);
+            return f;
         }
 
         private ASObject GetElements(string type, IDictionary<string, object> p, int from, int count, string orderBy, string orderDir)

@@ -157,7 +157,7 @@ namespace Game.Tests
                 Assert.Contains(Ticker + "/_scoreBoard/_txtGoalsAway: 1", shown);
                 Assert.Matches(Ticker + "/_clockWidget/_txtMinutes: 5[5-7]", shown);
                 Assert.Contains("_txtMessage: Roth dribbles past Peters and shoots just wide.", shown);
-                Assert.Contains("_txtCaption: label_halftime", shown);
+                Assert.Contains("_txtCaption: Half time", shown);
                 // The goal of minute 57 comes while watching; the board counts it.
                 Assert.True(game.WaitForText(Ticker + "/_scoreBoard/_txtGoalsHome: 2", 5000f), game.Show());
                 Assert.Contains("Peters slots it in: 2:1!", game.Show());

@@ -121,35 +121,34 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ANotificationOpensTheLineupOfAStoredMatchAndOtherwiseHome()
+        public void ANotificationOpensTheLivetickerOrLineupOfAClubsMatchAndOtherwiseHome()
         {
             using (var game = GameSession.AtHome()) {
-                // A saved lineup brings match 1004 into the game's storage.
-                const string Change = "/GameBootstrap/MainScreen/LineupChangeView";
-                game.OpenMenuEntry("_btnLineup");
-                Assert.True(game.WaitFor("LineupView"), game.Show());
-                game.Do("click /GameBootstrap/MainScreen/LineupView/_btnChange");
-                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
-                game.Do("click " + Change + "/_btnFieldTactic/_button");
-                Assert.True(game.WaitFor("LineupTacticSelectionView"), game.Show());
-                game.Do("click /GameBootstrap/MainScreen/LineupTacticSelectionView/_btnPressing/_button");
-                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
-                game.Do("click " + Change + "/_btnSave");
-                // The server's answer brings the lineup view back.
-                Assert.True(game.StepUntil(() => !game.Shows("LineupChangeView")), game.Show());
+                // No lineup saved: the home view's matches bring the club's matches into the game's storage.
+                void Notify(int context, int match)
+                {
+                    game.Do("pause on");
+                    game.Do("notify {\"context\": " + context + ", \"context_id\": " + match + "}");
+                    game.Do("pause off");
+                }
 
-                // Match 1003 is not in storage: the home view.
-                game.Do("pause on");
-                game.Do("notify {\"context\": 4, \"context_id\": 1003}");
-                game.Do("pause off");
+                Notify(2, 1003);
+                Assert.True(game.WaitFor("LivetickerView"), game.Show());
+                game.Sees("LivetickerView/_txtClubNameAway: TSV BERGTAL");
+
+                Notify(4, 1004);
+                Assert.True(game.WaitFor("LineupView"), game.Show());
+
+                // 1004 has no lineup saved on either side: its liveticker shows both clubs' current ones.
+                Notify(2, 1004);
+                Assert.True(game.WaitFor("LivetickerView"), game.Show());
+                game.Sees("_formationHomeSlide/_playingFieldWidget/_positionOverlays/Pos11/Jersey/_txtNumber: 11");
+                game.Sees("_formationAwaySlide/_playingFieldWidget/_positionOverlays/Pos11/Jersey/_txtNumber: 16");
+
+                // A match the game does not hold: the home view.
+                Notify(4, 1099);
                 Assert.True(game.WaitFor("HomeView"), game.Show());
-                Assert.False(game.Shows("LineupView"), game.Show());
-
-                game.Do("pause on");
-                game.Do("notify {\"context\": 4, \"context_id\": 1004}");
-                game.Do("pause off");
-                Assert.True(game.WaitFor("LineupView"), game.Show());
-                Assert.False(game.Shows("HomeView"), game.Show());
+                Assert.False(game.Shows("LivetickerView"), game.Show());
             }
         }
 
