@@ -37,11 +37,7 @@ namespace Game.Tests
         public void ActionCardChosenFromTheDeckHealsTheInjuredPlayer()
         {
             using (var game = GameSession.AtHome()) {
-                OpenPlayer(game, 6, "Lukas Berger");
-                game.Do("click " + Detail + "/_pnlState/CardSelectButton");
-                Assert.True(game.WaitFor("CardDeckScreen"), game.Show());
-                TapCard(game);
-                game.Do("click /GameBootstrap/PopupView/_btnSelect");
+                PreviewCardOnTheInjuredPlayer(game);
                 game.Do("click " + Detail + "/_pnlState/CardConfirmButton/_btnYes");
 
                 Assert.True(game.StepUntil(() => GameData.Num(Row(game, "player", 106)["injury_days"]) == 0), game.Show());
@@ -53,11 +49,7 @@ namespace Game.Tests
         public void DecliningAPreviewedCardLeavesThePlayerUnchangedAndSendsNothing()
         {
             using (var game = GameSession.AtHome()) {
-                OpenPlayer(game, 6, "Lukas Berger");
-                game.Do("click " + Detail + "/_pnlState/CardSelectButton");
-                Assert.True(game.WaitFor("CardDeckScreen"), game.Show());
-                TapCard(game);
-                game.Do("click /GameBootstrap/PopupView/_btnSelect");
+                PreviewCardOnTheInjuredPlayer(game);
                 game.Sees(Detail + "/_pnlState/_txtInjury: <color=\"#909C2D\">Healthy</color>");
                 game.Do("click " + Detail + "/_pnlState/CardConfirmButton/_btnCancel");
 
@@ -262,6 +254,17 @@ namespace Game.Tests
             game.Do("click " + Home + row);
             Assert.True(game.WaitFor("PlayerDetailView"), game.Show());
             Assert.True(game.StepUntil(() => game.Show().Contains(Detail + "/_txtName: ") && game.Show().Contains(name)), game.Show());
+        }
+
+        /// <summary>The injured Lukas Berger's state sheet: the card button, the first card in the deck, its
+        /// popup's select button (the sheet previews the card).</summary>
+        private static void PreviewCardOnTheInjuredPlayer(GameSession game)
+        {
+            OpenPlayer(game, 6, "Lukas Berger");
+            game.Do("click " + Detail + "/_pnlState/CardSelectButton");
+            Assert.True(game.WaitFor("CardDeckScreen"), game.Show());
+            TapCard(game);
+            game.Do("click /GameBootstrap/PopupView/_btnSelect");
         }
 
         /// <summary>Menu, then its Lineup entry.</summary>
