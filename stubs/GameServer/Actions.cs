@@ -14,7 +14,8 @@ namespace GameServer
         /// <summary>The booster count the game was last told by a login or a tick.</summary>
         private int _boostersTold;
 
-        private static readonly string[] FormationKeys = { "club_id", "match_id", "card_id", "formation_type_id", "marking", "engagement", "tactic", "offside_trap", "captain", "corner", "penalty", "freekick" };
+        private static readonly string[] FormationKeys = new[] { "club_id", "match_id", "card_id", "formation_type_id", "marking", "engagement", "tactic", "offside_trap", "captain", "corner", "penalty", "freekick" }
+            .Concat(Enumerable.Range(1, 16).Select(n => "player" + n + "_id")).ToArray();
 
         private ASObject ProcessData(string context, string action, IDictionary<string, object> p)
         {
@@ -164,13 +165,7 @@ namespace GameServer
                 D.Rows("formation_base").Add(f);
                 m["formation_base_id" + side] = f["formation_base_id"];
             }
-            foreach (string k in FormationKeys.Concat(Enumerable.Range(1, 16).Select(n => "player" + n + "_id")))
-            {
-                if (p.ContainsKey(k)) f[k] = p[k];
-            }
-            f["club_id"] = (int)club;
-            f["match_id"] = m["match_id"];
-            D.Normalize("formation_base", f);
+            FillLineup(f, p, club, m);
 
             if (V(p, "preset_slots_ids") is IDictionary<string, object> slots)
             {
@@ -178,13 +173,22 @@ namespace GameServer
                 {
                     ASObject preset = D.Rows("formation_preset").FirstOrDefault(x => GameData.Num(x["club_id"]) == club && GameData.Num(x.GetValueOrDefault("slot")) == GameData.Num(presetId));
                     if (preset == null) continue;
-                    foreach (string k in FormationKeys.Concat(Enumerable.Range(1, 16).Select(n => "player" + n + "_id")))
+                    foreach (string k in FormationKeys)
                     {
                         if (k != "match_id" && p.ContainsKey(k)) preset[k] = p[k];
                     }
                 }
             }
             return r.Add("result", Result(new ASObject { { "formation_base", f } })).Notify("match", m).Build();
+        }
+
+        /// <summary>Sets the lineup fields that the source holds, for the club in the match.</summary>
+        private void FillLineup(ASObject f, IDictionary<string, object> source, long club, ASObject m)
+        {
+            foreach (string k in FormationKeys.Where(source.ContainsKey)) f[k] = source[k];
+            f["club_id"] = (int)club;
+            f["match_id"] = m["match_id"];
+            D.Normalize("formation_base", f);
         }
 
         private ASObject OneOnOne(Reply r, string context, string action, IDictionary<string, object> p)

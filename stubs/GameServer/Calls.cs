@@ -367,10 +367,7 @@ namespace GameServer
                                ?? D.Rows("formation_base").LastOrDefault(x => GameData.Num(x["club_id"]) == club);
             if (current == null) return null;
             var f = new ASObject();
-            foreach (string k in FormationKeys.Concat(Enumerable.Range(1, 16).Select(n => "player" + n + "_id")).Where(current.ContainsKey)) f[k] = current[k];
-            f["club_id"] = (int)club;
-            f["match_id"] = m["match_id"];
-            D.Normalize("formation_base", f);
+            FillLineup(f, current, club, m);
             return f;
         }
 

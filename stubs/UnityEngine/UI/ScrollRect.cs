@@ -222,7 +222,7 @@ namespace UnityEngine.UI
             {
                 // The part of the content that doesn't fit the view lies off its left and top edges
                 // in the position's share (x: 0 = left; y: 1 = top).
-                Rect view = (viewport != null ? viewport : (RectTransform)transform).rect;
+                Rect view = ViewRect();
                 Rect content = m_Content.rect;
                 m_Content.anchoredPosition = new Vector2(-value.x * Mathf.Max(0f, content.width - view.width),
                     (1f - value.y) * Mathf.Max(0f, content.height - view.height));
