@@ -423,7 +423,7 @@ namespace ELVABEX.MVCS.View
 			// stored final result and a running one uses the controller's current result.
 			if (currentState >= LivetickerState.FirstHalf)
 			{
-				View.ScoreBoard.UpdateResult(currentState == LivetickerState.End ? vo.LivetickerAggregate.Match.Result : LivetickerController.GetCurrentResult(_currentMatch.Id));
+				View.ScoreBoard.UpdateResult(currentState == LivetickerState.End ? _currentMatch.Result : LivetickerController.GetCurrentResult(_currentMatch.Id));
 			}
 
 			View.TimeLine.ResetPenaltyCounter();

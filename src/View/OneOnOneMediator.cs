@@ -283,6 +283,7 @@ namespace ELVABEX.MVCS.View
                 MatchEntityResponseSignal.AddListener(OnMatchReceived);
                 MatchEntityRequestSignal.Dispatch(new MatchEntityRequestVo(matchId));
             } else {
+                LivetickerController.AddMatch(_match);
                 View.SetMatch(_match, Gametime.GetTime(true));
             }
         }
@@ -388,6 +389,7 @@ namespace ELVABEX.MVCS.View
             // match does not.
             OnTickControl(60);
             _match = match;
+            LivetickerController.AddMatch(_match);
             View.SetMatch(_match, Gametime.GetTime(true));
         }
         #endregion Private

@@ -331,6 +331,46 @@ namespace GameServer
             return new ASObject { { "match_id", (int)id }, { "gmt_time", kickoff } };
         }
 
+        /// <summary>Ends each match whose final whistle has passed (its end event's time, else its
+        /// kick-off plus the playing time at its speed-up): played, with the result its goal events
+        /// make. A 1on1 whose match ended becomes the last one, played. The changed rows, for the
+        /// game to be told.</summary>
+        private List<KeyValuePair<string, object>> EndMatches()
+        {
+            var told = new List<KeyValuePair<string, object>>();
+            ASObject u = D.Singletons["v_united1on1"];
+            foreach (ASObject m in D.Rows("match").Where(m => !GameData.Truth(m["played"])))
+            {
+                long id = GameData.Num(m["match_id"]);
+                var events = D.Rows("matchevent").Where(e => GameData.Num(e["match_id"]) == id).ToList();
+                ASObject end = events.FirstOrDefault(e => GameData.Num(e["event_type"]) == 24);
+                double whistle = end != null ? GameData.Dbl(end["gmt_time"]) : GameData.Dbl(m["gmt_time"]) + (90 + 15) * 60.0 / Math.Max(1, GameData.Num(m.GetValueOrDefault("v_speedup")));
+                if (whistle > GameData.NowStamp()) continue;
+                var goals = new int[3];
+                foreach (ASObject e in events)
+                {
+                    if (e.GetValueOrDefault("keyevent") is IDictionary<string, object> k && Equals(k["event_type"], "goal")) goals[GameData.Num(k["side"])]++;
+                }
+                m["played"] = 1;
+                m["v_is_running"] = 0;
+                m["goals_1"] = goals[1];
+                m["goals_2"] = goals[2];
+                m["result"] = goals[1] + ":" + goals[2];
+                told.Add(new KeyValuePair<string, object>("match", m));
+                foreach (string kind in new[] { "", "_cup" })
+                {
+                    if (u["running_united_1on1" + kind] is ASObject row && row["v_match"] is ASObject vm && GameData.Num(vm["match_id"]) == id)
+                    {
+                        row["status"] = "played";
+                        u["last_united_1on1" + kind] = row;
+                        u["running_united_1on1" + kind] = null;
+                        told.Add(new KeyValuePair<string, object>("v_united1on1", u));
+                    }
+                }
+            }
+            return told;
+        }
+
         // ---- setElement ----
 
         private ASObject SetElement(string type, long id, string action, IDictionary<string, object> p)

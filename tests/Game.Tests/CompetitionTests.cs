@@ -166,6 +166,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheLivetickerOfALeagueMatchThatEndedInTheSessionShowsItsFinalScore()
+        {
+            using (var game = new GameSession()) {
+                // Match 1003, running at login, plays its last minutes soon after; the game's
+                // liveticker takes them in the background.
+                double end = GameServer.GameData.NowStamp() + 8;
+                lock (game.Server.Sync) {
+                    foreach (var e in game.Server.Data.Rows("matchevent").FindAll(e => (int)e["matchevent_id"] >= 9 && (int)e["matchevent_id"] <= 11)) {
+                        e["gmt_time"] = end - 11 + (int)e["matchevent_id"];
+                    }
+                }
+                game.LogInToHome();
+                game.PlayUntil(() => GameServer.GameData.NowStamp() > end + 1, 20f);
+                game.OpenMenuEntry("_btnMatches");
+                Assert.True(game.WaitForText(MatchRow + "2/_txtGoals: 2:1"), game.Show());
+                game.Do("click " + MatchRow + "2");
+                Assert.True(game.WaitFor("MatchReportView"), game.Show());
+                game.Do("click /GameBootstrap/MainScreen/MatchReportView/_btnLiveticker");
+                Assert.True(game.WaitForText(Ticker + "/_scoreBoard/_txtGoalsHome: 2"), game.Show());
+                Assert.Contains(Ticker + "/_scoreBoard/_txtGoalsAway: 1", game.Show());
+            }
+        }
+
+        [Fact]
         public void TheOneOnOneScreenWithoutAMatchLetsTheRunningLeagueMatchGoOn()
         {
             using (var game = new GameSession()) {

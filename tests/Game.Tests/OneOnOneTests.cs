@@ -127,6 +127,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAcceptedChallengeGoesLiveOnTheOneOnOneScreenAndEndsWithItsResult()
+        {
+            using (var game = new GameSession()) {
+                OpenChallenge(game);
+                game.Do("click " + Card + "/_btnPayStars");
+                Assert.True(game.StepUntil(() => United(game, "running_united_1on1") != null), string.Join("\n", game.Server.CallLog));
+                // A short match: kick-off in a few seconds at 30 times speed, a goal of the own club
+                // (away), the final whistle soon after.
+                lock (game.Server.Sync) {
+                    ASObject match = game.Server.Data.Rows("match").Last();
+                    double now = GameServer.GameData.NowStamp();
+                    match["gmt_time"] = now + 5;
+                    match["v_speedup"] = 30;
+                    var goal = new ASObject { { "player_id", 115 }, { "player_name", "Moritz Peters" }, { "playtime", 8 }, { "side", 2 }, { "event_type", "goal" } };
+                    var snip = new object[] { new ASObject { { "side", 2 }, { "is_goal", 1 }, { "keyevent_type", "goal" }, { "snip", "Peters: 0:1." } } };
+                    foreach (var e in new[] { new object[] { 10, now + 5, null, null }, new object[] { 2, now + 10, goal, snip }, new object[] { 24, now + 30, null, null } }) {
+                        var row = new ASObject { { "matchevent_id", 900 + (int)e[0] }, { "match_id", match["match_id"] }, { "event_type", e[0] }, { "playtime", 0 }, { "gmt_time", e[1] }, { "side", 0 }, { "keyevent", e[2] }, { "snip_objs", e[3] } };
+                        game.Server.Data.Normalize("matchevent", row);
+                        game.Server.Data.Rows("matchevent").Add(row);
+                    }
+                }
+                // The HUD's menu button leaves the events for home first.
+                game.Do("click /GameBootstrap/MainHud/_btnMain");
+                Assert.True(game.WaitFor("HomeView"), game.Show());
+                game.OpenMenuEntry("_btnOneOnOne");
+                // The match keeps the clock's time: the screen is watched at the player's pace.
+                Assert.True(game.PlayUntil(() => game.Show().Contains("_matchUpcoming/_txtResult: 0:1"), 30f), game.Show());
+                Assert.Contains("_matchContainer/_txtStatus: Live", game.Show());
+                Assert.True(game.PlayUntil(() => game.Show().Contains("_matchContainer/_txtStatus: Match over"), 40f), game.Show());
+                Assert.Contains("_txtInfo: The match was won.", game.Show());
+                Assert.DoesNotContain("_btnMatchReport (disabled)", game.Show());
+            }
+        }
+
+        [Fact]
         public void DenyingAChallengeClosesItWithoutAMatch()
         {
             using (var game = new GameSession()) {
