@@ -50,8 +50,15 @@ namespace GameServer
                     ASObject m = D.Find("match", GameData.Num(V(p, "matchId")));
                     if (m == null) return r.Fail("label_error", "No such match");
                     int side = GameData.Num(m["club_1_id"]) == D.ClubId ? 1 : 2;
-                    ASObject f = D.Find("formation_base", GameData.Num(m["formation_base_id" + side]));
+                    // Without a saved lineup, the club's current one is kept for the match with the card.
+                    ASObject f = Lineup(m, side);
                     if (f == null) return r.Fail("label_error", "No lineup for this match");
+                    if (!f.ContainsKey("formation_base_id"))
+                    {
+                        f["formation_base_id"] = (int)D.NextId("formation_base");
+                        D.Rows("formation_base").Add(f);
+                        m["formation_base_id" + side] = f["formation_base_id"];
+                    }
                     long card = GameData.Num(V(p, "cardId"));
                     if (card > 0)
                     {

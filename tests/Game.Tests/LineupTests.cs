@@ -226,9 +226,7 @@ namespace Game.Tests
         [Fact]
         public void HalftimeCardIsPlayedOnTheLineupAndRemovedAgain()
         {
-            using (var game = new GameSession()) {
-                GiveMatchALineup(game, 1004);
-                game.LogInToHome();
+            using (var game = GameSession.AtHome()) {
                 OpenLineup(game);
                 game.Do("click " + Lineup + "/_cardSlot/_btnChoose");
                 Assert.True(game.WaitFor("CardDeckScreen"), game.Show());
@@ -306,19 +304,7 @@ namespace Game.Tests
             lock (game.Server.Sync) {
                 ASObject match = game.Server.Data.Find("match", matchId);
                 ASObject formation = game.Server.Data.Find("formation_base", GameData.Num(match["formation_base_id2"]));
-                return GameData.Num(formation.GetValueOrDefault("card_id"));
-            }
-        }
-
-        /// <summary>A lineup already set for the match (the own club plays away), as after a saved lineup.</summary>
-        private static void GiveMatchALineup(GameSession game, long matchId)
-        {
-            lock (game.Server.Sync) {
-                var formation = (ASObject) GameData.Clone(game.Server.Data.Find("formation_base", 2005));
-                formation["formation_base_id"] = 2100;
-                formation["match_id"] = (int) matchId;
-                game.Server.Data.Rows("formation_base").Add(formation);
-                game.Server.Data.Find("match", matchId)["formation_base_id2"] = 2100;
+                return GameData.Num(formation?.GetValueOrDefault("card_id"));
             }
         }
     }

@@ -203,10 +203,16 @@ namespace Game.Tests
                 game.LogInToHome();
                 SearchClubs(game, "player");
                 Assert.True(game.StepUntil(() => game.Show().Contains("_txtManager: player1")), game.Show());
+                // Another club's profile first, then back to the results.
+                game.Do("click " + Search + "/_resultsList/m_Content/_prefabSearchResult(Clone)");
+                Assert.True(game.StepUntil(() => game.Show().Contains("ProfileView/ClubInfoWidget/_txtClubName: SV NORDHAFEN")), game.Show());
+                game.Do("click " + Hud + "/_btnMain");
+                Assert.True(game.StepUntil(() => game.Shows("MenuScreen") && game.Show().Contains("_txtManager: player1")), game.Show());
                 game.Do("scroll " + Search + "/_resultsList 0");
                 Assert.Contains(Search + "/_resultsList/m_Content/_prefabSearchResult(Clone)#2/_txtManager: player3", game.Show());
                 game.Do("click " + Search + "/_resultsList/m_Content/_prefabSearchResult(Clone)#2");
                 Assert.True(game.StepUntil(() => game.Show().Contains("ProfileView/ClubInfoWidget/_txtClubName: UNION OSTHEIM")), game.Show());
+                Assert.True(game.StepUntil(() => game.Show().Contains("ProfileView/PlayerListWidget/_pnlRows/PlayerListRow0/_txtName: Finn Schmidt")), game.Show());
             }
         }
 

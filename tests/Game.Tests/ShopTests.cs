@@ -200,15 +200,15 @@ namespace Game.Tests
                 game.Do("click " + list + "/_prefabPremiumSlide(Clone)");
                 game.Sees("UpgradesShopView/_priceLabel/_txtCurrentPrice: 80");
                 game.Do("click /GameBootstrap/MainScreen/UpgradesShopView/_btnBuy");
-                game.Sees("_txtContractDuration: <b>Duration:</b>\tActive for 30 days");
+                game.Sees("_txtContractDuration: <b>Duration:</b>\tActive for 365 days");
                 game.Sees(Hud + "/_txtBubbleStars: 420");
                 Settled(game);
 
-                // The training camp, active for 5 more days: extended by its 30.
+                // The training camp, active for 5 more days: extended by its year (365).
                 game.Do("click " + list + "/_prefabPremiumSlide(Clone)#1");
                 game.Sees("UpgradesShopView/_priceLabel/_txtCurrentPrice: 100");
                 game.Do("click /GameBootstrap/MainScreen/UpgradesShopView/_btnBuy");
-                game.Sees("_txtContractDuration: <b>Duration:</b>\tActive for 35 days");
+                game.Sees("_txtContractDuration: <b>Duration:</b>\tActive for 370 days");
                 game.Sees(Hud + "/_txtBubbleStars: 320");
                 Assert.Equal(1, game.Calls("setElement \"club_building_upgrades\" 1 \"extend\""));
             }

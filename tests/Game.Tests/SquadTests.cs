@@ -66,10 +66,11 @@ namespace Game.Tests
         [Fact]
         public void ASwipeOnThePlayerStripSelectsAnotherPlayer()
         {
-            using (var game = Details(2)) {
-                Assert.Equal("3 Leon Wolf", Text(game, Detail + "/_txtName"));
+            using (var game = Details(1)) {
+                // Max Brandt's card lies near the strip's right end: the swipe coasts to that end.
+                Assert.Equal("2 Max Brandt", Text(game, Detail + "/_txtName"));
                 game.Do("swipe " + Detail + "/_pnlPlayerCards left");
-                Assert.True(game.StepUntil(() => Text(game, Detail + "/_txtName") != "3 Leon Wolf"), game.Show());
+                Assert.True(game.StepUntil(() => Text(game, Detail + "/_txtName") != "2 Max Brandt"), game.Show());
                 // The player now shown is one of the strip's cards ("<number> <name>").
                 string shown = Text(game, Detail + "/_txtName");
                 Assert.NotNull(game.TextPath(Detail + "/_pnlSlideshow", shown.Substring(shown.IndexOf(' ') + 1)));
