@@ -335,8 +335,19 @@ namespace GameServer
             D.Normalize("match", m);
             D.Rows("match").Add(m);
             r.Notify("match", m);
+            // Its kick-off and final whistle, as the liveticker reads them.
+            foreach (var e in new[] { new object[] { 10, kickoff, 0, "label_kickoff_first_half" }, new object[] { 24, Whistle(m), 90, "label_end" } })
+            {
+                var row = new ASObject { { "matchevent_id", (int)D.NextId("matchevent") }, { "match_id", (int)id }, { "event_type", e[0] }, { "gmt_time", e[1] }, { "playtime", e[2] }, { "side", 0 }, { "caption", e[3] } };
+                D.Normalize("matchevent", row);
+                D.Rows("matchevent").Add(row);
+            }
             return new ASObject { { "match_id", (int)id }, { "gmt_time", kickoff } };
         }
+
+        /// <summary>A match's final whistle by the clock: its kick-off plus the playing time (two halves and the
+        /// break) at its speed-up.</summary>
+        private static double Whistle(ASObject m) => GameData.Dbl(m["gmt_time"]) + (90 + 15) * 60.0 / Math.Max(1, GameData.Num(m.GetValueOrDefault("v_speedup")));
 
         /// <summary>Ends each match whose final whistle has passed (its end event's time, else its
         /// kick-off plus the playing time at its speed-up): played, with the result its goal events
@@ -351,8 +362,7 @@ namespace GameServer
                 long id = GameData.Num(m["match_id"]);
                 var events = D.Rows("matchevent").Where(e => GameData.Num(e["match_id"]) == id).ToList();
                 ASObject end = events.FirstOrDefault(e => GameData.Num(e["event_type"]) == 24);
-                double whistle = end != null ? GameData.Dbl(end["gmt_time"]) : GameData.Dbl(m["gmt_time"]) + (90 + 15) * 60.0 / Math.Max(1, GameData.Num(m.GetValueOrDefault("v_speedup")));
-                if (whistle > GameData.NowStamp()) continue;
+                if ((end != null ? GameData.Dbl(end["gmt_time"]) : Whistle(m)) > GameData.NowStamp()) continue;
                 var goals = new int[3];
                 foreach (ASObject e in events)
                 {

@@ -140,13 +140,14 @@ namespace Game.Tests
                     double now = GameServer.GameData.NowStamp();
                     match["gmt_time"] = now + 5;
                     match["v_speedup"] = 30;
-                    var goal = new ASObject { { "player_id", 115 }, { "player_name", "Moritz Peters" }, { "playtime", 8 }, { "side", 2 }, { "event_type", "goal" } };
-                    var snip = new object[] { new ASObject { { "side", 2 }, { "is_goal", 1 }, { "keyevent_type", "goal" }, { "snip", "Peters: 0:1." } } };
-                    foreach (var e in new[] { new object[] { 10, now + 5, null, null }, new object[] { 2, now + 10, goal, snip }, new object[] { 24, now + 30, null, null } }) {
-                        var row = new ASObject { { "matchevent_id", 900 + (int)e[0] }, { "match_id", match["match_id"] }, { "event_type", e[0] }, { "playtime", 0 }, { "gmt_time", e[1] }, { "side", 0 }, { "keyevent", e[2] }, { "snip_objs", e[3] } };
-                        game.Server.Data.Normalize("matchevent", row);
-                        game.Server.Data.Rows("matchevent").Add(row);
-                    }
+                    var events = game.Server.Data.Rows("matchevent").FindAll(e => Equals(e["match_id"], match["match_id"]));
+                    events[0]["gmt_time"] = now + 5;
+                    events[1]["gmt_time"] = now + 30;
+                    var goal = new ASObject { { "matchevent_id", 900 }, { "match_id", match["match_id"] }, { "event_type", 2 }, { "playtime", 8 }, { "gmt_time", now + 10 }, { "side", 2 },
+                        { "keyevent", new ASObject { { "player_id", 115 }, { "player_name", "Moritz Peters" }, { "playtime", 8 }, { "side", 2 }, { "event_type", "goal" } } },
+                        { "snip_objs", new object[] { new ASObject { { "side", 2 }, { "is_goal", 1 }, { "keyevent_type", "goal" }, { "snip", "Peters: 0:1." } } } } };
+                    game.Server.Data.Normalize("matchevent", goal);
+                    game.Server.Data.Rows("matchevent").Add(goal);
                 }
                 // The HUD's menu button leaves the events for home first.
                 game.Do("click /GameBootstrap/MainHud/_btnMain");
