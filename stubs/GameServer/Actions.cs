@@ -335,10 +335,13 @@ namespace GameServer
             D.Normalize("match", m);
             D.Rows("match").Add(m);
             r.Notify("match", m);
-            // Its kick-off and final whistle, as the liveticker reads them.
-            foreach (var e in new[] { new object[] { 10, kickoff, 0, "label_kickoff_first_half" }, new object[] { 24, Whistle(m), 90, "label_end" } })
+            // Its arena info (the home club's arena, full), kick-off and final whistle, as the liveticker reads them.
+            ASObject home = D.Find("club", club1);
+            long seats = Math.Max(1, GameData.Num(home?.GetValueOrDefault("arena_seating")));
+            var arena = new ASObject { { "info1", home?.GetValueOrDefault("arena_name") ?? home?["name"] }, { "info2", (int)seats }, { "info3", (int)seats } };
+            foreach (var e in new[] { new object[] { 1, kickoff - 60, -1, "label_liveticker_arena_info", arena }, new object[] { 10, kickoff, 0, "label_kickoff_first_half", null }, new object[] { 24, Whistle(m), 90, "label_end", null } })
             {
-                var row = new ASObject { { "matchevent_id", (int)D.NextId("matchevent") }, { "match_id", (int)id }, { "event_type", e[0] }, { "gmt_time", e[1] }, { "playtime", e[2] }, { "side", 0 }, { "caption", e[3] } };
+                var row = new ASObject { { "matchevent_id", (int)D.NextId("matchevent") }, { "match_id", (int)id }, { "event_type", e[0] }, { "gmt_time", e[1] }, { "playtime", e[2] }, { "side", 0 }, { "caption", e[3] }, { "infos", e[4] } };
                 D.Normalize("matchevent", row);
                 D.Rows("matchevent").Add(row);
             }

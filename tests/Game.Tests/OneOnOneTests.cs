@@ -141,8 +141,8 @@ namespace Game.Tests
                     match["gmt_time"] = now + 5;
                     match["v_speedup"] = 30;
                     var events = game.Server.Data.Rows("matchevent").FindAll(e => Equals(e["match_id"], match["match_id"]));
-                    events[0]["gmt_time"] = now + 5;
-                    events[1]["gmt_time"] = now + 30;
+                    events[1]["gmt_time"] = now + 5;
+                    events[2]["gmt_time"] = now + 30;
                     var goal = new ASObject { { "matchevent_id", 900 }, { "match_id", match["match_id"] }, { "event_type", 2 }, { "playtime", 8 }, { "gmt_time", now + 10 }, { "side", 2 },
                         { "keyevent", new ASObject { { "player_id", 115 }, { "player_name", "Moritz Peters" }, { "playtime", 8 }, { "side", 2 }, { "event_type", "goal" } } },
                         { "snip_objs", new object[] { new ASObject { { "side", 2 }, { "is_goal", 1 }, { "keyevent_type", "goal" }, { "snip", "Peters: 0:1." } } } } };
