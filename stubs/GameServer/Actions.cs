@@ -53,12 +53,7 @@ namespace GameServer
                     // Without a saved lineup, the club's current one is kept for the match with the card.
                     ASObject f = Lineup(m, side);
                     if (f == null) return r.Fail("label_error", "No lineup for this match");
-                    if (!f.ContainsKey("formation_base_id"))
-                    {
-                        f["formation_base_id"] = (int)D.NextId("formation_base");
-                        D.Rows("formation_base").Add(f);
-                        m["formation_base_id" + side] = f["formation_base_id"];
-                    }
+                    if (!f.ContainsKey("formation_base_id")) SaveLineup(m, side, f);
                     long card = GameData.Num(V(p, "cardId"));
                     if (card > 0)
                     {
@@ -165,13 +160,7 @@ namespace GameServer
             if (m == null) return r.Fail("label_error", "No such match");
             long club = V(p, "club_id") == null ? D.ClubId : GameData.Num(V(p, "club_id"));
             int side = GameData.Num(m["club_1_id"]) == club ? 1 : 2;
-            ASObject f = D.Find("formation_base", GameData.Num(m["formation_base_id" + side]));
-            if (f == null)
-            {
-                f = new ASObject { { "formation_base_id", (int)D.NextId("formation_base") }, { "formation_base_db", D.Db } };
-                D.Rows("formation_base").Add(f);
-                m["formation_base_id" + side] = f["formation_base_id"];
-            }
+            ASObject f = D.Find("formation_base", GameData.Num(m["formation_base_id" + side])) ?? SaveLineup(m, side, new ASObject { { "formation_base_db", D.Db } });
             FillLineup(f, p, club, m);
 
             if (V(p, "preset_slots_ids") is IDictionary<string, object> slots)
@@ -187,6 +176,15 @@ namespace GameServer
                 }
             }
             return r.Add("result", Result(new ASObject { { "formation_base", f } })).Notify("match", m).Build();
+        }
+
+        /// <summary>Keeps the lineup as the side's saved one for the match: a new row with its own id.</summary>
+        private ASObject SaveLineup(ASObject m, int side, ASObject f)
+        {
+            f["formation_base_id"] = (int)D.NextId("formation_base");
+            D.Rows("formation_base").Add(f);
+            m["formation_base_id" + side] = f["formation_base_id"];
+            return f;
         }
 
         /// <summary>Sets the lineup fields that the source holds, for the club in the match.</summary>
