@@ -67,13 +67,26 @@ namespace Game.Tests
         public void ASwipeOnThePlayerStripSelectsAnotherPlayer()
         {
             using (var game = Details(1)) {
-                // Max Brandt's card lies near the strip's right end: the swipe coasts to that end.
+                string Swipe(string direction)
+                {
+                    string before = Text(game, Detail + "/_txtName");
+                    game.Do("swipe " + Detail + "/_pnlPlayerCards " + direction);
+                    Assert.True(game.StepUntil(() => Text(game, Detail + "/_txtName") != before), game.Show());
+                    game.Wait(2f);
+                    return Text(game, Detail + "/_txtName");
+                }
+
+                // Max Brandt's card lies near the strip's right end: left swipes reach its last card.
                 Assert.Equal("2 Max Brandt", Text(game, Detail + "/_txtName"));
-                game.Do("swipe " + Detail + "/_pnlPlayerCards left");
-                Assert.True(game.StepUntil(() => Text(game, Detail + "/_txtName") != "2 Max Brandt"), game.Show());
+                string shown = Swipe("left");
                 // The player now shown is one of the strip's cards ("<number> <name>").
-                string shown = Text(game, Detail + "/_txtName");
                 Assert.NotNull(game.TextPath(Detail + "/_pnlSlideshow", shown.Substring(shown.IndexOf(' ') + 1)));
+                for (int i = 0; i < 3 && shown != "1 Tom Keller"; i++) {
+                    shown = Swipe("left");
+                }
+                Assert.Equal("1 Tom Keller", shown);
+                // A swipe right from the last card selects another player.
+                Swipe("right");
             }
         }
 
