@@ -57,11 +57,13 @@ namespace ELVABEX.MVCS.Controller
             {
                 Precondition.Check(responseVo.Entities[0].Type == "formation_base");
                 FormationEntity formation = new FormationEntity(responseVo.Entities[0]);
-                // A formation with a different id is thrown away, and the early return leaves the
-                // spinner shown and the lock held.
+                // A formation with a different id is thrown away, and the early return stops the
+                // spinner and releases the lock.
                 if (formation.Id != this.RequestVo.Id)
                 {
                     UnityEngine.Debug.Log("Wrong Formation Id! Requested: " + this.RequestVo.Id + "; Received: " + formation.Id);
+                    this.ViewController.StopLoading(LoadingId);
+                    EndExclusive(this, this.RequestVo.Id);
                     return;
                 }
 
