@@ -62,8 +62,8 @@ namespace ELVABEX.MVCS.Controller
             if (vo.Entities.Count > 0)
             {
                 int count = 0;
-                // The array has room for six items; a seventh "formation_preset" entity would make
-                // count++ step past the end and throw.
+                // The array has room for six items; a seventh "formation_preset" entity is counted
+                // but not stored.
                 FormationPresetEntity[] items = new FormationPresetEntity[6];
                 foreach (var entity in vo.Entities)
                 {
@@ -71,7 +71,8 @@ namespace ELVABEX.MVCS.Controller
                     FormationPresetEntity item = new FormationPresetEntity(entity);
                     // The shard id is copied from the request onto each preset.
                     item.FormationPresetDB = Entity.ExtractShardId(this.RequestVo.Id);
-                    items[count++] = item;
+                    if (count < items.Length) items[count] = item;
+                    count++;
                 }
 
                 // Any count other than six gives a null aggregate and logs an error; the club id
