@@ -88,8 +88,17 @@ namespace ELVABEX.MVCS.Controller
 
         private void OnLeagueEntityResponse(LeagueEntityVo vo)
         {
-            // Answers for other clubs are ignored and the listener stays attached; if no matching
-            // answer comes, the lock and spinner stay held.
+            // Answers for other clubs are ignored and the listener stays attached; a null league
+            // for this club ends the command with a null aggregate, as for the own club.
+            if (vo.League == null && vo.ClubId == this.Vo.Id)
+            {
+                LeagueResponseSignal.RemoveListener(OnLeagueEntityResponse);
+                ViewController.StopLoading(LoadingId);
+                AggregateResponseSignal.Dispatch(new LeagueAggregateVo(null));
+                EndExclusive(this, this.Vo.Id);
+                return;
+            }
+
             if (vo.League == null || vo.League.ClubId != this.Vo.Id)
             {
                 return;
