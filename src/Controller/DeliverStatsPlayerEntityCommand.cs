@@ -39,6 +39,10 @@ namespace ELVABEX.MVCS.Controller
 		protected void OnResponse(EntitiesResponseVo responseVo)
 		{
 			// Only the first returned entity is read, and it must be a stats_player row.
+			if (responseVo.Entities.Count == 0) {
+				RemoteCommand.EndExclusive(this, this.RequestVo.Id);
+				return;
+			}
 			Precondition.Check(responseVo.Entities[0].Type == "stats_player");
 			this.ChangedSignal.Dispatch(new StatsPlayerEntityChangedVo(new StatsPlayerEntity(responseVo.Entities[0])));
 
