@@ -39,6 +39,8 @@ namespace ELVABEX.MVCS.Controller {
 
     private Coroutine _queueCheckRoutine;
 
+    private Coroutine _tickRoutine;
+
     private int _tickFrequency = DefaultTickFrequency;
 
     public LivetickerController() {
@@ -119,6 +121,10 @@ namespace ELVABEX.MVCS.Controller {
         // Tick is started only when the ticker was paused. Otherwise the loop already running
         // would keep going and a second loop would double the tick rate.
         if (wasPaused) {
+          if (_tickRoutine != null) {
+            RoutineRunner.StopCoroutine(_tickRoutine);
+            _tickRoutine = null;
+          }
           Tick();
         }
       } else if (Aggregates[match.Id].LastUpdated > DateTime.MinValue) {
@@ -150,6 +156,7 @@ namespace ELVABEX.MVCS.Controller {
     }
 
     public void RemoveMatch(MatchEntity match) {
+      QueuedMatches.Remove(match.Id);
       Matches.Remove(match.Id);
       Aggregates.Remove(match.Id);
       // Tick frequency is recomputed from the remaining matches so a removed fast match no longer
@@ -238,7 +245,7 @@ namespace ELVABEX.MVCS.Controller {
         // The tick reschedules itself at 1 / _tickFrequency seconds, so the fastest speedup among
         // tracked matches sets the rate for all of them. Example: speedup 4 gives a 0.25 second
         // tick.
-        RoutineRunner.StartCoroutine(Timer.Start(1f / _tickFrequency, Tick));
+        _tickRoutine = RoutineRunner.StartCoroutine(Timer.Start(1f / _tickFrequency, Tick));
       }
     }
 
