@@ -71,16 +71,16 @@ namespace ELVABEX.MVCS.Controller
 
         public void OnCardsResponse(EntitiesResponseVo vo)
         {
-            // Any failed response stops the loading indicator and ends the command without
+            // Any failed or empty response stops the loading indicator and ends the command without
             // dispatching the response signal.
-            if (vo.ServiceResponseCode != ServiceResponseCode.Ok)
+            if (vo.ServiceResponseCode != ServiceResponseCode.Ok || vo.Entities.Count == 0)
             {
                 ViewController.StopLoading(RequestId);
                 EndExclusive(this, RequestId);
                 return;
             }
 
-            // An empty result stores nothing, so CheckReady keeps waiting for this aggregate.
+            // An empty result has already ended the command above.
             if (vo.Entities.Count > 0)
             {
                 var entities = new List<CardEntity>();
@@ -102,7 +102,7 @@ namespace ELVABEX.MVCS.Controller
 
         private void OnFormationTypesResponse(EntitiesResponseVo vo)
         {
-            if (vo.ServiceResponseCode != ServiceResponseCode.Ok)
+            if (vo.ServiceResponseCode != ServiceResponseCode.Ok || vo.Entities.Count == 0)
             {
                 ViewController.StopLoading(RequestId);
                 EndExclusive(this, RequestId);
@@ -129,7 +129,7 @@ namespace ELVABEX.MVCS.Controller
 
         private void OnMatchInfluenceResponse(EntitiesResponseVo vo)
         {
-            if (vo.ServiceResponseCode != ServiceResponseCode.Ok)
+            if (vo.ServiceResponseCode != ServiceResponseCode.Ok || vo.Entities.Count == 0)
             {
                 ViewController.StopLoading(RequestId);
                 EndExclusive(this, RequestId);
