@@ -28,6 +28,8 @@ namespace ELVABEX.MVCS.Controller
 
         private void OnResponse(EntitiesResponseVo vo)
         {
+            MaintenanceSignal.RemoveListener(StopExecution);
+            VersionMismatchSignal.RemoveListener(StopExecution);
             Release();
         }
     }

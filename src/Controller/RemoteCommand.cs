@@ -102,6 +102,8 @@ namespace ELVABEX.MVCS.Controller
 			{
 				ConcurrentRequests.Remove(selector);
 			}
+			command.MaintenanceSignal.RemoveListener(command.StopExecution);
+			command.VersionMismatchSignal.RemoveListener(command.StopExecution);
 			// This guard avoids a second Release after StopExecution has already released the
 			// command.
 			if (command.retain)

@@ -27,6 +27,8 @@ namespace ELVABEX.MVCS.Controller {
                     StopMaintenanceSignal.Dispatch();
             }
 
+            MaintenanceSignal.RemoveListener(StopExecution);
+            VersionMismatchSignal.RemoveListener(StopExecution);
             Release();
         }
     }
