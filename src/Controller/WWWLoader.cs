@@ -44,8 +44,14 @@ namespace ELVABEX.MVCS.Controller
         private IEnumerator LoadBytes(string url)
         {
             var loader = new WWW(url);
-            // Waits until the request finishes, then dispatches the bytes with their url.
+            // Waits until the request finishes, then dispatches the bytes with their url, or null bytes if it failed.
             yield return loader;
+            if (!string.IsNullOrEmpty(loader.error))
+            {
+                Debug.LogError("Failed to load " + url + ": " + loader.error);
+                _bytesLoaded.Dispatch(url, null);
+                yield break;
+            }
             _bytesLoaded.Dispatch(url, loader.bytes);
         }
     }

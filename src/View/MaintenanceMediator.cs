@@ -71,6 +71,12 @@ namespace ELVABEX.MVCS.View
 
             FileResponseSignal.RemoveListener(OnFileLoaded);
 
+            // A failed load (null bytes) leaves the info as it is until the next poll.
+            if (bytes == null)
+            {
+                return;
+            }
+
             var data = Encoding.UTF8.GetString(bytes);
             // Reads lines in the key=value form, for example "expires=1700000000"; unknown lines
             // are skipped.
