@@ -108,11 +108,11 @@ namespace ELVABEX.Tools {
 				// shortcut, handles infinities
 				return true;
 			}
-			else if (a == 0 || b == 0 || diff < Double.MinValue)
+			else if (a == 0 || b == 0 || diff < Double.Epsilon)
 			{
 				// a or b is zero or both are extremely close to it
 				// relative error is less meaningful here
-				return diff < epsilon * Double.MinValue;
+				return diff < epsilon;
 			}
 			else
 			{
@@ -154,10 +154,11 @@ namespace ELVABEX.Tools {
 
 			try
 			{
+				double number;
 				if (expression is string)
-				    return false;
+				    return Double.TryParse((string)expression, out number);
 
-				return true;
+				return Double.TryParse(Convert.ToString(expression), out number);
 			}
 			catch { } // just dismiss errors but return false
 
