@@ -165,7 +165,7 @@ namespace ELVABEX.MVCS.Model
                 // Object{..}>Name</link>" shows as "Name".
                 sb.Replace("</link>", string.Empty);
 
-                return Regex.Replace(sb.ToString(), "<link Object{(.)*}>", string.Empty);
+                return Regex.Replace(sb.ToString(), "<link Object{(.)*?}>", string.Empty);
             }
         }
         public string Title
