@@ -78,9 +78,8 @@ namespace ELVABEX.MVCS.Model
 
         public bool IsCardRemovable
         {
-            // Reads "card_unremovable" directly, so true means the card cannot be removed despite
-            // the property name.
-            get { return MapToBool("card_unremovable", false); }
+            // Negates "card_unremovable", so true means the card can be removed.
+            get { return !MapToBool("card_unremovable", false); }
         }
 
         public bool IsIndividual
@@ -97,7 +96,7 @@ namespace ELVABEX.MVCS.Model
 
         public string MatchId
         {
-            get { return MapToForeignId("match", "formation_base_db", "match_id"); }
+            get { return MapToForeignId("match", "match_id", "formation_base_db"); }
         }
 
         public int Offensiveness
@@ -432,21 +431,21 @@ namespace ELVABEX.MVCS.Model
 
         public void SetInformationToPlayer(int number, PlayerInFormationVo vo)
         {
-            // Writes the player id as given, while SetPlayerOnPosition stores only the extracted
-            // row id.
-            this["player" + number + "_id"] = vo.PlayerId;
+            // Stores only the extracted row id, as SetPlayerOnPosition does; no id (a removed player)
+            // stores row 0.
+            this["player" + number + "_id"] = vo.PlayerId != null ? ExtractRowId(vo.PlayerId) : 0u;
             this["player" + number + "_grade"] = vo.Grade;
-            this["player" + number + "_pass"] = vo.Passes;
-            this["player" + number + "_pass_r"] = vo.PassesRatio;
-            this["player" + number + "_tack"] = vo.Tackling;
-            this["player" + number + "_tack_r"] = vo.TacklingRatio;
-            this["player" + number + "_km"] = vo.DistanceRun;
-            this["player" + number + "_shots"] = vo.Shots;
-            this["player" + number + "_goals"] = vo.Goals;
-            this["player" + number + "_ycards"] = vo.CardsYellow;
-            this["player" + number + "_rcards"] = vo.CardsRed;
-            this["player" + number + "_f_comm"] = vo.FoulsCommitted;
-            this["player" + number + "_f_vic"] = vo.FoulsReceived;
+            this["p" + number + "_pass"] = vo.Passes;
+            this["p" + number + "_pass_r"] = vo.PassesRatio;
+            this["p" + number + "_tack"] = vo.Tackling;
+            this["p" + number + "_tack_r"] = vo.TacklingRatio;
+            this["p" + number + "_km"] = vo.DistanceRun;
+            this["p" + number + "_shots"] = vo.Shots;
+            this["p" + number + "_goals"] = vo.Goals;
+            this["p" + number + "_ycards"] = vo.CardsYellow;
+            this["p" + number + "_rcards"] = vo.CardsRed;
+            this["p" + number + "_f_comm"] = vo.FoulsCommitted;
+            this["p" + number + "_f_vic"] = vo.FoulsReceived;
         }
         #endregion
         
