@@ -336,7 +336,7 @@ namespace ELVABEX.MVCS.Model
 
         private void SetInformationToPlayer(int number, PlayerInFormationVo vo)
         {
-            this["player" + number + "_id"] = vo.PlayerId;
+            this["player" + number + "_id"] = vo.PlayerId != null ? ExtractRowId(vo.PlayerId) : 0u;
             // Positions use "position_start/_end" keys here, a naming that differs from the line's
             // "p{n}_start_position" reads.
             this["player" + number + "_position_start"] = vo.StartPosition;
