@@ -131,9 +131,9 @@ namespace ELVABEX.MVCS.Model {
 		}
 
 		public IEnumerator<LeagueEntity> GetEnumerator() {
-			// Casting the array enumerator works because a one-dimensional array's GetEnumerator
-			// result also implements the generic interface.
-			return (IEnumerator<LeagueEntity>)Rows.GetEnumerator();
+			// A one-dimensional array implements the generic enumerable interface, so its
+			// generic enumerator is used.
+			return ((IEnumerable<LeagueEntity>)Rows).GetEnumerator();
 		}
 	}
 }
