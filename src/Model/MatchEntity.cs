@@ -742,22 +742,24 @@ namespace ELVABEX.MVCS.Model
     /// <param name="vo">Match stats VO.</param>
     private void SetMatchStats(MatchStatsVo vo)
     {
-      this["stats_shots_1"] = vo.Shots1;
-      this["stats_shots_2"] = vo.Shots2;
-      this["stats_pass_1"] = vo.PassesSuccessRatio1;
-      this["stats_pass_2"] = vo.PassesSuccessRatio2;
-      this["stats_tack_1"] = vo.TacklesSuccessRatio1;
-      this["stats_tack_2"] = vo.TacklesSuccessRatio2;
-      this["stats_corner_1"] = vo.Corners1;
-      this["stats_corner_2"] = vo.Corners2;
-      this["stats_fouls_1"] = vo.Fouls1;
-      this["stats_fouls_2"] = vo.Fouls2;
-      this["stats_penalty_1"] = vo.Penalties1;
-      this["stats_penalty_2"] = vo.Penalties2;
-      this["stats_freekick_1"] = vo.Freekicks1;
-      this["stats_freekick_2"] = vo.Freekicks2;
-      this["stats_posession"] = vo.Possession;
-      this["stats_ha"] = vo.HomeAdvantage;
+      this["stat_shots_1"] = vo.Shots1;
+      this["stat_shots_2"] = vo.Shots2;
+      this["stat_pass_1"] = vo.PassesSuccessRatio1;
+      this["stat_pass_2"] = vo.PassesSuccessRatio2;
+      this["stat_tack_1"] = vo.TacklesSuccessRatio1;
+      this["stat_tack_2"] = vo.TacklesSuccessRatio2;
+      this["stat_corner_1"] = vo.Corners1;
+      this["stat_corner_2"] = vo.Corners2;
+      this["stat_fouls_1"] = vo.Fouls1;
+      this["stat_fouls_2"] = vo.Fouls2;
+      this["stat_penalty_1"] = vo.Penalties1;
+      this["stat_penalty_2"] = vo.Penalties2;
+      this["stat_freekick_1"] = vo.Freekicks1;
+      this["stat_freekick_2"] = vo.Freekicks2;
+      this["stat_offside_1"] = vo.Offside1;
+      this["stat_offside_2"] = vo.Offside2;
+      this["stat_posession"] = vo.Possession;
+      this["stat_ha"] = vo.HomeAdvantage;
     }
 
     /// <summary>
