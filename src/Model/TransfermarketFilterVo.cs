@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Text;
 using ELVABEX.Tools;
 
 namespace ELVABEX.MVCS.Model
@@ -32,9 +34,19 @@ namespace ELVABEX.MVCS.Model
 
         private string BuildId()
         {
-            // Dictionary.ToString gives only the type name, not the contents, so the hash does not
-            // change with the filter values.
-            return MD5.Create(GetFilterDict().ToString());
+            // The dictionary contents are written out, so the hash changes with the filter values.
+            return MD5.Create(DictToString(GetFilterDict()));
+        }
+
+        private static string DictToString(IDictionary dict)
+        {
+            StringBuilder sb = new StringBuilder("{");
+            foreach (DictionaryEntry entry in dict)
+            {
+                IDictionary inner = entry.Value as IDictionary;
+                sb.Append(entry.Key).Append(':').Append(inner != null ? DictToString(inner) : Convert.ToString(entry.Value)).Append(';');
+            }
+            return sb.Append('}').ToString();
         }
 
         public Dictionary<string, object> GetFilterDict()
