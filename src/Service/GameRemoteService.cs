@@ -110,7 +110,10 @@ namespace ELVABEX.MVCS.Service
 						sb.Append(key + ConcatArguments(asDict));
 						continue;
 					}
-					sb.Append(key + ConcatArguments(ConvertToDictionary(dict[key] as Array)));
+					Array arr = (Array)dict[key];
+					object[] items = new object[arr.Length];
+					arr.CopyTo(items, 0);
+					sb.Append(key + ConcatArguments(ConvertToDictionary(items)));
 					continue;
 				} else if (dict[key] is IDictionary) {
 					var objDict = new Dictionary<string, object>();
@@ -132,7 +135,7 @@ namespace ELVABEX.MVCS.Service
 		}
 		
 		public void Login(string alias, string pass, bool keepLoggedIn, bool deliverTranslation, Action<EntitiesResponseVo> callback) {
-			SetCredentials(alias, pass, true);
+			SetCredentials(alias, pass, keepLoggedIn);
 			var arguments = new object[] { "main", deliverTranslation };
 			var response = ((MVCSContext)Context)
 				.injectionBinder.GetInstance<PellanixResponse>()
@@ -292,10 +295,10 @@ namespace ELVABEX.MVCS.Service
 		private static string BuildHash(IEnumerable<object> arguments) {
 			StringBuilder sb = new StringBuilder();
 			foreach (var arg in arguments) {
-				if (arg is Dictionary<string, object>) {
-					var dict = arg as Dictionary<string, object>;
-					foreach (var kvp in dict) {
-						sb.Append(kvp.Key + kvp.Value);
+				if (arg is IDictionary) {
+					var dict = arg as IDictionary;
+					foreach (DictionaryEntry kvp in dict) {
+						sb.Append(kvp.Key).Append(kvp.Value);
 					}
 				} else {
 					sb.Append(arg);
