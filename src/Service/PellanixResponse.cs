@@ -123,7 +123,7 @@ namespace ELVABEX.MVCS.Service {
                 }
             }
             else {
-                Dictionary<string, object> meta = ExtractMeta(result as ASObject);
+                Dictionary<string, object> meta = result is ASObject ? ExtractMeta(result as ASObject) : new Dictionary<string, object>();
 
                 // token_delete takes precedence over the HTTP status code when choosing the
                 // failure code.
