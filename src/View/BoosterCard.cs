@@ -247,6 +247,11 @@ namespace ELVABEX.MVCS.View
                 _imgEmptyOverlay.enabled = true;
                 _imgCardBgBase.enabled = _imgCardBgHighlight.enabled = _imgCardBgAmbient.enabled = false;
                 _imgType.enabled = false;
+                if (_topPlayerPortrait != null)
+                {
+                    Destroy(_topPlayerPortrait.gameObject);
+                    _topPlayerPortrait = null;
+                }
             }
             else
             {
