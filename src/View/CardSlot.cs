@@ -215,7 +215,7 @@ namespace ELVABEX.MVCS.View
                 _btnChoose.gameObject.SetActive(false);
                 _btnRemove.gameObject.SetActive(false);
             }
-            else
+            else if (Interactable)
             {
                 ShowButton();
             }
