@@ -294,9 +294,15 @@ namespace ELVABEX.MVCS.View.Carddeck
 
             foreach (BoosterCard card in _shownBoosterCards)
             {
-                // Uses the full Amount here, not Amount minus Played as in PrepareCardList, and
-                // makes every shown card usable.
-                card.SetAmount(_cardStacks.GetCardStackByCardId(card.CardId).Amount, true);
+                // Shows unplayed copies as in PrepareCardList, and only usable cards take clicks.
+                CardStackEntity stack = _cardStacks.GetCardStackByCardId(card.CardId);
+                card.SetAmount(stack.Amount - stack.Played, stack.Usable);
+                card.ClickSignal.RemoveListener(OnCardClicked);
+
+                if (stack.Usable)
+                {
+                    card.ClickSignal.AddListener(OnCardClicked);
+                }
             }
         }
 
