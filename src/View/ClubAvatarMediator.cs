@@ -47,7 +47,7 @@ namespace ELVABEX.MVCS.View {
 
         private void OnViewParamsChanged() {
             View.Reset();
-            if(!View.ViewParams.ContainsKey("Avatar")&&!View.ViewParams.ContainsKey("AvatarVo")) return;
+            if(!View.ViewParams.ContainsKey("Avatar")||!View.ViewParams.ContainsKey("AvatarVo")) return;
             // Image requests go out for the png name, so "a.swf" is asked for as "a.png".
             _avatarName = ((string)View.ViewParams["Avatar"]).Replace(".swf", ".png");
             _avatarVo = (StandardAvatarVo)View.ViewParams["AvatarVo"];
