@@ -53,9 +53,9 @@ namespace ELVABEX.MVCS.View
             DestroyRows();
             BuildRows();
 
-            // Throws if BuildRows returned early on an empty Items list or a prefab without the
-            // item component, because ListItems then stays null.
-            if (ListItems.Length == 0)
+            // Nothing to lay out if BuildRows returned early on an empty Items list or a prefab
+            // without the item component, because ListItems then stays null.
+            if (ListItems == null || ListItems.Length == 0)
             {
                 return;
             }
@@ -114,7 +114,7 @@ namespace ELVABEX.MVCS.View
 
         /// <summary>
         /// The first row reuses the prefab instance already in the scene; later rows are clones, so
-        /// the prefab object is itself row 0 and gets destroyed with the rows.
+        /// the prefab object is itself row 0 and is kept when the other rows are destroyed.
         /// </summary>
         protected virtual void BuildRows()
         {
@@ -202,7 +202,7 @@ namespace ELVABEX.MVCS.View
             {
                 listItem.OnSelected.RemoveListener(OnListItemSelected);
                 listItem.OnMouseDown.RemoveListener(OnListItemPointerDown);
-                Destroy(listItem.gameObject);
+                if (listItem.gameObject != PnlListItem) Destroy(listItem.gameObject);
             }
         }
 

@@ -31,8 +31,8 @@ namespace ELVABEX.MVCS.View
             DestroyRows();
             BuildRows();
 
-            // Throws when BuildRows returned early, because DoubleListItems then stays null.
-            if (DoubleListItems.Length == 0)
+            // Nothing to lay out when BuildRows returned early, because DoubleListItems then stays null.
+            if (DoubleListItems == null || DoubleListItems.Length == 0)
             {
                 return;
             }
@@ -163,7 +163,7 @@ namespace ELVABEX.MVCS.View
             {
                 listItem.OnSelected.RemoveListener(OnListItemSelected);
                 listItem.OnMouseDown.RemoveListener(OnListItemPointerDown);
-                Destroy(listItem.gameObject);
+                if (listItem.gameObject != PnlListItem) Destroy(listItem.gameObject);
             }
         }
     }
