@@ -121,6 +121,16 @@ namespace ELVABEX.MVCS.View.Events
         CanvasGroup.interactable = true;
         _userEventWidget.CanvasGroup.alpha = 0;
         _txtEmpty.enabled = true;
+        if (_currentIndex > -1)
+        {
+          _queueButtons[_currentIndex].Interactable = true;
+        }
+        _queuedEvents.Clear();
+        _currentIndex = -1;
+        foreach (GameEventQueueButton button in _queueButtons)
+        {
+          button.gameObject.SetActive(false);
+        }
       }
       else
       {
@@ -132,8 +142,8 @@ namespace ELVABEX.MVCS.View.Events
         {
           _userEventWidget.CanvasGroup.alpha = 1;
           // Keeps the selection where it was; if the queue shrank so the old index is past the
-          // end, it steps back one. Example: index 3 of a queue now 3 long shows index 2.
-          ShowEventAtIndex(_currentIndex == -1 ? 0 : _currentIndex < _queuedEvents.Count ? _currentIndex : _currentIndex - 1);
+          // end, it moves to the last event. Example: index 3 of a queue now 3 long shows index 2.
+          ShowEventAtIndex(_currentIndex == -1 ? 0 : Math.Min(_currentIndex, _queuedEvents.Count - 1));
         }
       }
     }
