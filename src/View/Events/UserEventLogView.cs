@@ -21,6 +21,7 @@ namespace ELVABEX.MVCS.View.Events
         [SerializeField] private ExtendedScrollRect _scrollRect;
         private GameObject _prefabUserEventLogItems;
         private List<UserEventLogRowItem> _rowItems;
+        private int _eventCount;
 
         protected override void Awake()
         {
@@ -85,6 +86,7 @@ namespace ELVABEX.MVCS.View.Events
                 y += item.RectTransform.rect.height;
                 ++i;
             }
+            _eventCount = userEvents.Count;
             // The content height is set to the sum of row heights so scrolling covers every row.
             _scrollRect.content.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, y);
             _scrollRect.UpdateVisibilityOfChildren();
@@ -103,6 +105,10 @@ namespace ELVABEX.MVCS.View.Events
 
         private void OnEventClicked(UserEventLogRowItem rowItem)
         {
+            if (_rowItems.IndexOf(rowItem) >= _eventCount)
+            {
+                return;
+            }
             foreach(UserEventLogRowItem item in _rowItems)
             {
                 item.SetSelected(item == rowItem);
