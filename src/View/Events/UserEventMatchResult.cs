@@ -108,8 +108,7 @@ namespace ELVABEX.MVCS.View.Events
 
 		/// <summary>
 		/// Call after injection, since Loca, Conversion and the asset manager are used. When Entity
-		/// is null the score block shows "?" placeholders, but Data and, for league matches, Loca
-		/// must still be present.
+		/// is null the score block shows "?" placeholders, but Data must still be present.
 		/// </summary>
 		public void SetData(ClubUserEventEntity userEvent, bool isHistory)
 		{
@@ -173,8 +172,7 @@ namespace ELVABEX.MVCS.View.Events
 					_progBarVisitors.SetProgress(visitors > 0 ? utilization / 100f : 0f);
 				}
 
-				// This runs even when Loca is null, and ShowStandardInfo reads Loca without a null
-				// check.
+				// This runs even when Loca is null; ShowStandardInfo then shows no reward rows.
 				ShowStandardInfo(_currentUserEvent);
 			}
 			else
@@ -215,7 +213,7 @@ namespace ELVABEX.MVCS.View.Events
 			float posY = -40f;
 			// A missing or non-array "fields" entry yields no rows, and all pooled rows get
 			// detached.
-			var fields = userEvent.Loca.ContainsKey("fields") ? userEvent.Loca["fields"] as object[] : null;
+			var fields = userEvent.Loca != null && userEvent.Loca.ContainsKey("fields") ? userEvent.Loca["fields"] as object[] : null;
 			if (fields != null)
 			{
 				foreach (ASObject field in fields)
