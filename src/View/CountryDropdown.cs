@@ -57,9 +57,8 @@ namespace ELVABEX.MVCS.View {
         }
 
         public string GetSelectedLCode() {
-            // Relies on SelectedIndex being a valid index into _lCodes; -1 from an unmatched label
-            // would throw.
-            return _lCodes[SelectedIndex];
+            // -1 from an unmatched label counts as "INT", the list's first entry.
+            return SelectedIndex < 0 ? IntLCode : _lCodes[SelectedIndex];
         }
 
         private void FillItems() {

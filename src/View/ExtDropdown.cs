@@ -43,8 +43,9 @@ namespace ELVABEX.MVCS.View
 
         public string GetSelectedId()
         {
-            // Returns empty only when no ids were set; a list shorter than the items throws here.
-            return _ids == null ? string.Empty : _ids[SelectedIndex];
+            // Returns empty when no ids were set or nothing is selected; a list shorter than the items
+            // throws here.
+            return _ids == null || SelectedIndex < 0 ? string.Empty : _ids[SelectedIndex];
         }
 
         public void SetDefaultText(string value)

@@ -68,7 +68,7 @@ namespace ELVABEX.MVCS.View
 
         public String GetSelectedPos()
         {
-            return PlayerTypes == null ? string.Empty : PlayerTypes[SelectedIndex];
+            return PlayerTypes == null || SelectedIndex < 0 ? string.Empty : PlayerTypes[SelectedIndex];
         }
 
         private void FillItems()
@@ -96,11 +96,14 @@ namespace ELVABEX.MVCS.View
             {
                 return;
             }
-            // The jersey below throws if _playerJersey is unset, although Start allows it to be
+            // The jersey below is optional, as Start allows _playerJersey to be
             // null.
             SelectedIndex = index;
             TextSelected.text = index == 0 ? _defaultText : Items[SelectedIndex];
-            _playerJersey.SetTypeColor(BasePlayerEntity.GetPositionFromString(PlayerTypes[index]));
+            if (_playerJersey != null)
+            {
+                _playerJersey.SetTypeColor(BasePlayerEntity.GetPositionFromString(PlayerTypes[index]));
+            }
             if (index == 0)
             {
                 SetBtnToDefault();
@@ -116,7 +119,10 @@ namespace ELVABEX.MVCS.View
         public void Reset()
         {
             SetBtnToDefault();
-            _playerJersey.SetTypeColor();
+            if (_playerJersey != null)
+            {
+                _playerJersey.SetTypeColor();
+            }
             SetSelectedText(_defaultText);
         }
 
