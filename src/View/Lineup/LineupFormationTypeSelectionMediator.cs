@@ -44,11 +44,14 @@ namespace ELVABEX.MVCS.View.Lineup
 		{
 			View.OnFormationTypeSelected.RemoveListener(OnFormationTypeSelected);
 			View.ShownSignal.RemoveListener(OnViewShown);
+			GoToPreviousViewSignal.RemoveListener(OnAbort);
 		}
 
 
 		private void OnViewShown()
 		{
+			// Armed on every showing, since a choice removes it again.
+			GoToPreviousViewSignal.AddListener(OnAbort);
 			View.Init(DataStorage.Get<FormationTypesAggregate>(), DataStorage.Get<ClubEntity>(), Convert.ToUInt32(View.ViewParams["FormationTypeId"]));
 		}
 
@@ -63,6 +66,12 @@ namespace ELVABEX.MVCS.View.Lineup
 
 		private void OnAbort()
 		{
+			// Only a back from the picker itself aborts; a back from a screen opened over it
+			// (e.g. the events) returns to the picker and leaves the choice open.
+			if (!View.IsShown)
+			{
+				return;
+			}
 			// Null means no formation was chosen.
 			SelectedFormationTypeSignal.Dispatch(null);
 		}
