@@ -108,8 +108,12 @@ namespace ELVABEX.MVCS.View.Lineup
 				}
 			}
 
-			// Height = rows already wrapped + 20 gap + 40 margin; a partly filled last row adds no
-			// height here.
+			// Height = rows already wrapped + 20 gap + 40 margin; a partly filled last row counts as
+			// one more row here.
+			if (_fieldBtns.Count%3 != 0)
+			{
+				offsetY += _fieldBtns[_fieldBtns.Count - 1].RectTransform.rect.height + 20;
+			}
 			_scrollRect.content.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, offsetY + 20 + 40);
 			_scrollRect.UpdateVisibilityOfChildren();
 		}
