@@ -41,11 +41,14 @@ namespace ELVABEX.MVCS.View.Lineup
 		{
 			View.OnTacticSelect.RemoveListener(OnTacticSelected);
 			View.ShownSignal.RemoveListener(OnViewShown);
+			GoToPreviousViewSignal.RemoveListener(OnAbort);
 		}
 
 
 		private void OnViewShown()
 		{
+			// Armed on every showing, since a choice removes it again.
+			GoToPreviousViewSignal.AddListener(OnAbort);
 			// The name is read from the same key that CreateViewParams writes; any other value
 			// type would fail the cast.
 			View.UpdateButtonStates(DataStorage.Get<ClubEntity>(), (string)View.ViewParams["TacticName"]);
@@ -62,6 +65,12 @@ namespace ELVABEX.MVCS.View.Lineup
 
 		private void OnAbort()
 		{
+			// Only a back from the picker itself aborts; a back from a screen opened over it
+			// (e.g. the events) returns to the picker and leaves the choice open.
+			if (!View.IsShown)
+			{
+				return;
+			}
 			// Null means no tactic was chosen.
 			SelectedTacticSignal.Dispatch(null);
 		}
