@@ -207,6 +207,12 @@ namespace ELVABEX.MVCS.View.Lineup
                 Destroy(card.gameObject);
             }
 
+            if (_currentIndex >= _playerCards.Count && _playerCards.Count > 0)
+            {
+                _currentIndex = _playerCards.Count - 1;
+                _playerCards[_currentIndex].SetOutline(true);
+            }
+
             // Resize content rect to match all player cards
             RectTransform lastCard = _playerCards[_playerCards.Count - 1].RectTransform;
             // The width adds two slots after the last card, so the last card can still be scrolled
