@@ -159,6 +159,8 @@ namespace ELVABEX.MVCS.View
             // visible while requests run.
             View.Clear();
             View.CanvasGroup.alpha = 0;
+            _formation = null;
+            _match = null;
 
             // A "match" key wins over "loadContext"; if it holds no MatchEntity, the code falls
             // through to the upcoming-matches request.
@@ -395,8 +397,12 @@ namespace ELVABEX.MVCS.View
                 return;
             }
             _teamAggregate = vo.Team;
-            // Dereferences _match, so a team change arriving before a match has loaded would
-            // throw.
+            // Uses _match and _formation, so a team change arriving before both have loaded only
+            // stores the team.
+            if (_match == null || _formation == null)
+            {
+                return;
+            }
             View.UpdateTeam(_formation, _teamAggregate, _match.MatchType);
         }
 
