@@ -153,11 +153,12 @@ namespace ELVABEX.MVCS.View
 		{
 			AlignSnippetsVertically();
 
-			// The content height is taken from the "-1" row, which is therefore expected to exist
-			// before any row's height changes.
+			// The content height is taken from the first inserted row, which sits lowest in the
+			// list.
+			var lowest = _dictSnippets.Values.First();
 			_snippetsScrollRect.content.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical,
-			                                                      -_dictSnippets[ClampedPreKickoffPlaytime.ToString()].RectTransform.anchoredPosition.y +
-			                                                      _dictSnippets[ClampedPreKickoffPlaytime.ToString()].RectTransform.rect.height);
+			                                                      -lowest.RectTransform.anchoredPosition.y +
+			                                                      lowest.RectTransform.rect.height);
 		}
 
 		/// <summary>
