@@ -26,6 +26,7 @@ namespace ELVABEX.MVCS.View
 		private List<LivetickerKeyEventIcon> _keyEventIconsHome;
 		[NonSerialized] private int[] _penaltyGoals;
 		private List<LivetickerKeyevent> _penaltyKeyEvents;
+		private List<LivetickerKeyevent> _iconKeyEvents;
 
 		[SerializeField] private Transform _pnlKeyEventsAway;
 		[SerializeField] private Transform _pnlKeyEventsHome;
@@ -58,6 +59,7 @@ namespace ELVABEX.MVCS.View
 				_keyEventIconsAway = new List<LivetickerKeyEventIcon>();
 				_keyEventIconsHome = new List<LivetickerKeyEventIcon>();
 				_penaltyKeyEvents = new List<LivetickerKeyevent>();
+				_iconKeyEvents = new List<LivetickerKeyevent>();
 			}
 		}
 
@@ -90,6 +92,7 @@ namespace ELVABEX.MVCS.View
 			}
 
 			_keyEventIconsHome.Clear();
+			_iconKeyEvents.Clear();
 		}
 
 		public void UpdateState(LivetickerState state)
@@ -166,6 +169,13 @@ namespace ELVABEX.MVCS.View
 			// to its team's counter.
 			if (keyEvent.Minute <= 120f)
 			{
+				// An event equal to one the icons already show is ignored, so its icon is not
+				// added twice.
+				if (_iconKeyEvents.Contains(keyEvent))
+				{
+					return;
+				}
+
 				// Events of the same team within 0.1 minute of each other share one icon, whose
 				// event is replaced by the newest one.
 				var icon = GetEventIconForKeyevent(keyEvent);
@@ -187,12 +197,7 @@ namespace ELVABEX.MVCS.View
 					}
 				}
 
-				// An event equal to the one the icon already shows is ignored, so its icon is not
-				// added twice.
-				if (icon.Keyevent != null && icon.Keyevent.Equals(keyEvent))
-				{
-					return;
-				}
+				_iconKeyEvents.Add(keyEvent);
 
 				icon.Keyevent = keyEvent;
 				icon.AddEventIcon(keyEvent.EventIconName);
