@@ -141,12 +141,18 @@ namespace ELVABEX.MVCS.View
             // The dropdown is filled before the toggles are set; setting isOn can fire
             // OnFilterChange, which needs _filterVo already assigned.
             FillSeasonDropdown(filter);
-            _tglCupFilter.isOn = filter.CupFilter;
-            _tglLeagueFilter.isOn = filter.LeagueFilter;
-            _tglFriendliesFilter.isOn = filter.FriendliesFilter;
-            _tglIntMastersFilter.isOn = filter.IntMastersFilter;
-            _tglOneonOneFilter.isOn = filter.OneonOneFilter;
-            _tglYouthFilter.isOn = filter.Youthfilter;
+            var cup = filter.CupFilter;
+            var league = filter.LeagueFilter;
+            var friendlies = filter.FriendliesFilter;
+            var intMasters = filter.IntMastersFilter;
+            var oneOnOne = filter.OneonOneFilter;
+            var youth = filter.Youthfilter;
+            _tglCupFilter.isOn = cup;
+            _tglLeagueFilter.isOn = league;
+            _tglFriendliesFilter.isOn = friendlies;
+            _tglIntMastersFilter.isOn = intMasters;
+            _tglOneonOneFilter.isOn = oneOnOne;
+            _tglYouthFilter.isOn = youth;
         }
     }
 }
