@@ -86,6 +86,8 @@ namespace ELVABEX.MVCS.View
             _tglOneonOneFilter.onValueChanged.RemoveListener(OnFilterChange);
             _tglYouthFilter.onValueChanged.RemoveListener(OnFilterChange);
             _dropdownSeason.OnChanged.RemoveListener(OnDropDownChanged);
+
+            base.OnDestroy();
         }
         #endregion
 

@@ -61,6 +61,8 @@ namespace ELVABEX.MVCS.View
 			_btnSilver.onClick.RemoveListener(OnSilverButtonClicked);
 			_btnGold.onClick.RemoveListener(OnGoldButtonClicked);
 			_btnPlatin.onClick.RemoveListener(OnPlatinButtonClicked);
+
+			base.OnDestroy();
 		}
 
 		//---------------------------------------------------

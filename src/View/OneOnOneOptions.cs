@@ -404,6 +404,8 @@ namespace ELVABEX.MVCS.View
             } else {
                 _dropdownOppStrength.OnChanged.RemoveListener(OnDropDownChanged);
             }
+
+            base.OnDestroy();
         }
     }
 }

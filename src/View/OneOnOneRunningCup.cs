@@ -59,6 +59,8 @@ namespace ELVABEX.MVCS.View
 			{
 				_buttonClicks[index].SwitchContainer.RemoveListener(SwitchToContainer);
 			}
+
+			base.OnDestroy();
 		}
 
 		/// <summary>
