@@ -213,15 +213,15 @@ namespace ELVABEX.MVCS.View
         }
 
         /// <summary>
-        /// Called with no prepay argument, so the star price shown drops back to the value without
-        /// prepay.
+        /// Called with the current prepay state, so the star price shown includes prepay when it
+        /// is on.
         /// </summary>
         public void SetRessources(ClubResourcesEntity clubResources)
         {
             _intAvailableMatchpoints = clubResources.Matchpoints;
             _intAvailableStars = clubResources.Stars;
 
-            ToogleButtonsAndTexts();
+            ToogleButtonsAndTexts(_optionType == OptionType.Direct && _tglPrePay.isOn);
         }
 
         // had to separate fillDropDown because it leads to wrong handCap option: when club had hancap=true and someone else looks at it, options open with handcap=false, but is set to true (only optic!)
@@ -231,19 +231,23 @@ namespace ELVABEX.MVCS.View
             // object, so it must be set first.
             _optionsVo = optionsVo;
 
+            var handicap = optionsVo.Handicap;
+            var penalty = optionsVo.Penalty;
+            var overtime = optionsVo.Overtime;
+
             if (_optionType == OptionType.Season) {
                 FillSeasonDropdown(optionsVo);
             } else {
                 _tglPrePay.isOn = optionsVo.Prepay;
             }
 
-            _tglHandicap.isOn = optionsVo.Handicap;
-            _tglPenalty.isOn = optionsVo.Penalty;
-            _tglOvertime.isOn = optionsVo.Overtime;
+            _tglHandicap.isOn = handicap;
+            _tglPenalty.isOn = penalty;
+            _tglOvertime.isOn = overtime;
 
             SwitchMatchPossibleText(optionsVo.IsClubAvailable);
 
-            ToogleButtonsAndTexts();
+            ToogleButtonsAndTexts(_optionType == OptionType.Direct && _tglPrePay.isOn);
         }
 
         public void ToogleCupParams(bool isCupOn, int cupRound = 0)
@@ -277,7 +281,7 @@ namespace ELVABEX.MVCS.View
                     }
                 }
 
-                ToogleButtonsAndTexts();
+                ToogleButtonsAndTexts(_optionType == OptionType.Direct && _tglPrePay.isOn);
             } else {
                 _tglPenalty.interactable = true;
                 _tglOvertime.interactable = true;
@@ -287,7 +291,7 @@ namespace ELVABEX.MVCS.View
                     ToggleDropDown(!_tglHandicap.isOn);
                 }
 
-                ToogleButtonsAndTexts();
+                ToogleButtonsAndTexts(_optionType == OptionType.Direct && _tglPrePay.isOn);
             }
         }
 
@@ -298,7 +302,7 @@ namespace ELVABEX.MVCS.View
         {
             _intPriceStars = priceStars;
             _intPriceMatchPoints = tickets;
-            ToogleButtonsAndTexts();
+            ToogleButtonsAndTexts(_optionType == OptionType.Direct && _tglPrePay.isOn);
         }
 
         /// <summary>
