@@ -184,7 +184,7 @@ namespace ELVABEX.MVCS.View
                         }
 		                else
 		                {
-		                    oneOnOneCupMarker.SetStatus(MarkerStatus.FutureMatch,i.ToString());
+		                    oneOnOneCupMarker.SetStatus(MarkerStatus.FutureMatch,(i+1).ToString());
                             oneOnOneCupMarker.SetActive(false);
                             _markers[i] = newMarker;
 		                }
@@ -193,7 +193,7 @@ namespace ELVABEX.MVCS.View
 		            else if (i > oneOnOneEntity.OneOnOneCupCurrent)
 		            {
 		                OneOnOneCupMarker oneOnOneCupMarker = newMarker.GetComponent<OneOnOneCupMarker>();
-                        oneOnOneCupMarker.SetStatus(MarkerStatus.FutureMatch,i.ToString());
+                        oneOnOneCupMarker.SetStatus(MarkerStatus.FutureMatch,(i+1).ToString());
                         oneOnOneCupMarker.SetActive(false);
                         _markers[i] = newMarker;
                     }
