@@ -453,9 +453,9 @@ namespace ELVABEX.MVCS.View
 					OneOnOneSearchItem item = obj.GetComponent<OneOnOneSearchItem>();
 					item.RectTransform.anchoredPosition = new Vector2(item.RectTransform.anchoredPosition.x, -iter * (item.RectTransform.rect.height + 20) - gap);
 					item.OnClicked.AddListener(OnRowClicked);
-					// Unlike the buddy list, the height sums row heights only, without the 20-unit
+					// Unlike the buddy list, the height is summed per row, including the 20-unit
 					// spacing.
-					height += item.RectTransform.rect.height;
+					height += item.RectTransform.rect.height + 20;
 					// Rows receive the numeric row id extracted from ClubId, but the dictionary is
 					// keyed by the full ClubId string. Add throws on a duplicate ClubId.
 					item.SetData((int) Entity.ExtractRowId(sre.ClubId), sre.ClubDb, sre.ClubName, sre.AccountAlias, sre.Strength11.ToString());
@@ -536,7 +536,7 @@ namespace ELVABEX.MVCS.View
 				rounds = 12;
 			}
 			// This flag makes the next played-match status update go to the running cup instead of
-			// the last match. It is never cleared here.
+			// the last match. SetViewStatus clears it once it has redirected.
 			_cupSelectionDispatched = true;
 			OnCupChoosenSignal.Dispatch(rounds);
 		}
@@ -952,6 +952,7 @@ namespace ELVABEX.MVCS.View
 				}
 				else if (_cupSelectionDispatched)
 				{
+					_cupSelectionDispatched = false;
 					RedirectToRunningCup();
 				}
 				else
