@@ -134,8 +134,8 @@ namespace ELVABEX.MVCS.View
             if (string.IsNullOrEmpty(selected))
                 return;
 
-            // When this conversion throws, the selected text holds no parsable number.
-            var newNumber = MathUtils.IsNumeric(selected) ? 0 : Convert.ToInt32(selected);
+            // Selected text that holds no parsable number yields 0.
+            var newNumber = MathUtils.IsNumeric(selected) ? Convert.ToInt32(selected) : 0;
             ShowTrikotNumber(newNumber);
 
             // Re-selecting the current number updates the jersey preview but sends nothing.
