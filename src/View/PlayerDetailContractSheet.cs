@@ -249,7 +249,7 @@ namespace ELVABEX.MVCS.View
 
         private void SetDefaultButtonStates()
         {
-            if (_confirmButton.isActiveAndEnabled)
+            if (_confirmButton.gameObject.activeSelf)
                 _confirmButton.gameObject.SetActive(false);
 
             var possible = IsOwnClub() && CanAnyContract();
@@ -258,16 +258,16 @@ namespace ELVABEX.MVCS.View
             // player with at least one valid offer. In every other case it is hidden.
             if (_selectedContract != null && GetAppliablePlayerContract(_selectedContract.Duration) != null)
             {
-                if (!possible && _btnOk.isActiveAndEnabled)
+                if (!possible && _btnOk.gameObject.activeSelf)
                 {
                     _btnOk.gameObject.SetActive(false);
                 }
-                else if (possible && !_btnOk.isActiveAndEnabled)
+                else if (possible && !_btnOk.gameObject.activeSelf)
                 {
                     _btnOk.gameObject.SetActive(true);
                 }
             }
-            else if (_btnOk.isActiveAndEnabled)
+            else if (_btnOk.gameObject.activeSelf)
                 _btnOk.gameObject.SetActive(false);
 
             _dropdownContract.SetButtonState(possible);

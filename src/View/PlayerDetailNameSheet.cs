@@ -94,7 +94,7 @@ namespace ELVABEX.MVCS.View
             _playerJersey.SetPlayer(_player);
             _txtNickCurrentValue.enabled = true;
 
-            if (_inputNick.isActiveAndEnabled)
+            if (_inputNick.gameObject.activeSelf)
                 _inputNick.gameObject.SetActive(false);
 
             ResetDropdown();

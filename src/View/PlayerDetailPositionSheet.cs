@@ -173,12 +173,12 @@ namespace ELVABEX.MVCS.View
 
         private void SetDefaultButtonStates()
         {
-            if (this._confirmButton.isActiveAndEnabled)
+            if (this._confirmButton.gameObject.activeSelf)
             {
                 this._confirmButton.gameObject.SetActive(false);
             }
 
-            if (this._btnOk.isActiveAndEnabled)
+            if (this._btnOk.gameObject.activeSelf)
             {
                 this._btnOk.gameObject.SetActive(false);
             }

@@ -120,12 +120,12 @@ namespace ELVABEX.MVCS.View
             // The confirm step is hidden first so a fresh SetData always starts at the OK button.
             if (IsOwnClub() == false) return;
             
-            if (_confirmButton.isActiveAndEnabled) _confirmButton.gameObject.SetActive(false);
+            if (_confirmButton.gameObject.activeSelf) _confirmButton.gameObject.SetActive(false);
 
 		    bool isSaleable = IsSaleable();
-		    if (!isSaleable && _btnOk.isActiveAndEnabled) {
+		    if (!isSaleable && _btnOk.gameObject.activeSelf) {
 			    _btnOk.gameObject.SetActive(false);  
-		    } else if (isSaleable && !_btnOk.isActiveAndEnabled) {
+		    } else if (isSaleable && !_btnOk.gameObject.activeSelf) {
 				_btnOk.gameObject.SetActive(true);
 	    	}
         }
