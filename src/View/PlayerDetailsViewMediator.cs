@@ -93,8 +93,8 @@ namespace ELVABEX.MVCS.View
 
         void OnViewParamsChanged()
         {
-            // Without a ClubId param this sets View.ClubId; the cast below still reads the params
-            // entry directly.
+            // Without a ClubId param this sets View.ClubId, which is then used as the requested
+            // club id.
             if (!View.ViewParams.ContainsKey(ClubIdViewParam))
                 View.ClubId = DataStorage.Get<ClubEntity>().Id;
 
@@ -102,7 +102,7 @@ namespace ELVABEX.MVCS.View
             // player, so no stale team shows.
             View.CanvasGroup.alpha = 0;
 
-            string clubId = (string) View.ViewParams[ClubIdViewParam];
+            string clubId = RequestedClubId();
 
             ClubChangedSignal.AddListener(OnClubChanged);
             ClubResponseSignal.AddListener(OnClubReceived);
@@ -122,6 +122,13 @@ namespace ELVABEX.MVCS.View
             PlayerEntityChangedSignal.AddListener(OnPlayerChanged);
         }
 
+        string RequestedClubId()
+        {
+            return View.ViewParams.ContainsKey(ClubIdViewParam)
+                       ? (string) View.ViewParams[ClubIdViewParam]
+                       : View.ClubId;
+        }
+
         void OnClubChanged(ClubEntityVo vo)
         {
             View.UpdateClub(vo.Club);
@@ -131,7 +138,7 @@ namespace ELVABEX.MVCS.View
         {
             // Responses for another club, or for an earlier request, are ignored. The listener
             // stays until the matching one arrives.
-            if (vo.Club == null || (string) View.ViewParams[ClubIdViewParam] != vo.Club.Id)
+            if (vo.Club == null || RequestedClubId() != vo.Club.Id)
                 return;
 
             ClubResponseSignal.RemoveListener(OnClubReceived);
@@ -160,7 +167,7 @@ namespace ELVABEX.MVCS.View
 
             // Same filter as for the club. Only the response for the requested club fills the view
             // and makes it visible.
-            if (aggregate == null || (string) View.ViewParams[ClubIdViewParam] != aggregate.ClubId)
+            if (aggregate == null || RequestedClubId() != aggregate.ClubId)
                 return;
 
             TeamAggregateResponseSignal.RemoveListener(OnTeamAggregateReceived);
