@@ -23,10 +23,11 @@ namespace ELVABEX.MVCS.View
         public SettingsView View { get; set; }
 
         /// <summary>
-        /// The filter the user last submitted. It is kept until a save fails and wins over the
-        /// server setting when the view is shown again.
+        /// The filter the user last submitted. When a save fails it goes back to the last saved
+        /// filter, and it wins over the server setting when the view is shown again.
         /// </summary>
         private PushNotificationFilterVo _lastFilterVo;
+        private PushNotificationFilterVo _savedFilterVo;
         private AccountSettingPushNotificationEntity _settingPushNotification;
 
         public override void OnRegister()
@@ -92,14 +93,18 @@ namespace ELVABEX.MVCS.View
             {
                 // Init makes the saved values the new baseline, which disables the save button
                 // again.
+                _savedFilterVo = _lastFilterVo;
                 View.Init(_lastFilterVo.RegisterForChallenge, _lastFilterVo.RegisterForClub, _lastFilterVo.RegisterForLiveticker, _lastFilterVo.RegisterForMatchSchedule, _lastFilterVo.RegisterForPlayer);
             }
             else
             {
-                // On failure the view goes back to the server values and the local edit is
+                // On failure the view goes back to the last saved values and the local edit is
                 // dropped.
-                _lastFilterVo = null;
-                View.Init(_settingPushNotification.FilterGroupChallenge, _settingPushNotification.FilterGroupClub, _settingPushNotification.FilterGroupMatchEvent, _settingPushNotification.FilterGroupMatchSchedule, _settingPushNotification.FilterGroupPlayer);
+                _lastFilterVo = _savedFilterVo;
+                if (_lastFilterVo != null)
+                    View.Init(_lastFilterVo.RegisterForChallenge, _lastFilterVo.RegisterForClub, _lastFilterVo.RegisterForLiveticker, _lastFilterVo.RegisterForMatchSchedule, _lastFilterVo.RegisterForPlayer);
+                else
+                    View.Init(_settingPushNotification.FilterGroupChallenge, _settingPushNotification.FilterGroupClub, _settingPushNotification.FilterGroupMatchEvent, _settingPushNotification.FilterGroupMatchSchedule, _settingPushNotification.FilterGroupPlayer);
             }
         }
     }
