@@ -71,6 +71,11 @@ namespace ELVABEX.MVCS.View.Shop
         public void SetData(List<BoosterpackOfferEntity> boosterOffers)
         {
             _boosterOffers = boosterOffers;
+            if (boosterOffers.Count == 0)
+            {
+                _currentIndex = -1;
+                return;
+            }
             ShowPackAtIndex(0, false);
         }
 

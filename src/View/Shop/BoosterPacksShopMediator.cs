@@ -76,6 +76,11 @@ namespace ELVABEX.MVCS.View.Shop
       private void OnOfferSelected(BoosterpackOfferEntity offer)
       {
          _selectedOffer = offer;
+         if (offer == null)
+         {
+            View.ShowPrice("-", false);
+            return;
+         }
          // Buying a promoted offer also needs time left; an expired offer shows its price with the
          // button disabled.
          if (offer.AdditionalAmount > 0)

@@ -190,6 +190,10 @@ namespace ELVABEX.MVCS.View.Shop {
                     _stackSelectionButtons[i].RectTransform.SetParent(null, false);
                 }
             }
+            if (offersForRarity.Count == 0) {
+                OnOfferSelect.Dispatch(null);
+                return;
+            }
             // When the new rarity has fewer sizes than the current selection, it clamps to the
             // last one; the invoked toggle callback then shows the pack, so this path returns
             // early.
