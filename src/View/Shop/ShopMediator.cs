@@ -272,7 +272,7 @@ namespace ELVABEX.MVCS.View.Shop
 
         private void OnBuyTriggered()
         {
-            if (View.ItemsSlideShow.SelectedIndex == -1)
+            if (View.ItemsSlideShow.SelectedIndex == -1 || View.ItemsSlideShow.SelectedIndex >= _shopOffers.Count)
             {
                 return;
             }
