@@ -39,6 +39,8 @@ namespace ELVABEX.MVCS.View.Shop
 
         private Entity _dataOffer;
 
+        private DateTime _userOfferSetTime;
+
         [SerializeField]
         private Image _imgOffer;
 
@@ -130,6 +132,7 @@ namespace ELVABEX.MVCS.View.Shop
 
             // Zero or negative remaining time hides the countdown panel instead of starting a
             // timer.
+            _userOfferSetTime = Time.GetTime(false);
             int remainingTime = Convert.ToInt32(userOffer.RemainingTime);
             if (remainingTime > 0)
             {
@@ -310,7 +313,7 @@ namespace ELVABEX.MVCS.View.Shop
                 if (_dataOffer is UserOfferEntity)
                 {
                     var userOffer = (UserOfferEntity)_dataOffer;
-                    int remainingTime = Convert.ToInt32(userOffer.RemainingTime);
+                    int remainingTime = Convert.ToInt32(userOffer.RemainingTime) - (int)Time.GetTime(false).Subtract(_userOfferSetTime).TotalSeconds;
                     if (remainingTime > 0)
                     {
                         _pnlRemainingTime.alpha = 1;
