@@ -85,6 +85,7 @@ namespace ELVABEX.MVCS.View.Shop
         private void OnOffersReceived(System.Collections.Generic.List<UpgradeOfferEntity> upgradeOffers)
         {
             ResponseSignal.RemoveListener(OnOffersReceived);
+            _selectedOffer = null;
             View.SetOffers(upgradeOffers);
         }
 
