@@ -519,7 +519,8 @@ namespace ELVABEX.MVCS.View
             _txtYourBid.enabled = true;
             if (_confirmButton.isActiveAndEnabled)
                 ResetConfirmButton();
-            UpdateButtonsState();
+            if (_player != null)
+                UpdateButtonsState();
             ShowMainButtons();
             SetInfoElementsMode();
         }
