@@ -126,6 +126,7 @@ namespace ELVABEX.MVCS.View {
             }
 
             if (_playerCards == null) {
+                if (aggregate.NumPlayers == 0) return;
                 _playerCards = new PlayerCard[aggregate.NumPlayers];
                 createPlayerCards = true;
             }
