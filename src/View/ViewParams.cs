@@ -53,10 +53,10 @@ namespace ELVABEX.MVCS.View {
         /// <param name="obj"></param>
         /// <returns></returns>
         public override bool Equals(object obj) {
-            // Compares only the entries of this instance against the other. Extra keys in the
-            // other still count as equal, so a.Equals(b) may differ from b.Equals(a).
+            // Compares the entries of this instance against the other; both must hold the same
+            // number of entries, so extra keys in the other make them unequal.
             var other = obj as ViewParams;
-            if (other == null) {
+            if (other == null || other.Count != _params.Count) {
                 return false;
             }
             foreach (var param in _params) {
@@ -72,14 +72,13 @@ namespace ELVABEX.MVCS.View {
         /// </summary>
         /// <returns></returns>
         public override int GetHashCode() {
-            // Combines key and value hashes in enumeration order, so it depends on the
-            // dictionary's internal ordering, not only on its contents.
+            // Sums the per-entry hashes, so it depends only on the contents, not on the
+            // dictionary's internal ordering.
             var hash = 19;
             foreach (var keyValue in _params) {
 
                 // SafeGetHashCode returns 0 for null values, so null entries are allowed here.
-                hash = hash*5 + ObjectUtils.SafeGetHashCode(keyValue.Key);
-                hash = hash*5 + ObjectUtils.SafeGetHashCode(keyValue.Value);
+                hash += ObjectUtils.SafeGetHashCode(keyValue.Key)*5 + ObjectUtils.SafeGetHashCode(keyValue.Value);
             }
             return hash;
         }
