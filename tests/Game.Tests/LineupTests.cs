@@ -16,6 +16,7 @@ namespace Game.Tests
         private const string Detail = "/GameBootstrap/MainScreen/PlayerDetailView";
         private const string Lineup = "/GameBootstrap/MainScreen/LineupView";
         private const string Change = "/GameBootstrap/MainScreen/LineupChangeView";
+        private const string Matches = "/GameBootstrap/MainScreen/MatchesView/_scrollRectMatchItems/m_Content/MatchViewRowItem(Clone)";
 
         [Fact]
         public void TrainingPositionChangeIsSavedAndShowsTheMalus()
@@ -158,19 +159,94 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void MenuLineupAfterAnotherMatchsLineupShowsTheNextMatchWithItsOwnFormation()
+        {
+            // A 4-5-1 lineup is saved for the later match against Union Ostheim.
+            using (var game = GameSession.AtHome(d => {
+                var saved = (ASObject) GameData.Clone(d.Find("formation_base", 2005));
+                saved["formation_base_id"] = 2007;
+                saved["match_id"] = 1005;
+                saved["formation_type_id"] = 3;
+                d.Rows("formation_base").Add(saved);
+                d.Find("match", 1005)["formation_base_id1"] = 2007;
+            })) {
+                game.OpenMenuEntry("_btnMatches");
+                Assert.True(game.WaitForText(Matches + "4/_txtOpponent: Union Ostheim"), game.Show());
+                game.Do("click " + Matches + "4");
+                Assert.True(game.WaitFor("LineupView"), game.Show());
+                game.Sees(Lineup + "/_txtFormationLabel: 4-5-1");
+                game.OpenMenuEntry("_btnHome");
+                Assert.True(game.WaitFor("HomeView"), game.Show());
+
+                OpenLineup(game);
+                game.Sees(Lineup + "/_matchUpcomingSlide/_txtClub1: SV Nordhafen");
+                game.Sees(Lineup + "/_txtFormationLabel: 4-4-2");
+            }
+        }
+
+        [Fact]
+        public void LineupOfAClubWithASeventhPresetDoesNotHangOnLoading()
+        {
+            using (var game = GameSession.AtHome(d => {
+                var seventh = (ASObject) GameData.Clone(d.Find("formation_preset", 5));
+                seventh["formation_preset_id"] = 7;
+                seventh["slot"] = 7;
+                d.Rows("formation_preset").Add(seventh);
+            })) {
+                game.OpenMenuEntry("_btnLineup");
+                Assert.True(game.WaitFor("LineupView"), game.Show());
+                Assert.True(game.StepUntil(() => game.Called("getElements \"formation_preset\"")), game.Show());
+                Assert.True(game.StepUntil(() => !game.Shows("LoadingOverlay")), game.Show());
+                Assert.DoesNotContain("IndexOutOfRange", game.Show());
+            }
+        }
+
+        [Fact]
+        public void FelixLangCanBePutOnTheBenchAfterASaleShortenedTheSquad()
+        {
+            using (var game = GameSession.AtHome()) {
+                // The bench striker's picker opens on Tim Busch, its last card; back to the lineup.
+                OpenPicker(game, "/_lineupBench/_benchStriker");
+                Assert.Contains("PlayerSelectionView/_txtName: 18 Tim Busch", game.Show());
+                game.Do("key Escape");
+                Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+                game.Do("key Escape");
+                Assert.True(game.StepUntil(() => !game.Shows("LineupChangeView")), game.Show());
+                // Leon Wolf is sold: the picker has one card less.
+                game.OpenMenuEntry("_btnHome");
+                Assert.True(game.WaitFor("HomeView"), game.Show());
+                OpenPlayer(game, 2, "Leon Wolf");
+                game.Do("click " + Detail + "/_pnlTransferSheet/_btnOk");
+                game.Do("click " + Detail + "/_pnlTransferSheet/_confirmButton/_btnYes");
+                Assert.True(game.StepUntil(() => GameData.Num(Row(game, "player", 102)["club_id"]) == 0), game.Show());
+                game.Do("key Escape");
+                Assert.True(game.WaitFor("HomeView"), game.Show());
+
+                PutFelixLangOn(game, "/_lineupBench/_benchStriker");
+                Assert.Contains(Change + "/_lineupBench/_jerseyStriker/_txtNumber: 8", game.Show());
+            }
+        }
+
         /// <summary>From the lineup's change view: the slot, then Felix Lang (#8) in the player selection.</summary>
         private static void PutFelixLangOn(GameSession game, string slot)
+        {
+            OpenPicker(game, slot);
+            string card = game.TextPath("/GameBootstrap/MainScreen/PlayerSelectionView/_scrollRectPlayerCards/m_Content", "Felix Lang");
+            Assert.True(card != null, game.Show());
+            game.Do("click " + card.Substring(0, card.LastIndexOf('/')) + "/_btnCard");
+            game.Do("click /GameBootstrap/MainScreen/PlayerSelectionView/_btnChoose");
+            Assert.True(game.WaitFor("LineupChangeView"), game.Show());
+        }
+
+        /// <summary>The lineup's change view, then the player selection of that slot.</summary>
+        private static void OpenPicker(GameSession game, string slot)
         {
             OpenLineup(game);
             game.Do("click " + Lineup + "/_btnChange");
             Assert.True(game.WaitFor("LineupChangeView"), game.Show());
             game.Do("click " + Change + slot);
             Assert.True(game.WaitFor("PlayerSelectionView"), game.Show());
-            string card = game.TextPath("/GameBootstrap/MainScreen/PlayerSelectionView/_scrollRectPlayerCards/m_Content", "Felix Lang");
-            Assert.True(card != null, game.Show());
-            game.Do("click " + card.Substring(0, card.LastIndexOf('/')) + "/_btnCard");
-            game.Do("click /GameBootstrap/MainScreen/PlayerSelectionView/_btnChoose");
-            Assert.True(game.WaitFor("LineupChangeView"), game.Show());
         }
 
         /// <summary>The player the server holds in that slot of match 1004's lineup.</summary>
