@@ -1,3 +1,4 @@
+using FluorineFx;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -85,8 +86,10 @@ namespace Game.Tests
         [Fact]
         public void TappingAPlayedMatchOpensItsReportWithKeyEventsAndStatistics()
         {
-            using (var game = new GameSession()) {
-                game.LogInToHome();
+            // Peters is sent off late in the match.
+            using (var game = GameSession.AtHome(data => data.Rows("keyevent").Add(new ASObject {
+                { "keyevent_id", 5 }, { "match_id", 1001 }, { "event_type", "red_card" }, { "player_id", 115 },
+                { "player_name", "Moritz Peters" }, { "playtime", 85 }, { "side", 1 } }))) {
                 game.OpenMenuEntry("_btnMatches");
                 Assert.True(game.WaitForText(MatchRow + "0/_txtGoals: 2:1"), game.Show());
                 game.Do("click " + MatchRow + "0");
@@ -96,6 +99,10 @@ namespace Game.Tests
                 Assert.Contains("_txtActorAway: Jan Wolf", shown);
                 Assert.Contains("_txtActorAway: Luis Busch", shown);
                 Assert.Contains("/_matchReportStatsSheet/_txtShotsHome: 11", shown);
+                // The home lineup as it ended: the sent-off Peters (position 11) is off the pitch.
+                Assert.Contains("/_formationHomeSheet/_txtLineup: Formation: 4-4-2", shown);
+                Assert.Contains("/_formationHomeSheet/_playingFieldWidget/_positionOverlays/Pos10/Jersey/_txtNumber", shown);
+                Assert.DoesNotContain("/_formationHomeSheet/_playingFieldWidget/_positionOverlays/Pos11/Jersey/_txtNumber", shown);
                 // Played two weeks ago: older than the liveticker lifetime, so no replay.
                 Assert.DoesNotContain("/MatchReportView/_btnLiveticker", shown);
                 Assert.True(game.Called("getData \"matchReport\" {matchId:1001}"));
@@ -105,11 +112,11 @@ namespace Game.Tests
         [Fact]
         public void ARecentReportOffersTheLivetickerReplay()
         {
-            using (var game = new GameSession()) {
-                lock (game.Server.Sync) {
-                    game.Server.Data.Find("match", 1002)["gmt_time"] = GameServer.GameData.NowStamp() - 3600;
-                }
-                game.LogInToHome();
+            // The replay's events start without the arena info before kick-off.
+            using (var game = GameSession.AtHome(data => {
+                data.Find("match", 1002)["gmt_time"] = GameServer.GameData.NowStamp() - 3600;
+                data.Rows("matchevent").RemoveAll(e => (int)e["matchevent_id"] == 16);
+            })) {
                 game.OpenMenuEntry("_btnMatches");
                 Assert.True(game.WaitForText(MatchRow + "1/_txtGoals: 1:1"), game.Show());
                 game.Do("click " + MatchRow + "1");
@@ -117,6 +124,7 @@ namespace Game.Tests
                 game.Do("click /GameBootstrap/MainScreen/MatchReportView/_btnLiveticker");
                 Assert.True(game.WaitFor("LivetickerView"), game.Show());
                 Assert.True(game.WaitForText(Ticker + "/_scoreBoard/_txtGoalsHome: 1"), game.Show());
+                Assert.True(game.WaitForText("_txtMessage: Final whistle: 1:1."), game.Show());
             }
         }
 
