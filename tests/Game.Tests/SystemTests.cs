@@ -27,17 +27,52 @@ namespace Game.Tests
         [Fact]
         public void CheckingAnEventMarksItViewedAndTheBadgeDrops()
         {
-            using (var game = GameSession.AtHome()) {
+            using (var game = GameSession.AtHome(d => d.Find("club_user_event", 1)["text"] =
+                       "<link Object{\"club_id\":11}>SV Nordhafen</link> meets <link Object{\"club_id\":10}>FC Manager</link> today.")) {
                 game.Sees(Badge + "5");
                 game.Do("click /GameBootstrap/MainHud/_btnEvents");
                 Assert.True(game.WaitFor("GameEventNotificationsView"), game.Show());
                 game.Sees("_txtTitle: Welcome");
+                game.Sees("_txtSimpleText: SV Nordhafen meets FC Manager today.");
                 game.Do("click " + Events + "/_queueButtons0/_btnChecked");
                 Assert.True(game.StepUntil(() => game.Show().Contains(Badge + "4")), game.Show());
                 game.Sees("_txtTitle: Match day");
                 lock (game.Server.Sync) {
                     Assert.DoesNotContain(game.Server.Data.Rows("club_user_event"), e => (int)e["club_user_event_id"] == 1);
                 }
+            }
+        }
+
+        [Fact]
+        public void DenyingAChallengeAfterEarlierEventsWentAwayShowsTheNextEvent()
+        {
+            using (var game = GameSession.AtHome()) {
+                game.Do("click /GameBootstrap/MainHud/_btnEvents");
+                Assert.True(game.WaitFor("GameEventNotificationsView"), game.Show());
+                game.Do("click " + Events + "/_queueButtons3");
+                game.Sees("_txtTitle: 1on1 challenge");
+                // Meanwhile the first two events went away on the server.
+                lock (game.Server.Sync) {
+                    game.Server.Data.Rows("club_user_event").RemoveAll(e => (int)e["club_user_event_id"] <= 2);
+                }
+                game.Do("click " + Events + "/_userEventWidget/_scrollRect/m_Content/UserEventOneOnOneChallenged(Clone)/_btnDeny");
+                Assert.True(game.StepUntil(() => game.Shows("UserEventMatchResult")), game.Show());
+                game.Wait(1f);
+                Assert.DoesNotContain("Exception", game.Show());
+            }
+        }
+
+        [Fact]
+        public void DismissingTheLastOfferAndLeavingReportsItViewedOnce()
+        {
+            using (var game = GameSession.AtHome(d => d.Rows("club_user_event").RemoveAll(e => (int)e["club_user_event_id"] != 6))) {
+                game.Do("click /GameBootstrap/MainHud/_btnEvents");
+                Assert.True(game.WaitFor("GameEventNotificationsView"), game.Show());
+                game.Do("click " + Events + "/_queueButtons0/_btnChecked");
+                Assert.True(game.StepUntil(() => game.Called("processData \"userEvents\" \"viewed\"")), game.Show());
+                game.Do("click /GameBootstrap/MainHud/_btnMain");
+                game.Wait(3f);
+                Assert.Equal(1, game.Calls("processData \"userEvents\" \"viewed\""));
             }
         }
 
@@ -100,6 +135,17 @@ namespace Game.Tests
                 }
                 game.Sees(view + "/_tglPushClub: off");
                 game.Sees(view + "/_btnSave (disabled)");
+
+                // A save the server refuses brings back the last saved values, not those first loaded.
+                lock (game.Server.Sync) {
+                    game.Server.Data.Rows("account_setting_pushnotification")[0]["account_setting_pushnotification_id"] = 999;
+                }
+                game.Do("click " + view + "/_tglPushChallenge");
+                game.Do("click " + view + "/_btnSave");
+                Assert.True(game.StepUntil(() => game.Calls("setElement \"account_setting_pushnotification\"") == 2), game.Show());
+                game.Wait(1f);
+                game.Sees(view + "/_tglPushClub: off");
+                game.Sees(view + "/_tglPushChallenge: on");
             }
         }
 
