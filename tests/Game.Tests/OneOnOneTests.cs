@@ -55,14 +55,7 @@ namespace Game.Tests
         {
             using (var game = new GameSession()) {
                 Open(game);
-                game.Do("click " + View + "/_btnChooseMatchSingle");
-                game.Do("click " + View + "/_btnSingleMatchInfoNext");
-                game.Do("click " + View + "/_btnMatchmakingDirect");
-                Assert.True(game.StepUntil(() => game.Show().Contains("_txtClubname: SV Nordhafen")), game.Show());
-                string row = game.Show().Split('\n').First(l => l.Contains("view OneOnOneSearchItem")).Split(' ').Last();
-                game.Do("click " + row);
-                Assert.True(game.StepUntil(() => game.Called("getElement \"v_united1on1\" 11")), game.Show());
-                game.Wait(0.5f);
+                ChooseTheBuddy(game);
                 game.Do("click " + View + "/_optionsDirect/_btnDirectStartMatchTickets");
                 Assert.True(game.StepUntil(() => United(game, "running_united_1on1") != null), string.Join("\n", game.Server.CallLog));
                 ASObject running = United(game, "running_united_1on1");
@@ -74,6 +67,39 @@ namespace Game.Tests
                 game.Do("click " + View + "/_matchContainer/_btnWithdraw");
                 Assert.True(game.PlayUntil(() => United(game, "running_united_1on1") == null), string.Join("\n", game.Server.CallLog));
                 Assert.Equal(10, game.Server.Data.Resources["matchpoints"]);
+            }
+        }
+
+        /// <summary>From the 1on1 screen: a single match against a buddy, SV Nordhafen's row tapped until its options show; returns the row.</summary>
+        private static string ChooseTheBuddy(GameSession game)
+        {
+            game.Do("click " + View + "/_btnChooseMatchSingle");
+            game.Do("click " + View + "/_btnSingleMatchInfoNext");
+            game.Do("click " + View + "/_btnMatchmakingDirect");
+            Assert.True(game.StepUntil(() => game.Show().Contains("_txtClubname: SV Nordhafen")), game.Show());
+            string row = game.Show().Split('\n').First(l => l.Contains("view OneOnOneSearchItem")).Split(' ').Last();
+            game.Do("click " + row);
+            Assert.True(game.StepUntil(() => game.Called("getElement \"v_united1on1\" 11")), game.Show());
+            game.Wait(0.5f);
+            return row;
+        }
+
+        [Fact]
+        public void PrepayStaysInTheStarPriceWhenTheBuddyIsChosenAgain()
+        {
+            using (var game = new GameSession()) {
+                game.Server.Data.Stars = 150;
+                Open(game);
+                string row = ChooseTheBuddy(game);
+                game.Do("click " + View + "/_optionsDirect/_tglPrePay");
+                game.Sees("_optionsDirect/_txtNumberStars: 200");
+
+                // Back to the list and the same buddy again: the prepay is still on, and so in the price.
+                game.Do("click " + View + "/_btnDirectOptionsBack");
+                game.Do("click " + row);
+                game.Wait(0.5f);
+                Assert.Contains("_optionsDirect/_txtNumberStars: 200", game.Show());
+                Assert.Contains("_optionsDirect/_btnDirectStartMatchStars (disabled)", game.Show());
             }
         }
 

@@ -204,6 +204,18 @@ namespace Game.Tests
                 game.Sees(Hud + "/_txtBubbleStars: 420");
                 Settled(game);
 
+                // The offers came anew and nothing is selected: the next tick's resources (a resume
+                // ticks at once) leave Buy disabled, and a tap books nothing twice.
+                int ticks = game.Calls("processData \"tick\"");
+                game.Do("pause on");
+                game.Do("pause off");
+                Assert.True(game.StepUntil(() => game.Calls("processData \"tick\"") > ticks, 20f), game.Show());
+                Settled(game);
+                game.Sees("UpgradesShopView/_btnBuy (disabled)");
+                game.Do("click /GameBootstrap/MainScreen/UpgradesShopView/_btnBuy");
+                Settled(game);
+                Assert.Equal(1, game.Calls("setElement \"club_building_upgrades\" 0 \"buy\""));
+
                 // The training camp, active for 5 more days: extended by its year (365).
                 game.Do("click " + list + "/_prefabPremiumSlide(Clone)#1");
                 game.Sees("UpgradesShopView/_priceLabel/_txtCurrentPrice: 100");
