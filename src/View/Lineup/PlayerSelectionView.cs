@@ -386,20 +386,20 @@ namespace ELVABEX.MVCS.View.Lineup
             var width = _playerCards[0].RectTransform.rect.width;
 
             var xPos = content.anchoredPosition.x;
-            var test = -xPos / (width + GapX);
-            var test2 = (int) Mathf.Floor(test);
-            var test3 = (test < test2 + 0.5f) ? test2 + 1 : test2 + 2;
-            if (!MathUtils.IsBetween(test3, 1, _playerCards.Count))
+            var slotPosition = -xPos / (width + GapX);
+            var wholeSlots = (int) Mathf.Floor(slotPosition);
+            var cardNumber = (slotPosition < wholeSlots + 0.5f) ? wholeSlots + 1 : wholeSlots + 2;
+            if (!MathUtils.IsBetween(cardNumber, 1, _playerCards.Count))
             {
                 return;
             }
 
-            if ((int) test3 - 1 != _currentIndex)
+            if (cardNumber - 1 != _currentIndex)
             {
                 _playerCards[_currentIndex].SetOutline(false);
-                _playerCards[(int) test3 - 1].SetOutline(true);
+                _playerCards[cardNumber - 1].SetOutline(true);
 
-                _currentIndex = (int) test3 - 1;
+                _currentIndex = cardNumber - 1;
             }
 
             // If the player was scrolled
@@ -418,7 +418,7 @@ namespace ELVABEX.MVCS.View.Lineup
 
             // Movement is stopped before the tween, so inertia does not fight the snap animation.
             _scrollRectPlayerCards.StopMovement();
-            SelectPlayer(_playerCards[(int) test3 - 1].Player, true);
+            SelectPlayer(_playerCards[cardNumber - 1].Player, true);
         }
 
         private void OnPlayerChosen()
