@@ -23,11 +23,11 @@ namespace ELVABEX.MVCS.View
             public string Prop;
             public Type Type;
 
-            public StructSort(string p1, Type p2, bool p3)
+            public StructSort(string prop, Type type, bool descending)
             {
-                Prop = p1;
-                Type = p2;
-                Descending = p3;
+                Prop = prop;
+                Type = type;
+                Descending = descending;
             }
         }
 
