@@ -347,11 +347,11 @@ namespace ELVABEX.MVCS.Service
 		private string SetClientHeader() {
 			string deviceType = "android_phone";
 
-			var flhobj = new ASObject();
-			flhobj.Add("device", deviceType);
-			flhobj.Add("clientVersion", GameConfig.ClientVersion);
+			var clientHeader = new ASObject();
+			clientHeader.Add("device", deviceType);
+			clientHeader.Add("clientVersion", GameConfig.ClientVersion);
 
-			_conn.AddHeader("pellanix", false, flhobj);
+			_conn.AddHeader("pellanix", false, clientHeader);
 
 			return deviceType;
 		}
