@@ -244,17 +244,17 @@ namespace ELVABEX.MVCS.View
                 // The same request object is reused and overwritten by each SetDataCancel before
                 // dispatch, so every queue or match the club is in gets its own cancel request.
                 // Ids of 0 or below mean "not entered".
-                var withdrawDickedByLimit = false;
+                var inviteCancel = false;
 
                 var matchMakingRequestVo = new OneOnOneMatchmakingRequestVO(clubEntity.Id, "cancel");
 
                 if (_oneOnOne.UnitedOneOnOneMatchmakingId > 0) {
-                    matchMakingRequestVo.SetDataCancel(_oneOnOne.UnitedOneOnOneMatchmakingId, withdrawDickedByLimit);
+                    matchMakingRequestVo.SetDataCancel(_oneOnOne.UnitedOneOnOneMatchmakingId, inviteCancel);
                     MatchmakingSignal.Dispatch(matchMakingRequestVo);
                 }
 
                 if (_oneOnOne.UnitedOneOnOneMatchmakingCupId > 0) {
-                    matchMakingRequestVo.SetDataCancel(_oneOnOne.UnitedOneOnOneMatchmakingCupId, withdrawDickedByLimit);
+                    matchMakingRequestVo.SetDataCancel(_oneOnOne.UnitedOneOnOneMatchmakingCupId, inviteCancel);
                     MatchmakingSignal.Dispatch(matchMakingRequestVo);
                 }
 
