@@ -42,8 +42,8 @@ namespace ELVABEX.MVCS.View
 
 		private void OnRoleDropped(PointerEventData eventData)		
 		{
-			LineupRoleDragHandler po		= eventData.pointerDrag.GetComponent<LineupRoleDragHandler>();
-			if (po != null)
+			LineupRoleDragHandler roleDragHandler		= eventData.pointerDrag.GetComponent<LineupRoleDragHandler>();
+			if (roleDragHandler != null)
 			{
 				// Roles belong only to pitch positions, never to bench slots.
 				if (_dropArea == DropArea.Bench) 
@@ -58,16 +58,16 @@ namespace ELVABEX.MVCS.View
 				{
 					// Locking the dragged role stops it being dragged again until it is
 					// re-enabled.
-					po.DroppedOnEventHandler ();
+					roleDragHandler.DroppedOnEventHandler ();
 
-					OnRoleDroppedOnPosition.Dispatch (po.GetRole(), gameObject);
+					OnRoleDroppedOnPosition.Dispatch (roleDragHandler.GetRole(), gameObject);
 				}
 			}
 		}
 		private void OnJerseyDropped(PointerEventData eventData)		
 		{
-			LineupJerseyDragHandler po		= eventData.pointerDrag.GetComponent<LineupJerseyDragHandler>();
-			if (po != null)
+			LineupJerseyDragHandler jerseyDragHandler		= eventData.pointerDrag.GetComponent<LineupJerseyDragHandler>();
+			if (jerseyDragHandler != null)
 			{
 				IPlayerCardEntity pcEa = null;
 				bool hCaptain = false;
@@ -78,9 +78,9 @@ namespace ELVABEX.MVCS.View
 
 				// The dragged object's own jersey is the player being moved; when empty, nothing
 				// is dispatched.
-				PlayerJersey pJrs	= eventData.pointerDrag.GetComponent<PlayerJersey> ();
-				if (pJrs != null) {
-					pcEaOld = pJrs.GetPlayer ();
+				PlayerJersey draggedJersey	= eventData.pointerDrag.GetComponent<PlayerJersey> ();
+				if (draggedJersey != null) {
+					pcEaOld = draggedJersey.GetPlayer ();
 				}
 					
 				PlayerJersey playerJersey	= GetComponentInChildren<PlayerJersey> ();
@@ -109,35 +109,35 @@ namespace ELVABEX.MVCS.View
 
 					// set drag return object for new empty player
 					if (pcEa != null) {
-						RectTransform retObj	= po.GetReturnObject ();
-						LineupJerseyDropHandler retObjLineupP0 = retObj.gameObject.GetComponent<LineupJerseyDropHandler> ();
-						if (retObjLineupP0 != null) 
+						RectTransform retObj	= jerseyDragHandler.GetReturnObject ();
+						LineupJerseyDropHandler returnDropHandler = retObj.gameObject.GetComponent<LineupJerseyDropHandler> ();
+						if (returnDropHandler != null) 
 						{
 							// dropping card on bench
-							if (retObjLineupP0.GetDropArea == DropArea.Bench) 
+							if (returnDropHandler.GetDropArea == DropArea.Bench) 
 							{	
-								retObjLineupP0.DispatchDraggedOnBench (retObjLineupP0.gameObject, pcEa);
+								returnDropHandler.DispatchDraggedOnBench (returnDropHandler.gameObject, pcEa);
 							}
 							// dropping card on playfield
-							if (retObjLineupP0.GetDropArea == DropArea.Playfield) 
+							if (returnDropHandler.GetDropArea == DropArea.Playfield) 
 							{	
-								retObjLineupP0.DispatchDraggedOnPlayfield (retObjLineupP0.gameObject, pcEa);
+								returnDropHandler.DispatchDraggedOnPlayfield (returnDropHandler.gameObject, pcEa);
 								// restore roles
 								if (hCaptain == true)
 								{
-									OnRoleDroppedOnPosition.Dispatch (FormationEntity.SpecialRoles.Captain, retObjLineupP0.gameObject);
+									OnRoleDroppedOnPosition.Dispatch (FormationEntity.SpecialRoles.Captain, returnDropHandler.gameObject);
 								}
 								if (hFreekick == true)
 								{
-									OnRoleDroppedOnPosition.Dispatch (FormationEntity.SpecialRoles.Freekick, retObjLineupP0.gameObject);
+									OnRoleDroppedOnPosition.Dispatch (FormationEntity.SpecialRoles.Freekick, returnDropHandler.gameObject);
 								}
 								if (hCorner == true)
 								{
-									OnRoleDroppedOnPosition.Dispatch (FormationEntity.SpecialRoles.Corner, retObjLineupP0.gameObject);
+									OnRoleDroppedOnPosition.Dispatch (FormationEntity.SpecialRoles.Corner, returnDropHandler.gameObject);
 								}
 								if (hPenalty == true)
 								{
-									OnRoleDroppedOnPosition.Dispatch (FormationEntity.SpecialRoles.Penalty, retObjLineupP0.gameObject);
+									OnRoleDroppedOnPosition.Dispatch (FormationEntity.SpecialRoles.Penalty, returnDropHandler.gameObject);
 								}
 							}
 						}
@@ -183,13 +183,13 @@ namespace ELVABEX.MVCS.View
 		protected override bool IsResizeable(PointerEventData eventData)
 		{
 			bool bRes = false;
-			LineupJerseyDragHandler po	= eventData.pointerDrag.GetComponent<LineupJerseyDragHandler>();
-			if (po != null)
+			LineupJerseyDragHandler jerseyDragHandler	= eventData.pointerDrag.GetComponent<LineupJerseyDragHandler>();
+			if (jerseyDragHandler != null)
 			{
 				return true;
 			}
-			LineupRoleDragHandler lrdh	= eventData.pointerDrag.GetComponent<LineupRoleDragHandler>();
-			if (lrdh != null)
+			LineupRoleDragHandler roleDragHandler	= eventData.pointerDrag.GetComponent<LineupRoleDragHandler>();
+			if (roleDragHandler != null)
 			{
 				if (_dropArea == DropArea.Bench) 
 				{
