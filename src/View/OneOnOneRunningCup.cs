@@ -149,10 +149,10 @@ namespace ELVABEX.MVCS.View
 		                GameObject playedCupMatch = ViewController.AddToContext(_playedCupMatch);
 		                newMarker.name += i;
                         _markers[i] = newMarker;
-                        OneOnOneCupPastMatch oppc = playedCupMatch.GetComponent<OneOnOneCupPastMatch>();
-		                oppc.SetData(oneOnOneEntity, i);
+                        OneOnOneCupPastMatch pastMatch = playedCupMatch.GetComponent<OneOnOneCupPastMatch>();
+		                pastMatch.SetData(oneOnOneEntity, i);
 		                _slideShowRunningCup.AddSlide((RectTransform) playedCupMatch.transform, true);
-                        oppc.OnButtonClicked.AddListener(OnButtonClicked);
+                        pastMatch.OnButtonClicked.AddListener(OnButtonClicked);
 		                _matchSlides[i] = playedCupMatch;
                     }
 		            //Nächstes Spiel
