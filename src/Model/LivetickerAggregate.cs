@@ -97,9 +97,9 @@ namespace ELVABEX.MVCS.Model {
             // fetched one.
             if (includePrefetched) {
                 //first, check prefetched events:
-                foreach (var pme in PrefetchedEvents.Values) {
-					if (pme.Event.EventType == type){
-                        return pme.Event;
+                foreach (var prefetchedEvent in PrefetchedEvents.Values) {
+					if (prefetchedEvent.Event.EventType == type){
+                        return prefetchedEvent.Event;
                     }
                 }
             }
