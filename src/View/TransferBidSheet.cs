@@ -317,8 +317,8 @@ namespace ELVABEX.MVCS.View
                 // Each bid entry needs "bid" boxed as an int and a "clubname" key. Otherwise the
                 // cast or the lookup throws.
                 string value = Conversion.SelectedCurrencySymbol + " " + Conversion.NumToString((int)dic["bid"], 0);
-                var dil = new DoubleListVo(dic["clubname"].ToString(), value);
-                doubles.Add(dil);
+                var bidItem = new DoubleListVo(dic["clubname"].ToString(), value);
+                doubles.Add(bidItem);
             }
             _dropList.SelectColor = ViewGlobals.ColorWhite;
             _dropList.Items = doubles;
