@@ -186,8 +186,8 @@ namespace ELVABEX.MVCS.View.Shop
                     {
                         // Index 0 is the centre pack and drawn largest (1.2), the two neighbours
                         // at 1.0, the rest at 0.8; a single pack is drawn at 1.7 instead.
-                        float bpsf = (i == 0 ? BoosterPackFullScaleFactor : (i < 3 ? BoosterPackMidScaleFactor : BoosterPackSmallScaleFactor));
-                        bp.RectTransform.localScale = new Vector3(bpsf, bpsf);
+                        float packScale = (i == 0 ? BoosterPackFullScaleFactor : (i < 3 ? BoosterPackMidScaleFactor : BoosterPackSmallScaleFactor));
+                        bp.RectTransform.localScale = new Vector3(packScale, packScale);
                     }
                     else
                     {
