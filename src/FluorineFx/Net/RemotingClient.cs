@@ -111,7 +111,7 @@ namespace FluorineFx.Net
 
 		private void OnRemoteResponse(HTTPRequest request, HTTPResponse response)
 		{
-			if(response != null && response.StatusCode == 200)
+			if(response != null && response.StatusCode == HttpResponse.HttpOk)
 			{
 				Dictionary<string, object> results = new Dictionary<string, object>();
 				try
@@ -163,7 +163,7 @@ namespace FluorineFx.Net
 			{
 				// Status 430 or 405 counts as maintenance. Only the first registered callback is
 				// told; then all callbacks fail as usual.
-				if (response != null && (response.StatusCode == 430 || response.StatusCode == 405) )
+				if (response != null && (response.StatusCode == HttpResponse.HttpPellanixMaintenance || response.StatusCode == HttpResponse.HttpMethodNotAllowed) )
 				{
 					if (_registeredCallbacks.Any())
 						_registeredCallbacks.First().Value.TriggerMaintenance();
@@ -207,14 +207,14 @@ namespace FluorineFx.Net
 			});
 
 			// A 430 reply raises no net status. Every other failure does, including 405.
-			if (request.Response == null || request.Response.StatusCode != 430)
+			if (request.Response == null || request.Response.StatusCode != HttpResponse.HttpPellanixMaintenance)
 				_netConnection.RaiseNetStatus(info);
 
 			// Every pending callback receives the failure info, with -1 as the status when there
 			// was no reply. A call placed by a callback meanwhile (a relogin) waits for its own reply.
 			foreach (var item in _registeredCallbacks.ToList())
 			{
-				item.Value.ResultReceived(info, (request.Response != null ? request.Response.StatusCode : -1));
+				item.Value.ResultReceived(info, (request.Response != null ? request.Response.StatusCode : HttpResponse.HttpUndefined));
 				_registeredCallbacks.Remove(item.Key);
 			}
 		}
