@@ -118,7 +118,7 @@ namespace ELVABEX.MVCS.Controller
                 int count = 0;
                 // A valid league has exactly twelve entries; a thirteenth matching entry would
                 // step past the end of the array and throw.
-                LeagueEntity[] items = new LeagueEntity[12];
+                LeagueEntity[] items = new LeagueEntity[LivetableAggregate.ClubsPerLeague];
                 foreach (var entity in vo.Entities)
                 {
                     if (entity.Type != "league") continue;
@@ -133,7 +133,7 @@ namespace ELVABEX.MVCS.Controller
 
                 // Any count other than twelve, for example eleven matching rows, gives a null
                 // aggregate and logs an error.
-                if (count == 12)
+                if (count == LivetableAggregate.ClubsPerLeague)
                 {
                     aggregate = new LeagueAggregate(items);
                 }

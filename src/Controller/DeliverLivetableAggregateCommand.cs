@@ -66,7 +66,7 @@ namespace ELVABEX.MVCS.Controller
 				}
 				// A league aggregate is dispatched only with exactly 12 leagues and a masters one
 				// with at most 4; anything else is logged and nothing is dispatched.
-				if (count == 12 && Vo.CallType == "league")
+				if (count == Model.LivetableAggregate.ClubsPerLeague && Vo.CallType == "league")
 				{
 					Model.LivetableAggregate aggregate = new Model.LivetableAggregate(leagues, "league");
 				    AggregateResponseSignal.Dispatch(new Model.LivetableAggregateVo(aggregate));

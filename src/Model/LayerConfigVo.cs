@@ -47,7 +47,7 @@ namespace ELVABEX.MVCS.Model
 		{
 			// The four place counts together must stay below 12; for example 2+3+3+3=11 is
 			// accepted, while one more place fails the check.
-			Precondition.Check(winners + ascenders + relegations + descenders < 12);
+			Precondition.Check(winners + ascenders + relegations + descenders < LivetableAggregate.ClubsPerLeague);
 
 			Layer = layer;
 			Divisions = divisions;

@@ -69,7 +69,7 @@ namespace ELVABEX.MVCS.View
 
             // Size is fixed at twelve; UpdateLeagueAggregate reads Table[0..11], so a table with
             // fewer rows throws.
-            _leagueItems = new LeagueViewItem[12];
+            _leagueItems = new LeagueViewItem[LivetableAggregate.ClubsPerLeague];
 
             CreateLeagueItems();
          }
@@ -86,7 +86,7 @@ namespace ELVABEX.MVCS.View
 
         void CreateLeagueItems()
         {
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < LivetableAggregate.ClubsPerLeague; i++)
             {
                 var item = (LeagueViewItem)ViewController.CreateAndAddToContext(_prefabLeagueItem, _scrollRectLeagueItems.content);
                 item.name += i;
@@ -105,7 +105,7 @@ namespace ELVABEX.MVCS.View
 
         public void UpdateLeagueAggregate(LeagueAggregate aggregate, LayerConfigVo layerConfigVo)
         {
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < LivetableAggregate.ClubsPerLeague; i++)
             {
                 _leagueItems[i].gameObject.SetActive(true);
                 _leagueItems[i].UpdateItem(aggregate.Table[i], layerConfigVo.Winners, layerConfigVo.Descenders);
@@ -116,8 +116,8 @@ namespace ELVABEX.MVCS.View
             var idxLastAscender = layerConfigVo.Winners + layerConfigVo.Ascenders;
             // With 2 descenders and 1 relegation the relegation bar is at boundary 9 and the
             // descender bar at 10.
-            var idxFirstRelegate = 12 - layerConfigVo.Descenders - layerConfigVo.Relegations;
-            var idxFirstDescender = 12 - layerConfigVo.Descenders;
+            var idxFirstRelegate = LivetableAggregate.ClubsPerLeague - layerConfigVo.Descenders - layerConfigVo.Relegations;
+            var idxFirstDescender = LivetableAggregate.ClubsPerLeague - layerConfigVo.Descenders;
 
             var template = _leagueItems[0].RectTransform;
             _imgWinners.rectTransform.anchoredPosition = new Vector2(template.anchoredPosition.x, -layerConfigVo.Winners * template.rect.height);

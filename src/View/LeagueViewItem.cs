@@ -61,7 +61,7 @@ namespace ELVABEX.MVCS.View
 
             // First descending position: with 2 descenders in a 12-club table, positions 11 and 12
             // get the descender background.
-            var rightEdgeDescenders = 12 - descenders + 1;
+            var rightEdgeDescenders = LivetableAggregate.ClubsPerLeague - descenders + 1;
             // Tendency 1 is up, -1 is down, any other value shows "stay".
             switch (_league.Tendency)
             {

@@ -53,7 +53,7 @@ namespace ELVABEX.MVCS.View
 
             // Sized for at most 12 teams. A table with more rows overruns this array when rows are
             // created or updated.
-            _leagueItems = new LeagueViewItem[12];
+            _leagueItems = new LeagueViewItem[LivetableAggregate.ClubsPerLeague];
         }
 
         protected override void OnDestroy()
@@ -125,8 +125,8 @@ namespace ELVABEX.MVCS.View
             // Relegation and descender bands are measured from a fixed 12 rows, not from the table
             // length. For example, with Descenders 2 and Relegations 1, the relegation band starts
             // at row 9 and the descender band at row 10.
-            var relegationIndexStart = 12 - layerConfigVo.Descenders - layerConfigVo.Relegations;
-            var descenderIndexStart = 12 - layerConfigVo.Descenders;
+            var relegationIndexStart = LivetableAggregate.ClubsPerLeague - layerConfigVo.Descenders - layerConfigVo.Relegations;
+            var descenderIndexStart = LivetableAggregate.ClubsPerLeague - layerConfigVo.Descenders;
 
             // The first row supplies the x offset and the row height for every band, so the table
             // needs at least one team.
