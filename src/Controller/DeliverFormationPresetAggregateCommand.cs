@@ -64,7 +64,7 @@ namespace ELVABEX.MVCS.Controller
                 int count = 0;
                 // The array has room for six items; a seventh "formation_preset" entity is counted
                 // but not stored.
-                FormationPresetEntity[] items = new FormationPresetEntity[6];
+                FormationPresetEntity[] items = new FormationPresetEntity[FormationPresetAggregate.PresetsPerClub];
                 foreach (var entity in vo.Entities)
                 {
                     if (entity.Type != "formation_preset") continue;
@@ -77,7 +77,7 @@ namespace ELVABEX.MVCS.Controller
 
                 // Any count other than six gives a null aggregate and logs an error; the club id
                 // is taken from the first preset.
-                if (count == 6)
+                if (count == FormationPresetAggregate.PresetsPerClub)
                 {
                     presetAggregate = new FormationPresetAggregate(items[0].ClubId, items);
                 }
