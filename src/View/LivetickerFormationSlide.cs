@@ -122,7 +122,7 @@ namespace ELVABEX.MVCS.View {
 
 						// Positions 1 to 11 are the pitch. The loop does not break, so every pitch
 						// position holding this player is cleared.
-						for (int i = 1; i <= 11; i++) {
+						for (int i = 1; i <= FormationTypeEntity.NumPositions; i++) {
 							string playerId = this._formation.GetPlayerIdByPosition(i);
 
 							if (playerId == player.Id) {
@@ -137,7 +137,7 @@ namespace ELVABEX.MVCS.View {
 						player.TempStatus = TmpStatusTypes.OverrideRCard;
 					}
 
-					for (int i = 1; i <= 11; i++) {
+					for (int i = 1; i <= FormationTypeEntity.NumPositions; i++) {
 						string playerId = this._formation.GetPlayerIdByPosition(i);
 
 						if (playerId == player.Id) {
@@ -153,7 +153,7 @@ namespace ELVABEX.MVCS.View {
 					// Remove and enable next fitting jersey
 					this._exchangeNumber = 0;
 
-					for (int i = 1; i <= 11; i++) {
+					for (int i = 1; i <= FormationTypeEntity.NumPositions; i++) {
 						string playerId = this._formation.GetPlayerIdByPosition(i);
 
 						if (playerId == player.Id) {

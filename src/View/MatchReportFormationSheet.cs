@@ -148,7 +148,7 @@ namespace ELVABEX.MVCS.View
                         }
                         // Field positions are 1 to 11; a sent-off player's slot is emptied and
                         // marked on the subs display.
-                        for (int pos = 1; pos <= 11; pos++)
+                        for (int pos = 1; pos <= FormationTypeEntity.NumPositions; pos++)
                         {
                             var playerId = _formation.GetPlayerIdByPosition(pos);
                             if (playerId == player.Id)
@@ -164,7 +164,7 @@ namespace ELVABEX.MVCS.View
                     if (_keyEvents[i].GetEventType == KeyEventType.YellowRedCard && player != null && player.TempStatus != TmpStatusTypes.OverrideInjury && player.TempStatus != TmpStatusTypes.OverrideRCard)
                     {
                         player.TempStatus = TmpStatusTypes.OverrideYrCard;
-                        for (int pos = 1; pos <= 11; pos++)
+                        for (int pos = 1; pos <= FormationTypeEntity.NumPositions; pos++)
                         {
                             var playerId = _formation.GetPlayerIdByPosition(pos);
                             if (playerId == player.Id)
@@ -187,7 +187,7 @@ namespace ELVABEX.MVCS.View
                         if (player != null)
                         {
 
-                            for (int pos = 1; pos <= 11; pos++)
+                            for (int pos = 1; pos <= FormationTypeEntity.NumPositions; pos++)
                             {
                                 var playerId = _formation.GetPlayerIdByPosition(pos);
                                 if (playerId == player.Id)

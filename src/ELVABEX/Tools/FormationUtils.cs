@@ -48,7 +48,7 @@ namespace ELVABEX.Tools {
       var positions = formationType.GetPositionsArray();
 
       // Positions are 1-based with 11 starting slots; index 0 of the positions array is not read.
-      for (uint i = 1; i <= 11; i++) {
+      for (uint i = 1; i <= FormationTypeEntity.NumPositions; i++) {
         // Each entry must hold an int "type" and a Vector2 "position", or the casts throw.
         positionsDict = (Dictionary<string, object>)positions[i];
         slotType = (FormationTypeEntity.PositionType)(int)positionsDict["type"];
@@ -97,7 +97,7 @@ namespace ELVABEX.Tools {
       Dictionary<string, object> positionsDict;
       var positions = formationType.GetPositionsArray();
 
-      for (uint i = 1; i <= 11; i++) {
+      for (uint i = 1; i <= FormationTypeEntity.NumPositions; i++) {
         positionsDict = (Dictionary<string, object>)positions[i];
         slotType = (FormationTypeEntity.PositionType)(int)positionsDict["type"];
         slotPos = (Vector2)positionsDict["position"];
