@@ -14,17 +14,17 @@ namespace ELVABEX.MVCS.Model
     {
         private const string All = "ALL";
         public int Offset;
-        public float StrengthFrom = 0.0f;
+        public float StrengthFrom = BasePlayerEntity.MinStrength;
         /// <summary>
         /// The page size is 25 and Offset moves through the pages.
         /// </summary>
         public int Limit = 25;
-        public int AgeFrom = 17;
-        public int AgeTo = 40;
+        public int AgeFrom = BasePlayerEntity.MinAge;
+        public int AgeTo = BasePlayerEntity.MaxAge;
         public string LCode = "ALL";
         public string Personality = "ALL";
         public string Pos = "ALL";
-        public float StrengthTo = 10.0f;
+        public float StrengthTo = BasePlayerEntity.MaxStrength;
         public string Talent = "ALL";
 
         public string Id
@@ -103,13 +103,13 @@ namespace ELVABEX.MVCS.Model
         {
             // The defaults 17 and 40 mean no limit; the age filter only counts once the range is
             // narrowed.
-            return (AgeFrom > 17 || AgeTo < 40);
+            return (AgeFrom > BasePlayerEntity.MinAge || AgeTo < BasePlayerEntity.MaxAge);
         }
 
         private bool HasStrength()
         {
             // The strength range 0 to 10 means no limit.
-            return (StrengthFrom > 0 || StrengthTo < 10);
+            return (StrengthFrom > BasePlayerEntity.MinStrength || StrengthTo < BasePlayerEntity.MaxStrength);
         }
 
         private bool HasLCode()

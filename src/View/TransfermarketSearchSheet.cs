@@ -141,10 +141,10 @@ namespace ELVABEX.MVCS.View
             _ageDropdown.SetSelectedText(txt);
             _ageDropdown.DecimalDigits = 0;
             // Age range is fixed at 17 to 40 whole years, since DecimalDigits is 0.
-            float from = 17f;
+            float from = BasePlayerEntity.MinAge;
             _ageDropdown.From = from;
             _ageDropdown.Min = from;
-            float to = 40f;
+            float to = BasePlayerEntity.MaxAge;
             _ageDropdown.To = to;
             _ageDropdown.Max = to;
         }
@@ -157,13 +157,13 @@ namespace ELVABEX.MVCS.View
             float max;
             // The range shown is always 0 to 10; only MaxAllowed follows the config, and it falls
             // back to 10 while ConfigTransfer is still null.
-            float bound = 0;
+            float bound = BasePlayerEntity.MinStrength;
             _strengthDropdown.From = bound;
             _strengthDropdown.Min = bound;
             // The view calls this again once the config arrives, so the config value replaces the
             // fallback.
-            max = ConfigTransfer == null ? 10f : ConfigTransfer.MaxPlayerStrength;
-            bound = 10f;
+            max = ConfigTransfer == null ? BasePlayerEntity.MaxStrength : ConfigTransfer.MaxPlayerStrength;
+            bound = BasePlayerEntity.MaxStrength;
             _strengthDropdown.To = bound;
             _strengthDropdown.Max = bound;
             _strengthDropdown.MaxAllowed = max;
