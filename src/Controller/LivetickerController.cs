@@ -356,7 +356,7 @@ namespace ELVABEX.MVCS.Controller {
         return LivetickerState.Undefined;
       }
 
-      if (Time.GetTime() < match.KickoffStamp.Subtract(new TimeSpan(0, 5, 0))) {
+      if (Time.GetTime() < match.KickoffStamp.Subtract(new TimeSpan(0, MatchEntity.MinutesPreKickoff, 0))) {
         return LivetickerState.Start;
       }
 
@@ -399,7 +399,7 @@ namespace ELVABEX.MVCS.Controller {
       }
 
       if (Time.GetTime() < match.KickoffStamp.AddMilliseconds(2 * MinInMs * 45 / match.Speedup).AddMilliseconds(900 * SecInMs / match.Speedup)
-          .AddMilliseconds(300 * SecInMs / match.Speedup).AddMilliseconds(MinInMs * 30 / match.Speedup)) {
+          .AddMilliseconds(300 * SecInMs / match.Speedup).AddMilliseconds(MinInMs * MatchEntity.MinutesOvertime / match.Speedup)) {
         return LivetickerState.OvertimeSecondHalf;
       }
 
@@ -412,7 +412,7 @@ namespace ELVABEX.MVCS.Controller {
       // PenaltyShootingEnd event is known.
       if (Time.GetTime() <
           match.KickoffStamp.AddMilliseconds(2 * MinInMs * 45 / match.Speedup).AddMilliseconds(900 * SecInMs / match.Speedup)
-            .AddMilliseconds(300 * SecInMs / match.Speedup).AddMilliseconds(MinInMs * 30 / match.Speedup)
+            .AddMilliseconds(300 * SecInMs / match.Speedup).AddMilliseconds(MinInMs * MatchEntity.MinutesOvertime / match.Speedup)
             .AddMilliseconds(GetPenaltyDuration(match.Id) * MinInMs / match.Speedup)) {
         return LivetickerState.Penalty;
       }
@@ -690,7 +690,7 @@ namespace ELVABEX.MVCS.Controller {
           seconds = (int)MathUtils.PreserveRange(Time.GetTime().Subtract(match.KickoffStamp).TotalMilliseconds * Matches[matchId].Speedup / SecInMs - 900,
             2700, 5400);
           secondsRunningExtraTime =
-            Mathf.Clamp((int)GetTimeSinceKickoff(matchId).Subtract(new TimeSpan(0, 0, seconds)).Subtract(new TimeSpan(0, 15, 0)).TotalSeconds,
+            Mathf.Clamp((int)GetTimeSinceKickoff(matchId).Subtract(new TimeSpan(0, 0, seconds)).Subtract(new TimeSpan(0, MatchEntity.MinutesHalftime, 0)).TotalSeconds,
               0, Aggregates[matchId].InjuryTime[1] * MinInSec);
           break;
 
@@ -727,7 +727,7 @@ namespace ELVABEX.MVCS.Controller {
       MatcheventEntity end = Aggregates[matchId].GetEvent(MatchEventType.PenaltyShootingEnd, false);
       // The duration is the end event's playtime plus 1, minus the 90 regular and 30 overtime
       // minutes. Example: playtime 131 gives 131 + 1 - 120 = 12 minutes.
-      return end == null ? 15 : (int)Math.Abs(end.Playtime) + 1 - 90 - 30;
+      return end == null ? MatchEntity.MinutesMaxPenaltyTime : (int)Math.Abs(end.Playtime) + 1 - MatchEntity.MinutesRegularTime - MatchEntity.MinutesOvertime;
     }
 
     public float GetProgress(string matchId) {
@@ -763,7 +763,7 @@ namespace ELVABEX.MVCS.Controller {
           return 1f;
 
         default:
-          return minutes <= 90
+          return minutes <= MatchEntity.MinutesRegularTime
             ? Mathf.Clamp(minutes / 90f, 0f, 1f)
             : Mathf.Clamp(minutes / 120f, 0f, 1f);
       }
