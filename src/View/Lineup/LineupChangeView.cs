@@ -534,7 +534,7 @@ namespace ELVABEX.MVCS.View.Lineup
 
 			// An OffensiveValue of -9999 or below means the formation type has no value of its
 			// own, and the fixed per-id table is used instead.
-			if (formationType.OffensiveValue > -9999)
+			if (formationType.OffensiveValue > FormationTypeEntity.NoOffensiveValue)
 			{
 				offensiveValue = formationType.OffensiveValue;
 			}
