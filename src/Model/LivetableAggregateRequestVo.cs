@@ -8,8 +8,7 @@ namespace ELVABEX.MVCS.Model
         public LivetableAggregateRequestVo(string clubId,string type)
             : base("v_live_table", type)
         {
-            // The cast to uint assumes the extracted row id is not negative.
-            ClubId = (uint)Entity.ExtractRowId(clubId);
+            ClubId = Entity.ExtractRowId(clubId);
             ClubDb = Entity.ExtractShardId(clubId);
             CallType = type;
         }

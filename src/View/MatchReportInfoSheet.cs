@@ -31,7 +31,7 @@ namespace ELVABEX.MVCS.View
         [Inject]
         public ViewController ViewController { get; set; }
 
-        [Inject((object) ViewElementType.MatchReportEventItems)]
+        [Inject(ViewElementType.MatchReportEventItems)]
         public strange.extensions.pool.api.IPool<GameObject> MatchEventItemsPool { get; set; }
 
         [Inject]

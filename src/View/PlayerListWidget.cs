@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ELVABEX.MVCS.Controller;
 using ELVABEX.MVCS.Model;
-using strange.extensions.mediation.api;
 using strange.extensions.signal.impl;
 using UnityEngine;
 using UnityEngine.UI;
@@ -73,7 +72,7 @@ namespace ELVABEX.MVCS.View
                     TeamViewItem row = Instantiate(protoItem);
                     row.name = "PlayerListRow" + i;
                     row.transform.SetParent(_pnlRows, false);
-                    ViewController.AddToContext((IView) row);
+                    ViewController.AddToContext(row);
                     row.RectTransform.anchoredPosition = new Vector2(0, -i * row.RectTransform.rect.height);
                     row.OnPlayerClicked.AddListener(OnRowClicked);
                     _rows.Add(row);

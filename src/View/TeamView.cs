@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ELVABEX.Components;
 using ELVABEX.MVCS.Controller;
 using ELVABEX.MVCS.Model;
-using strange.extensions.mediation.api;
 using strange.extensions.signal.impl;
 using UnityEngine;
 using UnityEngine.Serialization;
@@ -209,7 +208,7 @@ namespace ELVABEX.MVCS.View
                     entity.name = "TeamViewItemView" + i;
                     entity.transform.SetParent(_scrollRectItems.content, false);
                     // Added to the StrangeIoC context so the row gets its injections and mediator.
-                    ViewController.AddToContext((IView) entity);
+                    ViewController.AddToContext(entity);
                     // Rows stack downward by height, e.g. row 3 of height 80 sits at y = -240.
                     entity.RectTransform.anchoredPosition = new Vector2(entity.RectTransform.anchoredPosition.x,
                                                                         -i*entity.RectTransform.rect.height);
