@@ -133,7 +133,7 @@ namespace ELVABEX.MVCS.View
             ListItems = new DropdownListItem[Items.Count];
             foreach (var item in Items)
             {
-                var itemObj = itemIndex == 0 ? itemPrefab : (DropdownListItem)Instantiate(itemPrefab);
+                var itemObj = itemIndex == 0 ? itemPrefab : Instantiate(itemPrefab);
                 itemObj.OnSelected.AddListener(OnListItemSelected);
                 itemObj.OnMouseDown.AddListener(OnListItemPointerDown);
 

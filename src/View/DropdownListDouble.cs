@@ -101,7 +101,7 @@ namespace ELVABEX.MVCS.View
             foreach (var item in Items)
             {
                 // Row 0 is the scene prefab itself; later rows are clones of it.
-                var itemObj = itemIndex == 0 ? itemPrefab : (DropdownListDoubleItem)Instantiate(itemPrefab);
+                var itemObj = itemIndex == 0 ? itemPrefab : Instantiate(itemPrefab);
                 itemObj.OnSelected.AddListener(OnListItemSelected);
                 itemObj.OnMouseDown.AddListener(OnListItemPointerDown);
 

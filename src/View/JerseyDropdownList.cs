@@ -34,7 +34,7 @@ namespace ELVABEX.MVCS.View
             foreach (var item in Items)
             {
                 // Row 0 is the prefab itself, the rest are clones.
-                var itemObj = itemIndex == 0 ? itemPrefab : (JerseyDropdownListItem)Instantiate(itemPrefab);
+                var itemObj = itemIndex == 0 ? itemPrefab : Instantiate(itemPrefab);
                 itemObj.OnSelected.AddListener(OnListItemSelected);
                 itemObj.OnMouseDown.AddListener(OnListItemPointerDown);
 

@@ -50,7 +50,7 @@ namespace ELVABEX.MVCS.View
             base.Awake();
             if(!_prefabLeagueItem)
             {
-                _prefabLeagueItem = Resources.Load<GameObject>("Prefabs/LeagueViewRowItem") as GameObject;
+                _prefabLeagueItem = Resources.Load<GameObject>("Prefabs/LeagueViewRowItem");
             }
         }
 

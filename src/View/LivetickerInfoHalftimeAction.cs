@@ -37,11 +37,11 @@ namespace ELVABEX.MVCS.View {
 			// their anchors.
 			if (this._cardHome == null) {
 				GameObject boosterCardPrefab = Resources.Load<GameObject>("Prefabs/BoosterCardSmall");
-				GameObject cardObj = GameObject.Instantiate(boosterCardPrefab) as GameObject;
+				GameObject cardObj = GameObject.Instantiate(boosterCardPrefab);
 				cardObj.transform.SetParent(this._anchorCardHome.transform, false);
 				this._cardHome = cardObj.GetComponent<BoosterCard>();
 				
-				cardObj = GameObject.Instantiate(boosterCardPrefab) as GameObject;
+				cardObj = GameObject.Instantiate(boosterCardPrefab);
 				cardObj.transform.SetParent(this._anchorCardAway.transform, false);
 				this._cardAway = cardObj.GetComponent<BoosterCard>();
 			}
