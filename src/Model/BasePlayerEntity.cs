@@ -307,8 +307,7 @@ namespace ELVABEX.MVCS.Model {
 			// key from a stored null.
 			if (!obj.ContainsKey(key))
 				return null;
-			var val = obj[key];
-			return val;
+			return obj[key];
 		}
 		
 	}

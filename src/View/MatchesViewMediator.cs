@@ -188,8 +188,7 @@ namespace ELVABEX.MVCS.View
 
         public static ViewParams CreateViewParams(Type callingType, string clubId, int season)
         {
-            var retVal = new ViewParams(callingType) {{"clubId", clubId}, {"season", season}};
-            return retVal;
+            return new ViewParams(callingType) {{"clubId", clubId}, {"season", season}};
         }
     }
 }

@@ -158,8 +158,7 @@ namespace ELVABEX.MVCS.View
 
         private string GetNeededBuilding()
         {
-            string text = _neededBuildingText.Replace("##type##", Loca.GetText("label_buildingname_" + _player.NeededBuildingName));
-            return text;
+            return _neededBuildingText.Replace("##type##", Loca.GetText("label_buildingname_" + _player.NeededBuildingName));
         }
 
         private string GetAuctionEndDiffAsString()
@@ -171,8 +170,7 @@ namespace ELVABEX.MVCS.View
             // 26:05:09) instead of wrapping. The ";00;00" sections drop the minus sign if a
             // negative value slips through.
             string output = String.Format("{0:00;00;00}:{1:00;00;00}:{2:00;00;00}", (int)span.TotalHours, span.Minutes, span.Seconds);
-            string label = _auctionRunningText != null ? _auctionRunningText.Replace("##counter##", output) : string.Empty;
-            return label;
+            return _auctionRunningText != null ? _auctionRunningText.Replace("##counter##", output) : string.Empty;
         }
 
         public bool AuctionEnded()

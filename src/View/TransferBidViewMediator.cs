@@ -64,8 +64,7 @@ namespace ELVABEX.MVCS.View {
         /// OnViewParamsChanged then only applies config and tab; the cards are not rebuilt.
         /// </summary>
         public static ViewParams CreateViewParams(Type callingType, TransferPlayerEntity player, int tabIndex) {
-            var viewParams = new ViewParams(callingType) {{"Player", player}, {"tabIndex", tabIndex}};
-            return viewParams;
+            return new ViewParams(callingType) {{"Player", player}, {"tabIndex", tabIndex}};
         }
 
         public static ViewParams CreateViewParams(Type callingType, TransferPlayerEntity player,

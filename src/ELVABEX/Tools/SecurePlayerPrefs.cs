@@ -30,8 +30,7 @@ namespace ELVABEX.Tools {
 
 	  public static bool HasKey(string key) {
 	    var md5key = MD5.Create(key);
-	    var result = PlayerPrefs.HasKey(md5key);
-	    return result;
+	    return PlayerPrefs.HasKey(md5key);
 	  }
 	}
 }
