@@ -169,8 +169,10 @@ namespace ELVABEX.MVCS.View
         /// 100 stars, e.g. a cup priced at 250 stars shows 350. A button is enabled only when the
         /// balance covers its price.
         /// </summary>
-        private void ToogleButtonsAndTexts(bool prePay = false)
+        private void ToogleButtonsAndTexts()
         {
+            // Only the direct panel has the prepay toggle.
+            var prePay = _optionType == OptionType.Direct && _tglPrePay.isOn;
             int priceTickets;
             int priceStars;
 
@@ -213,15 +215,14 @@ namespace ELVABEX.MVCS.View
         }
 
         /// <summary>
-        /// Called with the current prepay state, so the star price shown includes prepay when it
-        /// is on.
+        /// The star price shown includes prepay when it is on.
         /// </summary>
         public void SetRessources(ClubResourcesEntity clubResources)
         {
             _intAvailableMatchpoints = clubResources.Matchpoints;
             _intAvailableStars = clubResources.Stars;
 
-            ToogleButtonsAndTexts(_optionType == OptionType.Direct && _tglPrePay.isOn);
+            ToogleButtonsAndTexts();
         }
 
         // had to separate fillDropDown because it leads to wrong handCap option: when club had hancap=true and someone else looks at it, options open with handcap=false, but is set to true (only optic!)
@@ -247,7 +248,7 @@ namespace ELVABEX.MVCS.View
 
             SwitchMatchPossibleText(optionsVo.IsClubAvailable);
 
-            ToogleButtonsAndTexts(_optionType == OptionType.Direct && _tglPrePay.isOn);
+            ToogleButtonsAndTexts();
         }
 
         public void ToogleCupParams(bool isCupOn, int cupRound = 0)
@@ -281,7 +282,7 @@ namespace ELVABEX.MVCS.View
                     }
                 }
 
-                ToogleButtonsAndTexts(_optionType == OptionType.Direct && _tglPrePay.isOn);
+                ToogleButtonsAndTexts();
             } else {
                 _tglPenalty.interactable = true;
                 _tglOvertime.interactable = true;
@@ -291,7 +292,7 @@ namespace ELVABEX.MVCS.View
                     ToggleDropDown(!_tglHandicap.isOn);
                 }
 
-                ToogleButtonsAndTexts(_optionType == OptionType.Direct && _tglPrePay.isOn);
+                ToogleButtonsAndTexts();
             }
         }
 
@@ -302,7 +303,7 @@ namespace ELVABEX.MVCS.View
         {
             _intPriceStars = priceStars;
             _intPriceMatchPoints = tickets;
-            ToogleButtonsAndTexts(_optionType == OptionType.Direct && _tglPrePay.isOn);
+            ToogleButtonsAndTexts();
         }
 
         /// <summary>
@@ -346,7 +347,7 @@ namespace ELVABEX.MVCS.View
                 // prepay amount fits.
                 if (_tglPrePay.isOn != _optionsVo.Prepay) {
                     if (_tglPrePay.isOn) {
-                        ToogleButtonsAndTexts(true);
+                        ToogleButtonsAndTexts();
                         var rttickets = (RectTransform)_txtNumberTickets.transform;
                         rttickets.anchoredPosition = new Vector2(30, rttickets.anchoredPosition.y);
                         var rtimg = (RectTransform)_imgNumberTickets.transform;
