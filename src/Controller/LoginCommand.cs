@@ -7,7 +7,7 @@ namespace ELVABEX.MVCS.Controller
 {
     /// <summary>
     /// Logs in by stored token if present, else by username and password; with neither, nothing is
-    /// sent and the exclusive lock stays taken.
+    /// sent and the exclusive lock is released again.
     /// </summary>
     [FiredBy(typeof (LoginRequestSignal))]
     public class LoginCommand : RemoteCommand
@@ -73,6 +73,10 @@ namespace ELVABEX.MVCS.Controller
             {
                 AccountChangedSignal.AddListener(OnAccountChanged);
                 Service.Login(RequestVo.Username, RequestVo.Password, RequestVo.KeepLoggedIn, DataStorage == null || DataStorage.Get<TranslationEntity>() == null, OnLoginResponse);   
+            }
+            else
+            {
+                EndExclusive(this, RequestId);
             }
         }
 
