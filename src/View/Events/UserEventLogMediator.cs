@@ -47,7 +47,7 @@ namespace ELVABEX.MVCS.View.Events
             // One-shot subscription, removed when the response arrives; every show requests fresh
             // data.
             ResponseSignal.AddListener(OnUserEventsReceived);
-            RequestSignal.Dispatch(DataStorage.Get<ClubEntity>().Id);
+            RequestSignal.Dispatch((string) View.ViewParams["ClubId"]);
         }
 
         private void OnUserEventsReceived(List<ClubUserEventEntity> userEvents)
@@ -60,7 +60,7 @@ namespace ELVABEX.MVCS.View.Events
         {
             // The detail view gets the calling type, club id and the clicked row's index so it can
             // page through the same list.
-            ChangeViewSignal.Dispatch(new ChangeViewVo(typeof(UserEventHistoryView), UserEventHistoryMediator.CreateViewParams(GetType(), DataStorage.Get<ClubEntity>().Id, index)));
+            ChangeViewSignal.Dispatch(new ChangeViewVo(typeof(UserEventHistoryView), UserEventHistoryMediator.CreateViewParams(GetType(), (string) View.ViewParams["ClubId"], index)));
         }
 
         private void OnCloseLogClicked()
