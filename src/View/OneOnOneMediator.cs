@@ -146,6 +146,7 @@ namespace ELVABEX.MVCS.View
             View.OnCupChoosenSignal.RemoveListener(OnCupChoosen);
             View.TickControl.RemoveListener(OnTickControl);
             View.GetMatchSignal.RemoveListener(OnGetMatch);
+            MatchEntityResponseSignal.RemoveListener(OnMatchReceived);
             View.GetLivetickerResultSignal.RemoveListener(OnLivetickerResultUpdate);
         }
 
