@@ -135,7 +135,9 @@ namespace FluorineFx.Net
 
 							if (header.Name == "RequestPersistentHeader")
 							{
-								_netConnection.AddHeader(header.Name, header.MustUnderstand, header.Content);
+								// The header's content names the header to send, and holds its flag and data.
+								ASObject persistentHeader = (ASObject)header.Content;
+								_netConnection.AddHeader((string)persistentHeader["name"], (bool)persistentHeader["mustUnderstand"], persistentHeader["data"]);
 							}
 						}
 						results.Add(callbackID, body.Content);
