@@ -266,6 +266,9 @@ namespace ELVABEX.MVCS.View
 			if (!_makeLiveTableCalls)
 				return;
 
+			// The handler removes itself on each response, so it listens again for this request.
+			LivetableResponseSignal.AddListener(OnLivetableAggregateReceived);
+
 			// Without a ClubId view parameter the table is centred on the home club.
 			var clubId = (string)View.ViewParams[ClubIdParam] ?? _currentMatch.Club1Id;
 			if (_currentMatch.MatchType == MatchType.League)
@@ -639,8 +642,8 @@ namespace ELVABEX.MVCS.View
 		private void OnSnippetReceived(string matchId, MatchSnipObjectEntity snippet)
 		{
 			// Snippets can arrive before the liveticker match is loaded; without teams and jerseys
-			// there is nothing to show, so they are dropped.
-			if (_livetickerMatch == null)
+			// there is nothing to show, so they are dropped, as are snippets of other matches.
+			if (_livetickerMatch == null || matchId != _currentMatch.Id)
 				return;
 
 			var state = LivetickerController.GetCurrentState(matchId);

@@ -153,6 +153,21 @@ namespace Game.Tests
         public void LivetickerShowsClockSnippetsScoreAndTheNextGoalLive()
         {
             using (var game = new GameSession()) {
+                // Match 1004 runs at the same time, with a snippet of its own soon after the goal.
+                double now = GameServer.GameData.NowStamp();
+                lock (game.Server.Sync) {
+                    ASObject other = game.Server.Data.Find("match", 1004);
+                    other["gmt_time"] = now - 690;
+                    other["v_speedup"] = 6;
+                    other["v_is_running"] = 1;
+                    var kickoff = new ASObject { { "matchevent_id", 901 }, { "match_id", 1004 }, { "event_type", 10 }, { "playtime", 0 }, { "gmt_time", now - 690 }, { "side", 0 } };
+                    var snippet = new ASObject { { "matchevent_id", 902 }, { "match_id", 1004 }, { "event_type", 9 }, { "playtime", 58 }, { "gmt_time", now + 26 }, { "side", 1 },
+                        { "snip_objs", new object[] { new ASObject { { "home_player_id", 100 }, { "away_player_id", 0 }, { "side", 1 }, { "snip", "Keller claims the cross." } } } } };
+                    foreach (ASObject e in new[] { kickoff, snippet }) {
+                        game.Server.Data.Normalize("matchevent", e);
+                        game.Server.Data.Rows("matchevent").Add(e);
+                    }
+                }
                 game.LogInToHome();
                 game.OpenMenuEntry("_btnMatches");
                 Assert.True(game.WaitForText(MatchRow + "2/_txtOpponent: TSV Bergtal"), game.Show());
@@ -169,7 +184,18 @@ namespace Game.Tests
                 // The goal of minute 57 comes while watching; the board counts it.
                 Assert.True(game.WaitForText(Ticker + "/_scoreBoard/_txtGoalsHome: 2", 5000f), game.Show());
                 Assert.Contains("Peters slots it in: 2:1!", game.Show());
+                Assert.Contains("_txtShirtNumberHome: 16", game.Show());
+                // The other match's snippet leaves this board's scorer in place.
+                game.PlayUntil(() => GameServer.GameData.NowStamp() > now + 28, 20f);
+                Assert.True(game.Called("getData \"ticker\" {action:\"get_matchevents\",match_id:1004"));
+                Assert.Contains("_txtShirtNumberHome: 16", game.Show());
                 Assert.True(game.Called("getData \"ticker\" {action:\"get_matchevents\",match_id:1003"));
+                // The live table follows the ticks: a later standing shows without reopening.
+                Assert.Contains(Ticker + "/_livetable/_scrollRectLeagueItems/m_Content/LeagueViewRowItem(Clone)2/_txtPoints: 7", game.Show());
+                lock (game.Server.Sync) {
+                    game.Server.Data.Rows("league").Find(row => Equals(row["club_id"], 10))["points"] = 8;
+                }
+                Assert.True(game.WaitForText(Ticker + "/_livetable/_scrollRectLeagueItems/m_Content/LeagueViewRowItem(Clone)2/_txtPoints: 8"), game.Show());
             }
         }
 
